@@ -1,0 +1,56 @@
+using System.Collections;
+using System.Collections.Generic;
+using ZALDATO;
+using UnityEngine;
+
+public class MoreGameController : MonoBehaviour
+{
+    public GameObject[] icons;
+    private DataParse dp_ = new DataParse();
+
+    /// <summary>
+    /// Posts the collected icon ids as JSON to the impression endpoint, with package and device id
+    /// as headers.
+    /// </summary>
+    IEnumerator ActionImpresstion()
+    {
+        Dictionary<string, string> dicHeader = new Dictionary<string, string>();
+        dicHeader.Add("pn", ZALDATOData.GamePackage);
+        dicHeader.Add("d", ZALDATOData.deviceID);
+        dicHeader.Add("Content-Type", "application/json");
+        byte[] pData = System.Text.Encoding.ASCII.GetBytes(JsonUtility.ToJson(dp_).ToCharArray());
+        WWW ww = new WWW(ZALDATOData.zaldatoPostAction + "impression", pData, dicHeader);
+        yield return ww;
+    }
+
+    public void Start()
+    {
+        dp_.adIds = dp_.adIds ?? new List<int>();
+
+        // Icons wrap over the list, at most twice: with 3 entries, icons 3 to 5 use indices 0 to
+        // 2, and 6 to 8 use 0 to 2 again.
+        for (int i = 0; i < icons.Length; i++)
+        {
+            if (i <= ZALDATOData.lstIcon.Count - 1)
+                icons[i].GetComponent<GameItem>().indexIcon = i;
+            else
+            {
+                if (i - ZALDATOData.lstIcon.Count <= ZALDATOData.lstIcon.Count - 1)
+                    icons[i].GetComponent<GameItem>().indexIcon = i - ZALDATOData.lstIcon.Count;
+                else
+                    icons[i].GetComponent<GameItem>().indexIcon = (i - ZALDATOData.lstIcon.Count) - ZALDATOData.lstIcon.Count;
+            }
+            // Every icon is shown and its id, image and link are copied from the list entry at its
+            // index.
+            icons[i].SetActive(true);
+            icons[i].GetComponent<GameItem>().id = ZALDATOData.lstIcon[icons[i].GetComponent<GameItem>().indexIcon].id;
+            icons[i].GetComponent<GameItem>().imageUrl = ZALDATOData.lstIcon[icons[i].GetComponent<GameItem>().indexIcon].imageUrl;
+            icons[i].GetComponent<GameItem>().uri = ZALDATOData.lstIcon[icons[i].GetComponent<GameItem>().indexIcon].uri;
+            dp_.adIds.Add(icons[i].GetComponent<GameItem>().id);
+        }
+
+        // Sent once, after every icon id has been added.
+        StartCoroutine(ActionImpresstion());        
+    }
+
+}

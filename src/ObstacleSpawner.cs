@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Poolable obstacle type; everything comes from PooledObject.
+/// </summary>
+public class ObstacleSpawner : PooledObject {
+}
