@@ -35,6 +35,7 @@ public class AiplaneSkillRocket: AirplaneSkill
 				if(anotherPlane != null)
 				{
 					FindTarget finder = obj.gameObject.GetComponent<FindTarget>();
+					finder.target = anotherPlane;
 					finder.targetTag = "Enemy";
 					if(!(anotherPlane is Boss))
 					{

@@ -49,7 +49,7 @@ public class AllItemShopController : MonoBehaviour
 		}
         if (!goldPacks.ContainsKey(product.definition.id))
             return;
-        PlayerPrefsManager.AddMoney(GameCurrencyType.Gold, goldPacks[product.definition.id], analyticsFrom: 1);
+        PlayerPrefsManager.AddMoney(GameCurrencyType.Gold, goldPacks[product.definition.id]);
         if (!PlayerPrefsManager.hasBuyGold)
         {
             PlayerPrefsManager.hasBuyGold = true;
@@ -65,7 +65,7 @@ public class AllItemShopController : MonoBehaviour
 		}
         if (!diamondPacks.ContainsKey(product.definition.id))
             return;
-        PlayerPrefsManager.AddMoney(GameCurrencyType.Diamond, diamondPacks[product.definition.id], analyticsFrom: 1);
+        PlayerPrefsManager.AddMoney(GameCurrencyType.Diamond, diamondPacks[product.definition.id]);
         if (!PlayerPrefsManager.hasBuyDiamond)
         {
             PlayerPrefsManager.hasBuyDiamond = true;
@@ -81,7 +81,7 @@ public class AllItemShopController : MonoBehaviour
 		}
         if (!energyPacks.ContainsKey(product.definition.id))
             return;
-        PlayerPrefsManager.AddMoney(GameCurrencyType.Energy, energyPacks[product.definition.id], analyticsFrom: 1);
+        PlayerPrefsManager.AddMoney(GameCurrencyType.Energy, energyPacks[product.definition.id]);
         if (!PlayerPrefsManager.hasBuyEnergy)
         {
             PlayerPrefsManager.hasBuyEnergy = true;
@@ -104,7 +104,7 @@ public class AllItemShopController : MonoBehaviour
     {
         PlaneSpec pre = PlayerPrefsManager.playerPlaneDataList[2];
         PlayerPrefsManager.UpdatePlayerPlane(2, pre.currentLevel, PlaneSpec.PlayerPlaneState.Available, pre.unlockSkill);
-        PlayerPrefsManager.AddMoney(GameCurrencyType.Gold, 20000, analyticsFrom: 1);
+        PlayerPrefsManager.AddMoney(GameCurrencyType.Gold, 20000);
         SingletonObject<GameAnalytics>.Instance.LogPurchase(product.metadata.localizedPrice, product.metadata.isoCurrencyCode, product.definition.id);
     }
 
@@ -112,7 +112,7 @@ public class AllItemShopController : MonoBehaviour
     {
         PlaneSpec pre = PlayerPrefsManager.playerPlaneDataList[3];
         PlayerPrefsManager.UpdatePlayerPlane(3, pre.currentLevel, PlaneSpec.PlayerPlaneState.Available, pre.unlockSkill);
-        PlayerPrefsManager.AddMoney(GameCurrencyType.Gold, 40000, analyticsFrom: 1);
+        PlayerPrefsManager.AddMoney(GameCurrencyType.Gold, 40000);
         SingletonObject<GameAnalytics>.Instance.LogPurchase(product.metadata.localizedPrice, product.metadata.isoCurrencyCode, product.definition.id);
     }
 

@@ -96,7 +96,7 @@ public class Bullet : PooledObject, IHitable
                 {
                     // A killing shot scores only the target's remaining hp and counts a kill;
                     // otherwise full damage is scored. Hp 3.7 against damage 5 scores 3.
-                    if (hitable.GetHP() < bulletDamage)
+                    if (hitable.GetHP() <= bulletDamage)
                     {
                         host.Score(Mathf.FloorToInt(hitable.GetHP()));
                         host.killCount++;

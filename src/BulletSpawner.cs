@@ -61,10 +61,6 @@ public class BulletSpawner : PooledObject
     }
     public virtual void CeaseFire()
     {
-        // Deactivating the object also stops every coroutine on it, including pending
-        // gun-animation resets.
-        this.gameObject.SetActive(false);
-
         if (bulletGenerateCoroutine != null)
         {
             StopCoroutine(bulletGenerateCoroutine);
@@ -78,6 +74,10 @@ public class BulletSpawner : PooledObject
         {
             item.ReturnToPool();
         }
+
+        // Deactivating the object, once its bullets are recalled, also stops every coroutine on
+        // it, including pending gun-animation resets.
+        this.gameObject.SetActive(false);
     }
 
     /// <summary>

@@ -7,7 +7,6 @@ using System.Collections;
 using System.Collections.Generic;
 using ZALDATO;
 using static ZALDATO.ZALDATOScripts;
-using VallaLor.Utilities;
 
 /// <summary>
 /// Campaign-mode controller for one stage. End-of-stage flow: a delayed win or lose sequence, then
@@ -48,7 +47,7 @@ public class CampaignSceneController : MainPlaySceneController {
     private int revivedCount = 0;
     
     StageData currentLevel = null;
-    StageMission currentMission = null;
+    StageMission currentMission;
     
     protected override void Awake() {
         base.Awake();
@@ -62,7 +61,7 @@ public class CampaignSceneController : MainPlaySceneController {
         int diffIdx = PlayerPrefsManager.selectedLevelDifficulty;
         currentMission = currentLevel.diffs[diffIdx].mission;
 
-        int bgIdx = currentLevel.diffs[diffIdx].background;
+        StageBackground bgIdx = currentLevel.diffs[diffIdx].background;
         LevelEnviroment levelEnviroment = DataManager.Instance.enviroments[bgIdx];
         gameController.background.texture = levelEnviroment.background; 
         gameController.cloudEff.SetActive(levelEnviroment.hasCloud);

@@ -49,8 +49,8 @@ public class DemoEx : MonoBehaviour {
 
     private void OnDisable()
     {
-        // The load-fail handler is not removed here, so it stays attached after disable.
         ZALDATOScripts.THIS.OnZALDATOBonusHandler -= THIS_OnZALDATOBonusHandler;
+        ZALDATOScripts.THIS.OnZALDATOAdsLoadFailHandler -= THIS_OnZALDATOAdsLoadFailHandler1;
         ZALDATOScripts.THIS.OnZALDATORemoteCfHandler -= THIS_OnZALDATORemoteCfHandler;
     }
 

@@ -158,29 +158,28 @@ public class EndlessPrepareSceneController : MonoBehaviour {
 
 	public void Play() {
 		if (supportToggle.isOn) {
-            // The 5 diamonds are charged before the energy check, so a refused energy request
-            // still leaves them spent.
             PlayerWallet.RequestBalance(GameCurrencyType.Diamond, 5, sceneController, (isAllowed)=> {
                 if (!isAllowed) return;
-                PlayerPrefsManager.startFromHighScore = true;
-                PlayerPrefsManager.AddMoney(GameCurrencyType.Diamond, 5, -1);
-				SingletonObject<GameAnalytics>.Instance.LogSpentVirtualCurrency("endless_start_from_high_score", GameCurrencyType.Diamond.ToString(), 5);
-                CheckEnergy();
+                CheckEnergy(true);
             });
 		} else {
-			PlayerPrefsManager.startFromHighScore = false;
-            CheckEnergy();
+            CheckEnergy(false);
 		}
 	}
 
-    private void CheckEnergy (){
-        PlayerWallet.RequestBalance(GameCurrencyType.Energy, SingletonScriptableObject<DataManager>.Instance.energyCostNormal, sceneController, (isAllowed)=> {
+    // The 5 diamonds and the start-from-high-score flag are charged only once the energy is allowed too.
+    private void CheckEnergy (bool fromHighScore){
+        int energyCost = SingletonScriptableObject<DataManager>.Instance.energyCostNormal;
+        PlayerWallet.RequestBalance(GameCurrencyType.Energy, energyCost, sceneController, (isAllowed)=> {
             if (isAllowed == false) return;
 
+            PlayerPrefsManager.startFromHighScore = fromHighScore;
+            if (fromHighScore) {
+                PlayerPrefsManager.AddMoney(GameCurrencyType.Diamond, 5, -1);
+				SingletonObject<GameAnalytics>.Instance.LogSpentVirtualCurrency("endless_start_from_high_score", GameCurrencyType.Diamond.ToString(), 5);
+            }
             PlayerPrefsManager.selectedPlaneIndexes = selectedPlaneIndexes;
-            // The amount charged here is a fixed 2, while the balance check above uses
-            // energyCostNormal.
-            PlayerPrefsManager.AddMoney(GameCurrencyType.Energy, 2, -1);
+            PlayerPrefsManager.AddMoney(GameCurrencyType.Energy, energyCost, -1);
             sceneController.LoadScene("Endless");
         });
     }

@@ -14,9 +14,8 @@ public class EndlessTeamMember : GameItem
 		set
 		{
 			base.isSelected = value;
-			// The background shows only while the item is neither selected nor unavailable,
-			// whichever setter ran last.
-			backgroundImage.SetActive(!value);
+			// The background shows only while the item is neither selected nor unavailable.
+			backgroundImage.SetActive(!isSelected && !isUnavailable);
 		}
 	}
 
@@ -29,7 +28,7 @@ public class EndlessTeamMember : GameItem
 		set
 		{
 			base.isUnavailable = value;
-			backgroundImage.SetActive(!value);
+			backgroundImage.SetActive(!isSelected && !isUnavailable);
 		}
 	}
 }

@@ -43,7 +43,7 @@ public class IconGameController : MonoBehaviour
         var randomNumbers = Enumerable.Range(0, ZALDATOData.lstIcon.Count).OrderBy(x => rnd.Next()).Take(icons.Length).ToList();
         for(var i = 0; i < icons.Length; i++)
         {
-            var item = icons[i].GetComponent<GameItem>();
+            var item = icons[i].GetComponent<ZALDATO.GameItem>();
             if (Extension.IsNull(item))
             {
                 continue;

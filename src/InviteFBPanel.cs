@@ -206,7 +206,7 @@ public class InviteFBPanel : MonoBehaviour {
                 gift.reward =  new GameCurrency(SingletonScriptableObject<DataManager>.Instance.inviteDailyReward.type, SingletonScriptableObject<DataManager>.Instance.inviteDailyReward.value*rewardCount);
                 GiftPopup popup = Instantiate(SingletonScriptableObject<DataManager>.Instance.giftPopupPrefab);
                 popup.Show(new Giftable[]{gift});
-            } else if (canInviteList.Count() > SingletonScriptableObject<DataManager>.Instance.dailyInviteMax) {
+            } else if (PlayerPrefsManager.dailyInviteFriends.Length + canInviteList.Count() > SingletonScriptableObject<DataManager>.Instance.dailyInviteMax) {
                 InfoPopup popup1 = Instantiate(SingletonScriptableObject<DataManager>.Instance.infoPopupPrefab);
                 popup1.Show(string.Empty, ScriptLocalization.invite_result_max);
             } else if (rewardCount < result.To.Count()) {

@@ -137,19 +137,17 @@ public class LaserBullet : Bullet
     private void UpdatePosition(bool check)
     {
         // Without a tail anchor the end point is a fixed reach along the local right axis: 4 units
-        // in present mode, 6 otherwise.
+        // in present mode, 6 otherwise, taken from the shooter's position as a world point.
         if (tailPos.IsNull())
         {
-            relEndPosition = present ? cachedTransform.right * 4 : cachedTransform.right * 6;
+            relEndPosition = cachedTransform.position + (present ? cachedTransform.right * 4 : cachedTransform.right * 6);
             // Only a live, non-piercing beam is cut short at the first hit within 10 units.
             if (check && !passThrough)
             {
                 RaycastHit2D raycast2D = Physics2D.Raycast(cachedTransform.position, cachedTransform.right, 10, castMask);
                 if (raycast2D.collider != null)
                 {
-                    // raycast2D.point is a world position, while the defaults above are direction
-                    // vectors that InverseTransformPoint treats as world points too; both kinds go
-                    // through the same conversion.
+                    // raycast2D.point is a world position, like the defaults above.
                     relEndPosition = raycast2D.point;
                 }
             }

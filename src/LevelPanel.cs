@@ -1,7 +1,6 @@
  using UnityEngine;
 using UnityEngine.UI;
 using I2.Loc;
-using Slider = UerEngineSliderBlockSelector.Slider;
 
 /// <summary>
 /// Pre-battle panel for one stage: difficulty choice, first-clear reward and optional paid boosts.

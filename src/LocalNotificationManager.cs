@@ -60,7 +60,7 @@ public class LocalNotificationManager : MonoBehaviour
     {
         switch (type)
         {
-            case NotiType.NOT_WAY:
+            case NotiType.FullEnergy:
                 return notiIDs[NOTI_FULL_ENERGY];
             default: break;
         }
@@ -77,7 +77,7 @@ public class LocalNotificationManager : MonoBehaviour
     {
         switch (type)
         {
-            case NotiType.NOT_WAY:
+            case NotiType.FullEnergy:
                 return ScriptLocalization.noti_full_energy;
             default: break;
         }
@@ -89,7 +89,7 @@ public class LocalNotificationManager : MonoBehaviour
     {
         switch (type)
         {
-            case NotiType.NOT_WAY:
+            case NotiType.FullEnergy:
                 return ScriptLocalization.noti_full_energy;
             default: break;
         }

@@ -151,7 +151,7 @@ public class MainPlaySceneController : SceneController, IGameController
                     allItemShopCanvas.gameObject.SetActive(true);
                     allItemShopCanvas.onShow.Invoke();
                 }
-                allItemShopController.SelectTab(AllItemShopController.Tab.GOLD);
+                allItemShopController.SelectTab((int)AllItemTab.Gold);
                 break;
 
             case QuickViewScreen.DiamondShop:
@@ -162,7 +162,7 @@ public class MainPlaySceneController : SceneController, IGameController
                     allItemShopCanvas.gameObject.SetActive(true);
                     allItemShopCanvas.onShow.Invoke();
                 }
-                allItemShopController.SelectTab(AllItemShopController.Tab.DIAMOND);
+                allItemShopController.SelectTab((int)AllItemTab.Diamond);
                 break;
 
             case QuickViewScreen.EnergyShop:
@@ -173,7 +173,7 @@ public class MainPlaySceneController : SceneController, IGameController
                     allItemShopCanvas.gameObject.SetActive(true);
                     allItemShopCanvas.onShow.Invoke();
                 }
-                allItemShopController.SelectTab(AllItemShopController.Tab.ENERGY);
+                allItemShopController.SelectTab((int)AllItemTab.Energy);
                 break;
 
             default:

@@ -19,7 +19,7 @@ public class MoreGameController : MonoBehaviour
         dicHeader.Add("d", ZALDATOData.deviceID);
         dicHeader.Add("Content-Type", "application/json");
         byte[] pData = System.Text.Encoding.ASCII.GetBytes(JsonUtility.ToJson(dp_).ToCharArray());
-        WWW ww = new WWW(ZALDATOData.zaldatoPostAction + "impression", pData, dicHeader);
+        WWW ww = new WWW(ZALDATOData.zaldatoPostAction + ZALDATOData.gameID + "/ads/impression", pData, dicHeader);
         yield return ww;
     }
 
@@ -32,21 +32,21 @@ public class MoreGameController : MonoBehaviour
         for (int i = 0; i < icons.Length; i++)
         {
             if (i <= ZALDATOData.lstIcon.Count - 1)
-                icons[i].GetComponent<GameItem>().indexIcon = i;
+                icons[i].GetComponent<ZALDATO.GameItem>().indexIcon = i;
             else
             {
                 if (i - ZALDATOData.lstIcon.Count <= ZALDATOData.lstIcon.Count - 1)
-                    icons[i].GetComponent<GameItem>().indexIcon = i - ZALDATOData.lstIcon.Count;
+                    icons[i].GetComponent<ZALDATO.GameItem>().indexIcon = i - ZALDATOData.lstIcon.Count;
                 else
-                    icons[i].GetComponent<GameItem>().indexIcon = (i - ZALDATOData.lstIcon.Count) - ZALDATOData.lstIcon.Count;
+                    icons[i].GetComponent<ZALDATO.GameItem>().indexIcon = (i - ZALDATOData.lstIcon.Count) - ZALDATOData.lstIcon.Count;
             }
             // Every icon is shown and its id, image and link are copied from the list entry at its
             // index.
             icons[i].SetActive(true);
-            icons[i].GetComponent<GameItem>().id = ZALDATOData.lstIcon[icons[i].GetComponent<GameItem>().indexIcon].id;
-            icons[i].GetComponent<GameItem>().imageUrl = ZALDATOData.lstIcon[icons[i].GetComponent<GameItem>().indexIcon].imageUrl;
-            icons[i].GetComponent<GameItem>().uri = ZALDATOData.lstIcon[icons[i].GetComponent<GameItem>().indexIcon].uri;
-            dp_.adIds.Add(icons[i].GetComponent<GameItem>().id);
+            icons[i].GetComponent<ZALDATO.GameItem>().id = ZALDATOData.lstIcon[icons[i].GetComponent<ZALDATO.GameItem>().indexIcon].id;
+            icons[i].GetComponent<ZALDATO.GameItem>().imageUrl = ZALDATOData.lstIcon[icons[i].GetComponent<ZALDATO.GameItem>().indexIcon].imageUrl;
+            icons[i].GetComponent<ZALDATO.GameItem>().uri = ZALDATOData.lstIcon[icons[i].GetComponent<ZALDATO.GameItem>().indexIcon].uri;
+            dp_.adIds.Add(icons[i].GetComponent<ZALDATO.GameItem>().id);
         }
 
         // Sent once, after every icon id has been added.

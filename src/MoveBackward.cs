@@ -15,9 +15,7 @@ public class MoveBackward : BaseMove
         {
             return;
         }
-        // Elapsed time is scaled by timeScale, so a time scale of 0 resets it every step.
         currentLerpTime += Time.deltaTime;
-        currentLerpTime *= Time.timeScale;
 
         // Speed drops by 2 units per second of elapsed time and goes negative later, so the object
         // reverses.

@@ -169,7 +169,7 @@ public class NetworkSync : Singleton<NetworkSync>
         EventDispatcher.Instance.PostEvent(EventID.OnPlayerOnlineRewardReceived);
         EventDispatcher.Instance.PostEvent(EventID.OnPlayerDailyRewardReceived);
         
-        DailyQuestManager.Instance.GenerateNewQuests();
+        DailyQuestManager.Instance.GenerateNewQuests(null);
 
         EventDispatcher.Instance.PostEvent(EventID.OnNewDay);
     }

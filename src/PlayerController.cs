@@ -156,11 +156,10 @@ public class PlayerController : MonoBehaviour
         {
             obj.SetActive(true);
         }
-        // This sets the flag on the shared spec entry from the saved list, so it stays set after
-        // this call.
+        // The skill is unlocked on a copy, so the saved spec entry keeps its own flag.
         if (unlockSkill > 0)
         {
-            playerSpec.unlockSkill = true;
+            playerSpec = new PlaneSpec { currentLevel = playerSpec.currentLevel, state = playerSpec.state, unlockSkill = true };
         }
         player.SetUpPlayer(playerPlane, playerSpec, upgradeCount, playerLevel);
 
@@ -193,9 +192,7 @@ public class PlayerController : MonoBehaviour
         }
         PlayerPlane playerPlane = SingletonScriptableObject<DataManager>.Instance.playerPlanes[AIIndex];
         
-        // The AI reads its spec from the player's entry, not from AIIndex, so unlocking the AI
-        // skill also sets that flag on the player's saved spec.
-        PlaneSpec playerSpec = PlayerPrefsManager.playerPlaneDataList[playerIndex];
+        PlaneSpec playerSpec = PlayerPrefsManager.playerPlaneDataList[AIIndex];
 
         Player player = playerPlane.planePrefab.GetPooledInstance<Player>();
         player.onKilled += OnAIDied;
@@ -224,7 +221,7 @@ public class PlayerController : MonoBehaviour
 
         if (AIUnlockSkill)
         {
-            playerSpec.unlockSkill = true;
+            playerSpec = new PlaneSpec { currentLevel = playerSpec.currentLevel, state = playerSpec.state, unlockSkill = true };
         }
         player.SetUpPlayer(playerPlane, playerSpec, 0, AILevel);
 
@@ -266,7 +263,7 @@ public class PlayerController : MonoBehaviour
                 }
                 if (gameController.endSpawner) 
                 {
-                    gameController.EndGame();
+                    gameController.EndGame(false);
                 }
             }).Restart();
         }
@@ -471,7 +468,7 @@ public class PlayerController : MonoBehaviour
         {
             return;
         }
-        player.onDied -= OnPlayerDied;
+        player.onKilled -= OnPlayerDied;
         player.onUpdateHealthPoint -= OnPlayerUpdateHealthPoint;
         player.onUpdateBulletCount -= OnPlayerUpdateBulletCount;
         player.onCollectGold -= OnPlayerCollectGold;

@@ -2,10 +2,7 @@ using System;
 using UnityEngine;
 using System.Linq;
 using System.Collections.Generic;
-using Live.AI;
-using ControlFreak2;
 using LitJson;
-using Live.Util;
 
 /// <summary>
 /// Static store for the saved player state. Every value lives under its own PlayerPrefs key,

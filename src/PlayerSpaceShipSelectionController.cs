@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
 using I2.Loc;
-using Slider = UerEngineSliderBlockSelector.Slider;
 
 
 [System.Serializable]

@@ -343,7 +343,7 @@ public class ShopSceneController : MonoBehaviour
             selectedImage.SetActive(false);
         }
 
-        newPlayer.SetUpPlayer(planeData, planeSpec);
+        newPlayer.SetUpPlayer(planeData, planeSpec, 0);
         newPlayer.skillActiveLevel = planeData.skillActiveLevel;
 
         upgradeCheck.CheckPlane(currentIndex);

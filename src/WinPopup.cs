@@ -7,7 +7,6 @@ using I2.Loc;
 using ZALDATO;
 using UnityEngine;
 using UnityEngine.UI;
-using Slider = UerEngineSliderBlockSelector.Slider;
 
 /// <summary>
 /// Victory screen shown after a stage win; it commits score, gold and quest counters when filled
@@ -101,14 +100,14 @@ public class WinPopup : MonoBehaviour
         {
             case 0:
                 DailyQuestCounter key1 = DailyQuestCounter.DailyPassedEasyStage;
-                PlayerPrefsManager.AddIntValue(key1.ToString());
+                PlayerPrefsManager.AddIntValue(key1.ToString(), 1);
                 break;
             case 1:
                 DailyQuestCounter key2 = DailyQuestCounter.DailyPassedNormalStage;
-                PlayerPrefsManager.AddIntValue(key2.ToString());
+                PlayerPrefsManager.AddIntValue(key2.ToString(), 1);
                 break;
             case 2:
-                PlayerPrefsManager.AddIntValue(DailyQuestCounter.DailyPassedHardStage.ToString());
+                PlayerPrefsManager.AddIntValue(DailyQuestCounter.DailyPassedHardStage.ToString(), 1);
                 break;
         }
         // The collected-star counter is overwritten with the total, not added to, so repeat wins

@@ -1,0 +1,199 @@
+// The start: does the Unity player's part (scene table, player loop, input, output) and reads commands from standard input.
+using System;
+using System.Globalization;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+
+static class Program
+{
+    // Scenes the game loads, in build order, with the root classes each holds.
+    static readonly (string name, string[] roots)[] Scenes =
+    {
+        ("Splash", new[] { "SplashSceneController", "ZALDATOScripts" }),
+        ("Tutorial", new[] { "CampaignSceneController", "TutController" }),
+        ("Menu", new[] { "MenuSceneController" }),
+        ("MainPlay", new[] { "CampaignSceneController" }),
+        ("Endless", new[] { "EndlessSceneController" }),
+        ("PvP", new[] { "PvPSceneController" }),
+        ("TryOut", new[] { "TryOutSceneController" }),
+    };
+
+    // Objects that live across scenes (their classes keep a static instance and mark themselves DontDestroyOnLoad).
+    static readonly string[] Persistent = { "SoundManager", "LeaderboardManager", "LocalNotificationManager", "GoogleAnalyticManager" };
+
+    static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
+
+    static int Main(string[] args)
+    {
+        // --server: the server stand-in in this process, on a free local port, with every request sent to it.
+        if (Array.IndexOf(args, "--server") >= 0)
+            Environment.SetEnvironmentVariable("GAME_SERVER_URL", StandInServer.Start(0, System.IO.Path.Combine(AppContext.BaseDirectory, "data")).Url);
+        foreach ((string name, string[] roots) in Scenes)
+            Engine.RegisterScene(name, Array.ConvertAll(roots, Find));
+        foreach (string p in Persistent)
+            Engine.CreatePersistent(Find(p));
+        Engine.LoadScene("Splash");
+        Engine.Step();
+        string line;
+        while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
+        {
+            line = line.Trim();
+            if (line.Length == 0 || line.StartsWith("#"))
+                continue;
+            Console.WriteLine("> " + line);
+            try
+            {
+                if (!Run(line.Split(' ', StringSplitOptions.RemoveEmptyEntries)))
+                    break;
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("Error: " + (e is TargetInvocationException t && t.InnerException != null ? t.InnerException : e));
+            }
+        }
+        Engine.ApplicationQuit();
+        return 0;
+    }
+
+    static Type Find(string name) => TypeFinder.Find(name) ?? throw new InvalidOperationException("no class " + name);
+
+    static float F(string s) => float.Parse(s, Inv);
+
+    static bool Run(string[] w)
+    {
+        switch (w[0])
+        {
+            case "quit":
+                return false;
+            case "wait":
+                Engine.Run(F(w[1]));
+                break;
+            case "scene":
+                Console.WriteLine(UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+                break;
+            case "back":
+                Input.PressKey(KeyCode.Escape);
+                Engine.Step();
+                break;
+            case "touch":
+                Touch(new Vector2(F(w[1]), F(w[2])), new Vector2(F(w[1]), F(w[2])));
+                break;
+            case "drag":
+                Touch(new Vector2(F(w[1]), F(w[2])), new Vector2(F(w[3]), F(w[4])));
+                break;
+            case "screen":
+                foreach (GameObject root in Engine.Roots())
+                    Screen(root.transform);
+                break;
+            case "call":
+                Call(w);
+                break;
+            case "get":
+                Console.WriteLine(Show(Get(w[1])));
+                break;
+            default:
+                Console.WriteLine("Error: unknown command " + w[0]);
+                break;
+        }
+        return true;
+    }
+
+    static void Touch(Vector2 from, Vector2 to)
+    {
+        const int moves = 10;
+        Input.SetTouch(from, TouchPhase.Began);
+        Engine.Step();
+        for (int i = 1; i <= moves && from != to; i++)
+        {
+            Input.SetTouch(Vector2.Lerp(from, to, i / (float)moves), TouchPhase.Moved);
+            Engine.Step();
+        }
+        Input.SetTouch(to, TouchPhase.Ended);
+        Engine.Step();
+    }
+
+    static void Screen(Transform t)
+    {
+        if (!t.gameObject.activeInHierarchy)
+            return;
+        Text text = t.GetComponent<Text>();
+        if (text != null && text.enabled)
+            Console.WriteLine("[" + t.name + "] " + text.text);
+        for (int i = 0; i < t.childCount; i++)
+            Screen(t.GetChild(i));
+    }
+
+    // "Class.member[.member...]": the live object of the class, else the class's statics.
+    static (Type type, object target, string member) Resolve(string path)
+    {
+        int dot = path.IndexOf('.');
+        Type type = Find(path.Substring(0, dot));
+        object target = Engine.FindLive(type.Name);
+        if (target != null && target.GetType() != type && !type.IsInstanceOfType(target))
+            target = null;
+        string[] parts = path.Substring(dot + 1).Split('.');
+        for (int i = 0; i < parts.Length - 1; i++)
+        {
+            target = Member(type, target, parts[i]);
+            type = target.GetType();
+        }
+        return (type, target, parts[parts.Length - 1]);
+    }
+
+    static object Member(Type type, object target, string name)
+    {
+        BindingFlags flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance | BindingFlags.FlattenHierarchy;
+        PropertyInfo p = type.GetProperty(name, flags);
+        if (p != null)
+            return p.GetValue(p.GetMethod.IsStatic ? null : target);
+        FieldInfo f = type.GetField(name, flags) ?? throw new MissingMemberException(type.Name, name);
+        return f.GetValue(f.IsStatic ? null : target);
+    }
+
+    static object Get(string path)
+    {
+        (Type type, object target, string member) = Resolve(path);
+        return Member(type, target, member);
+    }
+
+    static void Call(string[] w)
+    {
+        (Type type, object target, string member) = Resolve(w[1]);
+        int argc = w.Length - 2;
+        foreach (MethodInfo m in type.GetMethods(BindingFlags.Public | BindingFlags.Static | BindingFlags.Instance | BindingFlags.FlattenHierarchy))
+        {
+            ParameterInfo[] ps = m.GetParameters();
+            if (m.Name != member || ps.Length < argc || (argc < ps.Length && !ps[argc].IsOptional) || (!m.IsStatic && target == null))
+                continue;
+            object[] args = new object[ps.Length];
+            try
+            {
+                for (int i = 0; i < ps.Length; i++)
+                    args[i] = i < argc ? Arg(w[i + 2], ps[i].ParameterType) : ps[i].DefaultValue;
+            }
+            catch (Exception)
+            {
+                continue;
+            }
+            object result = m.Invoke(m.IsStatic ? null : target, args);
+            if (m.ReturnType != typeof(void))
+                Console.WriteLine(Show(result));
+            return;
+        }
+        Console.WriteLine("Error: no " + w[1] + " with " + argc + " argument(s)" + (target == null ? " (no live object)" : ""));
+    }
+
+    static object Arg(string s, Type t)
+    {
+        if (t.IsEnum)
+            return Enum.Parse(t, s, true);
+        if (t == typeof(string))
+            return s;
+        return Convert.ChangeType(s, t, Inv);
+    }
+
+    static string Show(object v) => v == null ? "null" : v is IFormattable f ? f.ToString(null, Inv)
+        : v is System.Collections.IEnumerable e && !(v is string) ? string.Join(",", System.Linq.Enumerable.Select(System.Linq.Enumerable.Cast<object>(e), Show)) : v.ToString();
+}

@@ -1,0 +1,28 @@
+// Every message posted through EventDispatcher.
+public enum EventID
+{
+    None = 0,
+    OnNewPopupShow,
+    OnNewPopupHide,
+    OnNextStepWalkthrough,
+    OnNewDay,
+    OnPlayerPlaneChanged,
+    OnPlayerPlaneStateChanged,
+    OnPlayerGoldChanged,
+    OnPlayerDiamondChanged,
+    OnPlayerEnergyChanged,
+    OnPlayerPreItemAmmoChanged,
+    OnPlayerPreItemHealthChanged,
+    OnPlayerPreItemSkillChanged,
+    OnPlayerBoostSpeed,
+    OnPlayerDailyRewardArchieved,
+    OnPlayerDailyRewardReceived,
+    OnPlayerOnlineRewardArchieved,
+    OnPlayerOnlineRewardReceived,
+    OnPlayerDailyQuestReset,
+    OnPlayerDailyQuestRewardReceived,
+    OnPlayerAchievementRewardReceived,
+    OnPurchaseGold,
+    OnPurchaseDiamond,
+    OnPurchaseEnergy,
+}

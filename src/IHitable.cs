@@ -1,0 +1,6 @@
+// Something a bullet can damage.
+public interface IHitable
+{
+    void Hit(float damage);
+    float GetHP();
+}

@@ -1,0 +1,2 @@
+// Raised when a plane is killed.
+public delegate void OnAirplaneKilled(Airplane plane);

@@ -1,0 +1,4 @@
+// Enemy spawner kind listed by LevelData; it spawns like EnemySpawner.
+public class OrderedEnemySpawner : EnemySpawner
+{
+}

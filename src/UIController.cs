@@ -1,0 +1,30 @@
+using UnityEngine;
+using UnityEngine.Events;
+
+// A screen or popup panel: Show and Hide switch its object and tell listeners.
+public class UIController : MonoBehaviour
+{
+    public UnityEvent onShow = new UnityEvent();
+    public UnityEvent onHide = new UnityEvent();
+    // Invoked with true when the panel becomes hidden, false when it is shown.
+    public UnityEvent<bool> onVisionChange = new UnityEvent<bool>();
+
+    public bool isShowing
+    {
+        get { return gameObject.activeSelf; }
+    }
+
+    public void Show()
+    {
+        gameObject.SetActive(true);
+        onShow.Invoke();
+        onVisionChange.Invoke(false);
+    }
+
+    public void Hide()
+    {
+        gameObject.SetActive(false);
+        onHide.Invoke();
+        onVisionChange.Invoke(true);
+    }
+}

@@ -1,0 +1,60 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text.RegularExpressions;
+using Xunit;
+
+// Runs the start program (host) as the player would: a fresh or given data folder, commands on standard input.
+public sealed class GameRun
+{
+    public readonly string DataDir;
+
+    public GameRun(string dataDir = null)
+    {
+        DataDir = dataDir ?? Directory.CreateTempSubdirectory("game").FullName;
+    }
+
+    // serverUrl: "--server" starts the server stand-in in the host; null points requests at a closed local port.
+    public string Run(string serverUrl, params string[] commands)
+    {
+        var info = new ProcessStartInfo("dotnet")
+        {
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+            RedirectStandardError = true,
+            WorkingDirectory = AppContext.BaseDirectory,
+        };
+        info.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Host.dll"));
+        if (serverUrl == "--server")
+            info.ArgumentList.Add("--server");
+        else
+            info.Environment["GAME_SERVER_URL"] = serverUrl ?? "http://127.0.0.1:" + ClosedPort();
+        info.Environment["GAME_DATA_DIR"] = DataDir;
+        using var process = Process.Start(info);
+        var error = process.StandardError.ReadToEndAsync();
+        var output = process.StandardOutput.ReadToEndAsync();
+        process.StandardInput.Write(string.Join("\n", commands) + "\nquit\n");
+        process.StandardInput.Close();
+        Assert.True(process.WaitForExit(120000), "host did not end");
+        return output.Result + error.Result;
+    }
+
+    // The value printed for a `get` command: the line after "> get <path>".
+    public static string Value(string output, string path)
+    {
+        Match m = Regex.Match(output, "> get " + Regex.Escape(path) + "\r?\n(.*)");
+        Assert.True(m.Success, "no value for " + path);
+        return m.Groups[1].Value.Trim();
+    }
+
+    static int ClosedPort()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        return port;
+    }
+}
