@@ -113,10 +113,20 @@ namespace UnityEngine.StandIn
 
         internal static void FillNulls(object target, GameObject root, Dictionary<string, Object> made, int depth)
         {
+            JsonFields.KeptNull.TryGetValue(target, out HashSet<string> keptNull);
             foreach (FieldInfo f in JsonFields.SerializedFields(target.GetType()))
             {
+                if (keptNull != null && keptNull.Contains(f.Name))
+                    continue;
                 object value = f.GetValue(target);
                 Type ft = f.FieldType;
+                // A live object's empty list, array or dictionary takes Resources/<Class>.<field> as a plain JSON value.
+                string key = f.DeclaringType.Name + "." + f.Name;
+                if (root != null && (value == null || value is ICollection n && n.Count == 0) && typeof(IEnumerable).IsAssignableFrom(ft) && ft != typeof(string) && Resources.Exists(key))
+                {
+                    f.SetValue(target, JsonFields.Read(LitJson.JsonMapper.ToObject(System.IO.File.ReadAllText(System.IO.Path.Combine(Resources.Root, key + ".json"))), ft, null, (path, t) => Resources.Load(path, t)));
+                    continue;
+                }
                 if (value is Object o ? o : value != null)
                     continue;
                 if (ft == typeof(string))
@@ -159,6 +169,9 @@ namespace UnityEngine.StandIn
             if (made.TryGetValue(key, out Object done) && done)
                 return ft.IsInstanceOfType(done) ? done : null;
             Object value = Resources.Exists(key) ? Resources.Load(key, ft) : null;
+            // A scene root's asset is made live under the root, as its placeholder would be.
+            if (value != null && root != null && !f.Name.EndsWith("Prefab") && (value is GameObject || value is Component))
+                value = Object.Instantiate(value, root.transform, false);
             if (value == null && typeof(ScriptableObject).IsAssignableFrom(ft) && !ft.IsAbstract)
                 value = Resources.Load(ft.Name, ft) ?? ScriptableObject.CreateInstance(ft);
             else if (value == null && ft.Name == "Camera")

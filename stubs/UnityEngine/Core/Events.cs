@@ -108,6 +108,11 @@ namespace UnityEngine.Events
                         Unwrap(() => m.Invoke(t, null));
                         return;
                     }
+                    if (c.arg == null && ps.Length > 1 && ps.Length == args.Length)
+                    {
+                        Unwrap(() => m.Invoke(t, args));
+                        return;
+                    }
                     if (ps.Length != 1)
                         continue;
                     object a = c.arg != null ? JsonFields.Read(c.arg, ps[0].ParameterType, null, null)

@@ -85,6 +85,9 @@ namespace UnityEngine
             return null;
         }
 
+        // Reference fields the data sets to null stay null: no placeholder fills them.
+        internal static readonly System.Runtime.CompilerServices.ConditionalWeakTable<object, HashSet<string>> KeptNull = new System.Runtime.CompilerServices.ConditionalWeakTable<object, HashSet<string>>();
+
         internal static void FillObject(object target, JsonData data, Func<string, Type, Object> resolve)
         {
             if (data == null || !data.IsObject)
@@ -98,6 +101,8 @@ namespace UnityEngine
                 if (f != null)
                 {
                     f.SetValue(target, Read(data[key], f.FieldType, f.GetValue(target), resolve));
+                    if (data[key] == null && typeof(Object).IsAssignableFrom(f.FieldType))
+                        KeptNull.GetOrCreateValue(target).Add(f.Name);
                     continue;
                 }
                 PropertyInfo p = type.GetProperty(key, BindingFlags.Instance | BindingFlags.Public);
