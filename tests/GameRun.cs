@@ -16,6 +16,30 @@ public sealed class GameRun
         DataDir = dataDir ?? Directory.CreateTempSubdirectory("game").FullName;
     }
 
+    static string played;
+
+    // A data folder where the first run (Splash to Tutorial) is done, so the next start goes to Menu.
+    public static GameRun AfterFirstRun()
+    {
+        lock (typeof(GameRun))
+        {
+            if (played == null)
+            {
+                var first = new GameRun();
+                first.Run("--server", "wait 10");
+                played = first.DataDir;
+            }
+        }
+        var game = new GameRun();
+        foreach (string file in Directory.GetFiles(played, "*", SearchOption.AllDirectories))
+        {
+            string to = Path.Combine(game.DataDir, Path.GetRelativePath(played, file));
+            Directory.CreateDirectory(Path.GetDirectoryName(to));
+            File.Copy(file, to);
+        }
+        return game;
+    }
+
     // serverUrl: "--server" starts the server stand-in in the host; null points requests at a closed local port.
     public string Run(string serverUrl, params string[] commands)
     {
