@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 using UnityEngine.Events;
 
@@ -16,6 +17,7 @@ public class UIController : MonoBehaviour
 
     public void Show()
     {
+        StopAllCoroutines();
         gameObject.SetActive(true);
         onShow.Invoke();
         onVisionChange.Invoke(false);
@@ -23,8 +25,19 @@ public class UIController : MonoBehaviour
 
     public void Hide()
     {
-        gameObject.SetActive(false);
+        if (gameObject.activeInHierarchy)
+            StartCoroutine(HideAfterAnimation());
+        else
+            gameObject.SetActive(false);
         onHide.Invoke();
         onVisionChange.Invoke(true);
+    }
+
+    // The hide animation plays on unscaled time before the object is switched off, so the panel's own
+    // coroutines can finish what follows a Hide.
+    private IEnumerator HideAfterAnimation()
+    {
+        yield return new WaitForSecondsRealtime(0.3f);
+        gameObject.SetActive(false);
     }
 }

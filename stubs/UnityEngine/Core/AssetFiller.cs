@@ -171,7 +171,24 @@ namespace UnityEngine.StandIn
             Object value = Resources.Exists(key) ? Resources.Load(key, ft) : null;
             // A scene root's asset is made live under the root, as its placeholder would be.
             if (value != null && root != null && !f.Name.EndsWith("Prefab") && (value is GameObject || value is Component))
+            {
                 value = Object.Instantiate(value, root.transform, false);
+                // Its fields given as null that a scene root's type serves point at that root, as in the scene.
+                foreach (GameObject g in Tree(value as GameObject ?? ((Component)value).gameObject))
+                {
+                    foreach (Component c in g.components)
+                    {
+                        foreach (FieldInfo rf in JsonFields.SerializedFields(c.GetType()))
+                        {
+                            foreach (KeyValuePair<string, Object> pair in made)
+                            {
+                                if (rf.GetValue(c) == null && pair.Key.StartsWith("@") && rf.FieldType.IsInstanceOfType(pair.Value))
+                                    rf.SetValue(c, pair.Value);
+                            }
+                        }
+                    }
+                }
+            }
             if (value == null && typeof(ScriptableObject).IsAssignableFrom(ft) && !ft.IsAbstract)
                 value = Resources.Load(ft.Name, ft) ?? ScriptableObject.CreateInstance(ft);
             else if (value == null && ft.Name == "Camera")

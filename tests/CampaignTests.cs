@@ -1,0 +1,133 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+public class CampaignTests
+{
+    static readonly string[] None = { };
+    static readonly string[] Map = { "wait 12", "call MenuSceneController.QuickGoToScreen 7", "wait 1" };
+
+    // Menu, the map, level 0 at the difficulty, Play: then the commands, six seconds into the stage.
+    static string[] Stage(int diff, string[] setup, params string[] more)
+    {
+        var start = new[] { "call MapSceneController.SelectLevel 0", "call LevelPanel.SelectDiff " + diff, "call LevelPanel.Play", "wait 6" };
+        return Map.Concat(setup).Concat(start).Concat(more).ToArray();
+    }
+
+    static string Play(params string[] commands) => GameRun.AfterFirstRun().Run("--server", commands);
+
+    static int Int(string output, string path) => int.Parse(Value(output, path));
+
+    static string Value(string output, string path) => GameRun.Value(output, path);
+
+    [Fact]
+    public void AStageWonOnItsDataSavesTheStarUnlocksTheNextLevelAndPaysItsGold()
+    {
+        string output = Play(Stage(0, None, "scene", "get PlayerPrefsManager.energy", "wait 24",
+            "call FirstTimePopup.Collect", "wait 1", "get PlayerPrefsManager.playerMaxLevel", "get PlayerPrefsManager.gold",
+            "call PlayerPrefsManager.PlayerTotalStar", "call PlayerPrefsManager.GetIntValue DailyPassedEasyStage",
+            "call CampaignSceneController.BackToMap", "wait 2", "screen"));
+        Assert.Contains("> scene\nMainPlay", output);
+        Assert.Equal(19, Int(output, "PlayerPrefsManager.energy"));
+        Assert.Equal(1, Int(output, "PlayerPrefsManager.playerMaxLevel"));
+        Assert.True(Int(output, "PlayerPrefsManager.gold") > 2200, "first-clear reward and collected gold");
+        Assert.Contains("PlayerTotalStar\n1", output);
+        Assert.Contains("DailyPassedEasyStage\n1", output);
+        Assert.Contains("[StarTotal] 1/15", output);
+    }
+
+    [Fact]
+    public void ALockedLevelRefusesWithItsReason()
+    {
+        string output = Play(Map.Concat(new[] { "call MapSceneController.SelectLevel 1", "wait 1",
+            "screen", "call PlayerPrefsManager.set_playerMaxLevel 2", "call MapSceneController.SelectLevel 1", "wait 1", "screen",
+            "get PlayerPrefsManager.selectedLevel" }).ToArray());
+        Assert.Contains("[Description] Clear the previous stage first.", output);
+        Assert.Contains("[Description] You need 1 stars to open this stage.", output);
+        Assert.Equal(0, Int(output, "PlayerPrefsManager.selectedLevel"));
+    }
+
+    [Fact]
+    public void RevivesForDiamondsContinueUpToTheLimitThenTheStageIsLost()
+    {
+        const string die = "call PlayerController.player.Hit 100000";
+        string output = Play(Stage(0, new[] { "call PlayerPrefsManager.AddMoney Diamond 5" },
+            die, "wait 5", "call RescuePopup.PayForLife", "wait 2", "get GameController.gameEnded", "get PlayerController.player.healthPoint",
+            die, "wait 5", "call RescuePopup.PayForLife", "wait 2", die, "wait 5", "get RescuePopup.gameObject.activeSelf",
+            "get PlayerPrefsManager.diamond", "get PlayerPrefsManager.loseContinuous", "get CampaignSceneController.losePanel.gameObject.activeSelf"));
+        Assert.Equal("False", Value(output, "GameController.gameEnded"));
+        Assert.Equal("100", Value(output, "PlayerController.player.healthPoint"));
+        Assert.Equal("False", Value(output, "RescuePopup.gameObject.activeSelf"));
+        Assert.Equal(1, Int(output, "PlayerPrefsManager.diamond"));
+        Assert.Equal(1, Int(output, "PlayerPrefsManager.loseContinuous"));
+        Assert.Equal("True", Value(output, "CampaignSceneController.losePanel.gameObject.activeSelf"));
+    }
+
+    [Fact]
+    public void AReviveTheWalletRefusesRunsOutIntoTheLosePanel()
+    {
+        string output = Play(Stage(0, None, "call PlayerController.player.Hit 100000", "wait 5",
+            "call RescuePopup.PayForLife", "scene", "get CampaignSceneController.allItemShopCanvas.gameObject.activeSelf", "wait 7", "get PlayerPrefsManager.diamond", "get PlayerPrefsManager.loseContinuous",
+            "call PlayerPrefsElite.GetIntArray level_diff_lose_count_0"));
+        Assert.Contains("Not enough Diamond: 2 needed\n> scene\nMainPlay", output);
+        Assert.Equal("True", Value(output, "CampaignSceneController.allItemShopCanvas.gameObject.activeSelf"));
+        Assert.Equal(0, Int(output, "PlayerPrefsManager.diamond"));
+        Assert.Equal(1, Int(output, "PlayerPrefsManager.loseContinuous"));
+        Assert.Contains("level_diff_lose_count_0\n1,0,0", output);
+    }
+
+    // Level data keeps the best score and stars; a hard stage cleared below its health mission is lost
+    // without a revive, and the loss counts only on a difficulty at or above the stars held.
+    [Fact]
+    public void LevelDataKeepsTheBestAndAMissedHealthMissionLosesTheHardStage()
+    {
+        string output = Play(Stage(2, new[] { "get PlayerPrefsManager.playerLevelDataList",
+            "call PlayerPrefsManager.UpdatePlayerLevelData 900 2 0", "call PlayerPrefsManager.UpdatePlayerLevelData 300 1 0",
+            "call PlayerPrefsManager.PlayerTotalStar", "call PlayerPrefsManager.PlayerTotalScore",
+            "call PlayerPrefsManager.IncreasePlayerLevelLoseCount 0 1" }, "call PlayerController.player.Hit 60", "wait 32",
+            "get GameController.killedCount", "get CampaignSceneController.revivedCount", "get PlayerPrefsManager.loseContinuous",
+            "call PlayerPrefsElite.GetIntArray level_diff_lose_count_0"));
+        Assert.Contains("PlayerTotalStar\n2", output);
+        Assert.Contains("PlayerTotalScore\n900", output);
+        Assert.True(Int(output, "GameController.killedCount") >= 3);
+        Assert.Equal(0, Int(output, "CampaignSceneController.revivedCount"));
+        Assert.Equal(1, Int(output, "PlayerPrefsManager.loseContinuous"));
+        Assert.Contains("level_diff_lose_count_0\n0,0,1", output);
+    }
+
+    [Fact]
+    public void TheTutorialScenePlaysTheFirstLevelOnTheFirstRun()
+    {
+        string output = new GameRun().Run("--server", "wait 10", "scene", "get TutController.check_Step_tutorial", "wait 30",
+            "call FirstTimePopup.Collect", "wait 2", "get PlayerPrefsManager.playerMaxLevel");
+        Assert.Contains("> scene\nTutorial", output);
+        Assert.Equal(17, Int(output, "TutController.check_Step_tutorial"));
+        Assert.Equal(1, Int(output, "PlayerPrefsManager.playerMaxLevel"));
+    }
+
+    // Issue 10, item 3: the PvP bot reads its own plane's spec, and its skill unlock stays off the player's plane.
+    [Fact]
+    public void TheBotFliesWithItsOwnSpecAndLeavesThePlayersSkillLocked()
+    {
+        string output = Play("wait 12", "call PlayerPrefsManager.UpdatePlayerPlane 1 2 Available False",
+            "call PlayerPrefsManager.set_pvpRandomBot 1", "call Random.InitState 3", "call MenuSceneController.ChooseEndlessMode", "wait 3",
+            "get PlayerController.AIUnlockSkill", "get PlayerController.AI.planeSpec.currentLevel", "get PlayerController.player.planeSpec.unlockSkill");
+        Assert.Equal("True", Value(output, "PlayerController.AIUnlockSkill"));
+        Assert.Equal(2, Int(output, "PlayerController.AI.planeSpec.currentLevel"));
+        Assert.Equal("False", Value(output, "PlayerController.player.planeSpec.unlockSkill"));
+    }
+
+    // Issue 10, item 8: ceasing fire recalls a bullet stuck to the gun.
+    [Fact]
+    public void CeaseFireRecallsABulletStuckToTheGun()
+    {
+        var gun = new GameObject("Gun").AddComponent<BulletSpawner>();
+        var laser = new GameObject("Laser").AddComponent<Bullet>();
+        laser.stickToGun = true;
+        laser.transform.SetParent(gun.transform);
+        gun.CeaseFire();
+        Engine.Step();
+        Assert.True(laser == null, "the stuck bullet is still there");
+    }
+}
