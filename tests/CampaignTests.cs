@@ -25,7 +25,7 @@ public class CampaignTests
     public void AStageWonOnItsDataSavesTheStarUnlocksTheNextLevelAndPaysItsGold()
     {
         string output = Play(Stage(0, None, "scene", "get PlayerPrefsManager.energy", "wait 24",
-            "call FirstTimePopup.Collect", "wait 1", "get PlayerPrefsManager.playerMaxLevel", "get PlayerPrefsManager.gold",
+            "call FirstTimePopup.Collect", "wait 1", "screen", "get PlayerPrefsManager.playerMaxLevel", "get PlayerPrefsManager.gold",
             "call PlayerPrefsManager.PlayerTotalStar", "call PlayerPrefsManager.GetIntValue DailyPassedEasyStage",
             "call CampaignSceneController.BackToMap", "wait 2", "screen"));
         Assert.Contains("> scene\nMainPlay", output);
@@ -34,6 +34,7 @@ public class CampaignTests
         Assert.True(Int(output, "PlayerPrefsManager.gold") > 2200, "first-clear reward and collected gold");
         Assert.Contains("PlayerTotalStar\n1", output);
         Assert.Contains("DailyPassedEasyStage\n1", output);
+        Assert.Contains("[Stage] STAGE 1: EASY", output);
         Assert.Contains("[StarTotal] 1/15", output);
     }
 
