@@ -33,3 +33,52 @@ public class StartupTests
         Assert.Equal("101,102,103", GameRun.Value(output, "PlayerPrefsManager.campaignVersions"));
     }
 }
+
+public class StartupRuleTests
+{
+    [Fact]
+    public void AValueChangedBehindItsCheckReadsBackAsItsDefault()
+    {
+        var game = GameRun.AfterFirstRun();
+        string prefs = Path.Combine(game.DataDir, "prefs.json");
+        File.WriteAllText(prefs, File.ReadAllText(prefs).Replace("\"player_gold\":2000", "\"player_gold\":99999"));
+        string output = game.Run("--server", "wait 1", "get PlayerPrefsManager.gold");
+        Assert.Equal("0", GameRun.Value(output, "PlayerPrefsManager.gold"));
+    }
+
+    [Fact]
+    public void OutOfDateLevelsAreThoseWhoseSavedVersionDiffersOrIsMissing()
+    {
+        System.Environment.SetEnvironmentVariable("GAME_DATA_DIR", Directory.CreateTempSubdirectory("rules").FullName);
+        PlayerPrefsManager.campaignVersions = new[] { 101, 90, 103, 104 };
+        PlayerPrefsManager.pvpVersions = new[] { 301 };
+        var config = new StageManager { campaign = new[] { 101, 102, 103 }, pvp = new[] { 301, 302, 303 } };
+        Assert.Equal(new[] { 102 }, config.OutOfDateCampaignLevels());
+        Assert.Equal(new[] { 302, 303 }, config.OutOfDatePvPLevels());
+    }
+
+    [Fact]
+    public void AnUpdatePromptHoldsTheStartUntilDismissed()
+    {
+        string data = Directory.CreateTempSubdirectory("server").FullName;
+        foreach (string file in Directory.GetFiles(Path.Combine(System.AppContext.BaseDirectory, "data"), "*", SearchOption.AllDirectories))
+        {
+            string to = Path.Combine(data, Path.GetRelativePath(Path.Combine(System.AppContext.BaseDirectory, "data"), file));
+            Directory.CreateDirectory(Path.GetDirectoryName(to));
+            File.Copy(file, to);
+        }
+        string remote = Path.Combine(data, "remote.json");
+        File.WriteAllText(remote, File.ReadAllText(remote).Replace("\"checkUpdate\": \"false\"", "\"checkUpdate\": \"true\""));
+        var server = StandInServer.Start(0, data);
+        try
+        {
+            string output = GameRun.AfterFirstRun().Run(server.Url, "wait 12", "scene", "click CloseButton", "wait 5", "scene");
+            Assert.Contains("> scene\nSplash", output);
+            Assert.Contains("> scene\nMenu", output);
+        }
+        finally
+        {
+            server.Stop();
+        }
+    }
+}
