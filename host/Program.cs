@@ -13,7 +13,7 @@ static class Program
     {
         ("Splash", new[] { "SplashSceneController", "ZALDATOScripts" }),
         ("Tutorial", new[] { "CampaignSceneController", "TutController" }),
-        ("Menu", new[] { "MenuSceneController" }),
+        ("Menu", new[] { "MenuSceneController", "DailyGiftController", "OnlineGiftController", "AchievementsCheck" }),
         ("MainPlay", new[] { "CampaignSceneController" }),
         ("Endless", new[] { "EndlessSceneController" }),
         ("PvP", new[] { "PvPSceneController" }),
@@ -83,6 +83,12 @@ static class Program
             case "drag":
                 Touch(new Vector2(F(w[1]), F(w[2])), new Vector2(F(w[3]), F(w[4])));
                 break;
+            case "click":
+                Click(w[1], w.Length > 2 ? int.Parse(w[2]) : 0);
+                break;
+            case "pause":
+                Pause(F(w[1]));
+                break;
             case "screen":
                 foreach (GameObject root in Engine.Roots())
                     Screen(root.transform);
@@ -111,6 +117,33 @@ static class Program
             Engine.Step();
         }
         Input.SetTouch(to, TouchPhase.Ended);
+        Engine.Step();
+    }
+
+    // A tap on the n-th active, interactable Button whose object path ends with the given path (EventSystem's part).
+    static void Click(string path, int n)
+    {
+        foreach (UnityEngine.Object o in Engine.FindAll(typeof(Button), false))
+        {
+            Button b = (Button)o;
+            string full = "";
+            for (Transform t = b.transform; t != null; t = t.parent)
+                full = "/" + t.name + full;
+            if (b.enabled && b.interactable && full.EndsWith("/" + path) && n-- == 0)
+            {
+                b.onClick.Invoke();
+                return;
+            }
+        }
+        Console.WriteLine("Error: no button " + path);
+    }
+
+    // The app in the background for that long: paused, the server stand-in's clock moved on, resumed, one frame.
+    static void Pause(float seconds)
+    {
+        Engine.ApplicationPause(true);
+        StandInServer.ClockAhead += TimeSpan.FromSeconds(seconds);
+        Engine.ApplicationPause(false);
         Engine.Step();
     }
 

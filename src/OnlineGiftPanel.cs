@@ -15,8 +15,10 @@ public class OnlineGiftPanel : MonoBehaviour
     public void ReceiveOnlineReward(int index)
     {
         OnlineGift gift = SingletonScriptableObject<DataManager>.Instance.onlineGifts[index];
-        PlayerPrefsManager.AddMoney(gift.reward, 1);
         int[] arr = PlayerPrefsManager.receivedOnlineReward;
+        if (arr[index] > 0)
+            return;
+        PlayerPrefsManager.AddMoney(gift.reward, 1);
         arr[index] = 1;
         PlayerPrefsManager.receivedOnlineReward = arr;
     }

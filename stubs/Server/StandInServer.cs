@@ -21,6 +21,9 @@ public class StandInServer
 
     public string Url { get; private set; }
 
+    // How far the clock runs ahead of the machine's (the host's `pause` moves it on).
+    public static TimeSpan ClockAhead;
+
     StandInServer(int port, string dataDir)
     {
         this.dataDir = dataDir;
@@ -79,7 +82,7 @@ public class StandInServer
         try
         {
             if (request.HttpMethod == "GET" && path == "/timestamp")
-                body = "{\"timestamp\":" + DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + "}";
+                body = "{\"timestamp\":" + (DateTimeOffset.UtcNow + ClockAhead).ToUnixTimeMilliseconds() + "}";
             else if (request.HttpMethod == "GET" && LevelUpdate.IsMatch(path))
                 body = Levels(request.QueryString["ids"] ?? string.Empty);
             else if (request.HttpMethod == "GET" && Remote.IsMatch(path))
