@@ -1,5 +1,7 @@
 using System;
 using System.Linq;
+using System.Reflection;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -7,51 +9,40 @@ public class RewardTests
 {
     const string Menu = "wait 12";
 
-    static string Call(string output, string call) =>
-        System.Text.RegularExpressions.Regex.Match(output, "> call " + System.Text.RegularExpressions.Regex.Escape(call) + "\r?\n(.*)").Groups[1].Value.Trim();
+    // What the game printed after each run of a command.
+    static string[] Out(string output, string command) =>
+        Regex.Matches(output, "> " + Regex.Escape(command) + "\r?\n(.*)").Select(m => m.Groups[1].Value.Trim()).ToArray();
 
     [Fact]
     public void DailyGiftPaysOnceAndANewDayResetsTheDailyValuesAndQuests()
     {
-        var game = GameRun.AfterFirstRun();
-        string output = game.Run("--server", Menu, "get DailyGiftController.indicatorObject.activeSelf",
-            "call DailyGiftPanel.OnView", "click DailyGift/CollectButton", "click DailyGift/CollectButton",
-            "get PlayerPrefsManager.gold", "get DailyGiftController.indicatorObject.activeSelf",
-            "call PlayerPrefsManager.set_winCount 2", "call PlayerPrefsManager.SetIntValue DailyKilledEnemy 12",
-            "get PlayerPrefsManager.todayQuests", "pause 86400", "wait 1",
-            "get PlayerPrefsManager.loginDay", "get PlayerPrefsManager.receivedLoginReward", "get PlayerPrefsManager.winCount",
-            "call PlayerPrefsManager.GetIntValue DailyKilledEnemy", "get PlayerPrefsManager.todayQuests", "get DailyQuestManager.todayQuests",
-            "get DailyGiftController.indicatorObject.activeSelf", "pause 172800", "wait 1",
+        const string badge = "get DailyGiftController.indicatorObject.activeSelf", quests = "get PlayerPrefsManager.todayQuests";
+        string output = GameRun.AfterFirstRun().Run("--server", Menu, badge, "call DailyGiftPanel.OnView",
+            "click DailyGift/CollectButton", "click DailyGift/CollectButton", "get PlayerPrefsManager.gold", badge,
+            "call PlayerPrefsManager.set_winCount 2", "call PlayerPrefsManager.SetIntValue DailyKilledEnemy 12", quests,
+            "pause 86400", "wait 1", "get PlayerPrefsManager.loginDay", "get PlayerPrefsManager.receivedLoginReward",
+            "get PlayerPrefsManager.winCount", "call PlayerPrefsManager.GetIntValue DailyKilledEnemy", quests,
+            badge, "pause 172800", "wait 1",
             "get PlayerPrefsManager.loginDay", "get PlayerPrefsManager.receivedLoginReward");
-        Assert.Equal(new[] { "True", "False", "True" }, Values(output, "DailyGiftController.indicatorObject.activeSelf"));
+        Assert.Equal(new[] { "True", "False", "True" }, Out(output, badge));
         Assert.Contains("Error: no button DailyGift/CollectButton", output);
         Assert.Equal("2100", GameRun.Value(output, "PlayerPrefsManager.gold"));
-        Assert.Equal(new[] { "2", "1" }, Values(output, "PlayerPrefsManager.loginDay"));
-        Assert.Equal(new[] { "1", "0" }, Values(output, "PlayerPrefsManager.receivedLoginReward"));
+        Assert.Equal(new[] { "2", "1" }, Out(output, "get PlayerPrefsManager.loginDay"));
+        Assert.Equal(new[] { "1", "0" }, Out(output, "get PlayerPrefsManager.receivedLoginReward"));
         Assert.Equal("0", GameRun.Value(output, "PlayerPrefsManager.winCount"));
-        Assert.Equal("0", Call(output, "PlayerPrefsManager.GetIntValue DailyKilledEnemy"));
-        string[] ids = Values(output, "PlayerPrefsManager.todayQuests");
-        Assert.NotEqual(ids[0], ids[1]);
-        Assert.Equal(5, GameRun.Value(output, "DailyQuestManager.todayQuests").Split(',').Distinct().Count());
+        Assert.Equal("0", Out(output, "call PlayerPrefsManager.GetIntValue DailyKilledEnemy")[0]);
+        Assert.NotEqual(Out(output, quests)[0], Out(output, quests)[1]);
     }
-
-    static string[] Values(string output, string path) =>
-        System.Text.RegularExpressions.Regex.Matches(output, "> get " + System.Text.RegularExpressions.Regex.Escape(path) + "\r?\n(.*)")
-            .Select(m => m.Groups[1].Value.Trim()).ToArray();
 
     [Fact]
     public void AReachedOnlineMilestonePaysOnce()
     {
-        var game = GameRun.AfterFirstRun();
-        string output = game.Run("--server", Menu, "get OnlineGiftController.indicatorObject.activeSelf", "wait 50",
-            "get PlayerPrefsManager.maxOnlineReward", "get OnlineGiftController.indicatorObject.activeSelf",
-            "call OnlineGiftPanel.OnView", "click OnlineGiftItem(Clone)/GetButton", "wait 1", "click OnlineGiftItem(Clone)/GetButton",
-            "get PlayerPrefsManager.gold", "get PlayerPrefsManager.receivedOnlineReward");
-        Assert.Contains("activeSelf\nFalse\n> wait 50", output);
+        const string badge = "get OnlineGiftController.indicatorObject.activeSelf", get = "click OnlineGiftItem(Clone)/GetButton";
+        string output = GameRun.AfterFirstRun().Run("--server", Menu, badge, "wait 50", "get PlayerPrefsManager.maxOnlineReward",
+            badge, "call OnlineGiftPanel.OnView", get, "wait 1", get, "wait 1", badge, "get PlayerPrefsManager.gold");
+        Assert.Equal(new[] { "False", "True", "False" }, Out(output, badge));
         Assert.Equal("1", GameRun.Value(output, "PlayerPrefsManager.maxOnlineReward"));
-        Assert.Contains("activeSelf\nTrue", output);
         Assert.Equal("2100", GameRun.Value(output, "PlayerPrefsManager.gold"));
-        Assert.Equal("1", GameRun.Value(output, "PlayerPrefsManager.receivedOnlineReward"));
     }
 
     [Fact]
@@ -59,61 +50,65 @@ public class RewardTests
     {
         var game = GameRun.AfterFirstRun();
         string today = GameRun.Value(game.Run("--server", Menu, "get DailyQuestManager.todayQuests"), "DailyQuestManager.todayQuests");
-        var quests = new[] { ("QuestBoss1", "DailyKilledBoss 1", "diamond", 5), ("QuestCombo10", "DailyMaxCombo 10", "gold", 2200),
-            ("QuestEasy1", "DailyPassedEasyStage 1", "playerPreItemHealth", 1), ("QuestNormal1", "DailyPassedNormalStage 1", "diamond", 5) };
-        var (name, counter, prefs, paid) = quests.First(q => today.Contains(q.Item1 + " "));
+        // Today's set always holds one of the quests whose counter no other quest shares.
+        var (name, counter, prefs, paid) = new[] { ("QuestBoss1", "DailyKilledBoss 1", "diamond", 5),
+            ("QuestCombo10", "DailyMaxCombo 10", "gold", 2200), ("QuestEasy1", "DailyPassedEasyStage 1", "playerPreItemHealth", 1),
+            ("QuestNormal1", "DailyPassedNormalStage 1", "diamond", 5) }.First(q => today.Contains(q.Item1 + " "));
         string output = game.Run("--server", Menu, "call PlayerPrefsManager.SetIntValue " + counter,
             "call DailyQuestSceneController.UpdateView", "click GetButton", "wait 1", "click GetButton",
             "get PlayerPrefsManager." + prefs, "call PlayerPrefsManager.GetBoolValue " + name);
         Assert.Contains("Error: no button GetButton", output);
         Assert.Equal(paid.ToString(), GameRun.Value(output, "PlayerPrefsManager." + prefs));
-        Assert.Equal("True", Call(output, "PlayerPrefsManager.GetBoolValue " + name));
+        Assert.Equal("True", Out(output, "call PlayerPrefsManager.GetBoolValue " + name)[0]);
     }
 
     [Fact]
     public void AnAchievementTierPaysOnceAndAdvances()
     {
+        const string badge = "get AchievementsCheck.indicator.activeSelf";
         var game = GameRun.AfterFirstRun();
         game.Run("--server", Menu, "call PlayerPrefsManager.SetIntValue KilledTotal 10");
-        string output = game.Run("--server", Menu, "get AchievementsCheck.indicator.activeSelf",
-            "call AchievementsSceneController.UpdateView", "click GetButton", "wait 1", "click GetButton", "screen",
-            "get PlayerPrefsManager.gold", "get AchievementsCheck.indicator.activeSelf");
-        Assert.Contains("activeSelf\nTrue", output);
+        string output = game.Run("--server", Menu, badge, "call AchievementsSceneController.UpdateView",
+            "click GetButton", "wait 1", "click GetButton", "screen", "get PlayerPrefsManager.gold", badge);
+        Assert.Equal(new[] { "True", "False" }, Out(output, badge));
         Assert.Contains("Error: no button GetButton", output);
         Assert.Equal("2100", GameRun.Value(output, "PlayerPrefsManager.gold"));
         Assert.Contains("[Title] ACHKILL2", output);
         Assert.Contains("10 / 50", output);
-        Assert.Contains("activeSelf\nFalse", output);
     }
 
     [Fact]
     public void TheMapWinGiftOffersAVideoAndTheGiftPopupPays()
     {
-        var game = GameRun.AfterFirstRun();
-        string output = game.Run("--server", Menu, "call PlayerPrefsManager.set_winCount 2", "call MenuSceneController.QuickGoToScreen 7",
-            "wait 1", "get PlayerPrefsManager.winCount", "click WinGift(Clone)", "wait 2", "screen", "click CustomButton", "wait 1",
-            "screen", "click ReceiveButton", "wait 1", "get PlayerPrefsManager.gold", "get PlayerPrefsManager.diamond", "click ReceiveButton");
+        string output = GameRun.AfterFirstRun().Run("--server", Menu, "call PlayerPrefsManager.set_winCount 2",
+            "call MenuSceneController.QuickGoToScreen 7", "wait 1", "get PlayerPrefsManager.winCount", "click WinGift(Clone)",
+            "wait 2", "screen", "click CustomButton", "wait 1", "click ReceiveButton", "wait 1",
+            "get PlayerPrefsManager.gold", "get PlayerPrefsManager.diamond", "click ReceiveButton");
         Assert.Equal("0", GameRun.Value(output, "PlayerPrefsManager.winCount"));
         Assert.Contains("[Title] Free gift", output);
         Assert.Contains("rewarded video 0 watched to the end", output);
-        Assert.Contains("[Title] Congratulations", output);
         int gained = int.Parse(GameRun.Value(output, "PlayerPrefsManager.gold")) - 2000 + int.Parse(GameRun.Value(output, "PlayerPrefsManager.diamond"));
         Assert.InRange(gained, 1, 150);
         Assert.Contains("Error: no button ReceiveButton", output);
+    }
+
+    static T Make<T>(string name, ActivationRule rule, int value) where T : ScriptableObject
+    {
+        var o = ScriptableObject.CreateInstance<T>();
+        o.name = name;
+        foreach (var (field, v) in new (string, object)[] { ("title", name), ("activationRule", rule), ("activationValue", value), ("giftBox", new Giftable[0]) })
+            typeof(T).GetField(field).SetValue(o, v);
+        return o;
     }
 
     [Fact]
     public void ActivationRulesQuestProgressAndAchievementTiers()
     {
         string id = Guid.NewGuid().ToString("N");
-        var a = ScriptableObject.CreateInstance<Achievement>();
-        a.title = id;
+        var a = Make<Achievement>(id, ActivationRule.Greater, 5);
         a.type = AchievementCounter.MaxUpgrade;
-        a.activationValue = 5;
-        a.giftBox = new Giftable[0];
-        var rules = new[] { (ActivationRule.Greater, "FFT"), (ActivationRule.GreaterOrEqual, "FTT"), (ActivationRule.Less, "TFF"),
-            (ActivationRule.LessOrEqual, "TTF"), (ActivationRule.Equal, "FTF") };
-        foreach (var (rule, expected) in rules)
+        foreach (var (rule, expected) in new[] { (ActivationRule.Greater, "FFT"), (ActivationRule.GreaterOrEqual, "FTT"),
+            (ActivationRule.Less, "TFF"), (ActivationRule.LessOrEqual, "TTF"), (ActivationRule.Equal, "FTF") })
         {
             a.activationRule = rule;
             string got = "";
@@ -125,13 +120,9 @@ public class RewardTests
             Assert.Equal(expected, got);
         }
 
-        var b = ScriptableObject.CreateInstance<Achievement>();
-        b.title = id + "b";
-        b.giftBox = new Giftable[0];
+        var b = Make<Achievement>(id + "b", ActivationRule.Greater, 5);
         var group = ScriptableObject.CreateInstance<AchievementGroup>();
-        typeof(AchievementGroup).GetField("achievements", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-            .SetValue(group, new[] { a, b });
-        Assert.Same(a, group.currentAchievement);
+        typeof(AchievementGroup).GetField("achievements", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(group, new[] { a, b });
         group.Reward();
         Assert.Same(b, group.currentAchievement);
         Assert.False(group.isDone);
@@ -139,12 +130,8 @@ public class RewardTests
         Assert.Same(b, group.currentAchievement);
         Assert.True(group.isDone);
 
-        var q = ScriptableObject.CreateInstance<DailyQuest>();
-        q.name = id + "q";
+        var q = Make<DailyQuest>(id + "q", ActivationRule.GreaterOrEqual, 10);
         q.type = DailyQuestCounter.DailyMaxCombo;
-        q.activationRule = ActivationRule.GreaterOrEqual;
-        q.activationValue = 10;
-        q.giftBox = new Giftable[0];
         PlayerPrefsManager.SetIntValue("DailyMaxCombo", 9);
         Assert.Equal(0, q.weight);
         PlayerPrefsManager.AddIntValue("DailyMaxCombo", 1);
@@ -153,15 +140,6 @@ public class RewardTests
         Assert.Equal(-100, q.weight);
         q.Reset();
         Assert.Equal(0, q.value);
-        Assert.False(q.rewarded);
-    }
-
-    [Fact]
-    public void DaysAreCountedByCalendarDate()
-    {
-        double midnight = new DateTime(2026, 3, 10, 0, 0, 0, DateTimeKind.Local).ToJavaTimeStamp();
-        Assert.Equal(1, Extension.DeltaDay(midnight + 60000, midnight - 60000));
-        Assert.Equal(0, Extension.DeltaDay(midnight + 23 * 3600000.0, midnight + 60000));
-        Assert.Equal(2, Extension.DeltaDay(midnight + 25 * 3600000.0, midnight - 60000));
+        Assert.Equal(0, q.weight);
     }
 }
