@@ -93,9 +93,6 @@ static class Program
                 foreach (GameObject root in Engine.Roots())
                     Screen(root.transform);
                 break;
-            case "click":
-                Click(w[1]);
-                break;
             case "call":
                 Call(w);
                 break;
@@ -107,24 +104,6 @@ static class Program
                 break;
         }
         return true;
-    }
-
-    // A tap on the live, active button of that object's name, as the player would make it.
-    static void Click(string name)
-    {
-        foreach (GameObject root in Engine.Roots())
-        {
-            foreach (Button button in root.GetComponentsInChildren<Button>())
-            {
-                if (button.name == name && button.interactable)
-                {
-                    button.onClick.Invoke();
-                    Engine.Step();
-                    return;
-                }
-            }
-        }
-        Console.WriteLine("Error: no button " + name);
     }
 
     static void Touch(Vector2 from, Vector2 to)
