@@ -83,6 +83,9 @@ static class Program
             case "drag":
                 Touch(new Vector2(F(w[1]), F(w[2])), new Vector2(F(w[3]), F(w[4])));
                 break;
+            case "click":
+                Click(w[1], w.Length > 2 ? int.Parse(w[2]) : 0);
+                break;
             case "screen":
                 foreach (GameObject root in Engine.Roots())
                     Screen(root.transform);
@@ -112,6 +115,24 @@ static class Program
         }
         Input.SetTouch(to, TouchPhase.Ended);
         Engine.Step();
+    }
+
+    // A tap on the n-th active, interactable Button whose object path ends with the given path (EventSystem's part).
+    static void Click(string path, int n)
+    {
+        foreach (UnityEngine.Object o in Engine.FindAll(typeof(Button), false))
+        {
+            Button b = (Button)o;
+            string full = "";
+            for (Transform t = b.transform; t != null; t = t.parent)
+                full = "/" + t.name + full;
+            if (b.enabled && b.interactable && full.EndsWith("/" + path) && n-- == 0)
+            {
+                b.onClick.Invoke();
+                return;
+            }
+        }
+        Console.WriteLine("Error: no button " + path);
     }
 
     static void Screen(Transform t)

@@ -62,7 +62,7 @@ public class PreItemController : MonoBehaviour
                 total = PlayerPrefsManager.playerPreItemSkill;
                 break;
         }
-        stockButton.GetComponentInChildren<Text>().text = total.ToString();
+        stockButton.GetComponentInChildren<Text>(true).text = total.ToString();
         UpdateButton(false);
     }
 

@@ -20,5 +20,20 @@ public class PreItemPack : MonoBehaviour
 
     public void BuyItem()
     {
+        GameCurrency price = preItem.price;
+        PlayerWallet.RequestBalance(price.type, price.value * quantity, GetComponentInParent<SceneController>(), (bool isAllowed) =>
+        {
+            if (isAllowed == false)
+                return;
+
+            PlayerPrefsManager.AddMoney(price, -quantity);
+            GameAnalytics.Instance.LogSpentVirtualCurrency("buy_pre_item", price.type.ToString(), price.value * quantity);
+            switch (preItem.type)
+            {
+                case PreItemType.Damange: PlayerPrefsManager.playerPreItemAmmo += quantity; break;
+                case PreItemType.Health: PlayerPrefsManager.playerPreItemHealth += quantity; break;
+                case PreItemType.Skill: PlayerPrefsManager.playerPreItemSkill += quantity; break;
+            }
+        });
     }
 }
