@@ -77,6 +77,9 @@ static class Program
                 Input.PressKey(KeyCode.Escape);
                 Engine.Step();
                 break;
+            case "network":
+                Application.internetReachability = w[1] == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
+                break;
             case "touch":
                 Touch(new Vector2(F(w[1]), F(w[2])), new Vector2(F(w[1]), F(w[2])));
                 break;
@@ -125,7 +128,7 @@ static class Program
             Screen(t.GetChild(i));
     }
 
-    // "Class.member[.member...]": the live object of the class, else the class's statics.
+    // "Class.member[.member...]": the live object of the class, else the class's statics; a number indexes a list.
     static (Type type, object target, string member) Resolve(string path)
     {
         int dot = path.IndexOf('.');
@@ -144,6 +147,8 @@ static class Program
 
     static object Member(Type type, object target, string name)
     {
+        if (int.TryParse(name, out int index) && target is System.Collections.IList list)
+            return list[index];
         BindingFlags flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance | BindingFlags.FlattenHierarchy;
         PropertyInfo p = type.GetProperty(name, flags);
         if (p != null)

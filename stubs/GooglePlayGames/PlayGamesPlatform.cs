@@ -1,4 +1,4 @@
-// Stand-in for Google Play Games (GooglePlayGames.PlayGamesPlatform): a local player signs in; scores are kept in a file under persistentDataPath.
+// Stand-in for Google Play Games (GooglePlayGames.PlayGamesPlatform): a local player signs in when online (network on, server stand-in answering); scores are kept in a file under persistentDataPath.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -19,12 +19,30 @@ namespace GooglePlayGames
         public static PlayGamesPlatform Instance { get { return instance ?? (instance = new PlayGamesPlatform()); } }
 
         readonly PlayGamesLocalUser user;
-        // Play Games signs the device's player in by itself; SignOut holds that off until Authenticate.
+        // Play Games signs the device's player in by itself when online; SignOut holds that off until Authenticate.
         bool signedOut;
 
         PlayGamesPlatform()
         {
             user = new PlayGamesLocalUser(this);
+            signedOut = !Online();
+        }
+
+        // Signing in needs Google's servers: here the server stand-in at GAME_SERVER_URL must answer.
+        static bool Online()
+        {
+            string server = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
+            if (Application.internetReachability == NetworkReachability.NotReachable || string.IsNullOrEmpty(server) || !Uri.TryCreate(server, UriKind.Absolute, out Uri uri))
+                return false;
+            try
+            {
+                using var client = new System.Net.Sockets.TcpClient();
+                return client.ConnectAsync(uri.Host, uri.Port).Wait(2000);
+            }
+            catch (AggregateException)
+            {
+                return false;
+            }
         }
 
         public ILocalUser localUser { get { return user; } }
@@ -42,6 +60,12 @@ namespace GooglePlayGames
 
         public void Authenticate(Action<bool> callback)
         {
+            if (!Online())
+            {
+                Log("sign-in failed: offline");
+                callback?.Invoke(false);
+                return;
+            }
             signedOut = false;
             Log("signed in as " + PlayerName);
             callback?.Invoke(true);

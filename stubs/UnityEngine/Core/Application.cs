@@ -27,7 +27,8 @@ namespace UnityEngine
 
         public static RuntimePlatform platform => RuntimePlatform.Android;
 
-        public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
+        // The device's network; the host's `network off` takes it away.
+        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 
         public static int targetFrameRate { get; set; } = -1;
         public static string version { get; } = "1.0";

@@ -51,6 +51,12 @@ namespace UnityEngine.Networking
             using var cts = new CancellationTokenSource();
             if (timeoutSeconds > 0)
                 cts.CancelAfter(TimeSpan.FromSeconds(timeoutSeconds));
+            if (Application.internetReachability == NetworkReachability.NotReachable)
+            {
+                Fail("Cannot resolve destination host");
+                done = true;
+                return;
+            }
             try
             {
                 var request = new HttpRequestMessage(new HttpMethod(method), ServerSetting.Rewrite(url));
