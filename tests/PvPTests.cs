@@ -5,10 +5,11 @@ using Xunit;
 // Jobs 22 and 25: PvP against the bot (menu, bet, match, result) and the Rank screen.
 public class PvPTests
 {
-    const string Bet500 = "call PvPMenuPopup.buttons.0.onClick.Invoke";
-
-    // Menu, PvP menu, the 500 gold bet; the match search and countdown load "PvP" and the planes come in.
-    static readonly string[] Match = { "wait 12", "call MenuSceneController.QuickGoToScreen 9", "wait 1", Bet500, "wait 18" };
+    // The 500 gold bet button; the seed makes the bot search last 1 s, so "PvP" loads 5 s later.
+    const string Bet500 = "call Random.InitState 14\ncall PvPMenuPopup.buttons.0.onClick.Invoke";
+    static readonly string[] Menu = { "wait 12", "call MenuSceneController.QuickGoToScreen 9", "wait 1" };
+    // Menu, PvP menu, the bet; search and countdown load "PvP" and the planes come in.
+    static readonly string[] Match = { Menu[0], Menu[1], Menu[2], Bet500, "wait 9" };
     // A bullet's hit on the bot / the player, then the end sequence (4 s) and the end popup.
     const string BotDies = "call PlayerController.AI.Hit 100000", PlayerDies = "call PlayerController.player.Hit 100000";
     static readonly string[] Back = { "wait 6", "call PvPSceneController.Back", "wait 1" };
@@ -22,43 +23,45 @@ public class PvPTests
     }
 
     [Fact]
-    public void WonMatchesPayTwiceTheBetAndRaiseStreakAndPoints()
+    public void WonMatchPaysTwiceTheBetAndRaisesStreakAndPoints()
     {
         string output = Play(Match, new[] { "scene", BotDies, "wait 6", "get PvPSceneController.endPopup.resultText.text",
-            "get PlayerPrefsManager.gold", "call PvPSceneController.Back", "wait 1", Bet500, "wait 18", BotDies, "wait 6",
-            "get PvPSceneController.endPopup.matchPointText.text", "get PlayerPrefsManager.pvpWinStreak" }, Back,
-            new[] { "scene", "get PlayerPrefsManager.gold", "get PvPStatsPopup.pvpPointText.text", "get PvPStatsPopup.winText.text" });
+            "get PlayerPrefsManager.gold", "get PlayerPrefsManager.pvpWinStreak" }, Back,
+            new[] { "scene", "get PvPStatsPopup.pvpPointText.text", "get PvPStatsPopup.winText.text" });
         Assert.Contains("> scene\nPvP", output);
         Assert.Equal("VICTORY", GameRun.Value(output, "PvPSceneController.endPopup.resultText.text"));
-        Assert.Contains("> get PlayerPrefsManager.gold\n2500", output);
-        Assert.Equal("+4", GameRun.Value(output, "PvPSceneController.endPopup.matchPointText.text"));
-        Assert.Equal("2", GameRun.Value(output, "PlayerPrefsManager.pvpWinStreak"));
+        Assert.Equal("2500", GameRun.Value(output, "PlayerPrefsManager.gold"));
+        Assert.Equal("1", GameRun.Value(output, "PlayerPrefsManager.pvpWinStreak"));
+        Assert.Contains("score 3 reported to YOUR_ANDROID_PVP_LEADERBOARD_ID", output);
         Assert.Contains("> scene\nMenu", output);
-        Assert.Contains("> get PlayerPrefsManager.gold\n3000", output);
-        Assert.Contains("score 7 reported to YOUR_ANDROID_PVP_LEADERBOARD_ID", output);
-        Assert.Equal("7", GameRun.Value(output, "PvPStatsPopup.pvpPointText.text"));
-        Assert.Equal("2", GameRun.Value(output, "PvPStatsPopup.winText.text"));
+        Assert.Equal("3", GameRun.Value(output, "PvPStatsPopup.pvpPointText.text"));
+        Assert.Equal("1", GameRun.Value(output, "PvPStatsPopup.winText.text"));
     }
 
     [Fact]
-    public void LostMatchResetsTheStreakButNotTheBestStreak()
+    public void LostMatchResetsTheStreakAndTheBestStreakNeverLowers()
     {
-        string output = Play(Match, new[] { BotDies }, Back, new[] { Bet500, "wait 18", PlayerDies, "wait 6",
-            "get PvPSceneController.endPopup.resultText.text", "get PlayerPrefsManager.pvpWinStreak",
+        string output = Play(Match, new[] { BotDies }, Back, new[] { Bet500, "wait 9", BotDies }, Back,
+            new[] { Bet500, "wait 9", PlayerDies, "wait 6", "get PvPSceneController.endPopup.resultText.text",
+            "get PlayerPrefsManager.pvpWinStreak" }, Back, new[] { Bet500, "wait 9", BotDies, "wait 6",
+            "get PvPSceneController.endPopup.matchPointText.text", "get PvPSceneController.endPopup.winStreakText.text",
             "get PlayerPrefsManager.pvpBestWinStreak", "get PlayerPrefsManager.pvpLoseCount", "get PlayerPrefsManager.gold" });
+        Assert.Contains("score 7 reported to YOUR_ANDROID_PVP_LEADERBOARD_ID", output);
         Assert.Equal("DEFEAT", GameRun.Value(output, "PvPSceneController.endPopup.resultText.text"));
         Assert.Equal("0", GameRun.Value(output, "PlayerPrefsManager.pvpWinStreak"));
-        Assert.Equal("1", GameRun.Value(output, "PlayerPrefsManager.pvpBestWinStreak"));
+        Assert.Equal("+3", GameRun.Value(output, "PvPSceneController.endPopup.matchPointText.text"));
+        Assert.Equal("1", GameRun.Value(output, "PvPSceneController.endPopup.winStreakText.text"));
+        Assert.Equal("2", GameRun.Value(output, "PlayerPrefsManager.pvpBestWinStreak"));
         Assert.Equal("1", GameRun.Value(output, "PlayerPrefsManager.pvpLoseCount"));
-        Assert.Equal("2000", GameRun.Value(output, "PlayerPrefsManager.gold"));
-        Assert.Contains("score 3 reported to YOUR_ANDROID_PVP_LEADERBOARD_ID (best 3)", output);
+        Assert.Equal("3000", GameRun.Value(output, "PlayerPrefsManager.gold"));
+        Assert.Contains("score 10 reported to YOUR_ANDROID_PVP_LEADERBOARD_ID (best 10)", output);
     }
 
     [Fact]
     public void WavesEndingOnEqualScoresIsADrawPayingHalfTheBet()
     {
         // The spawner's end (GameController.EndGame(false)) right after the planes come in, before anyone scores.
-        string output = Play(new[] { "wait 12", "call MenuSceneController.QuickGoToScreen 9", "wait 1", Bet500, "wait 6",
+        string output = Play(Menu, new[] { Bet500, "wait 6",
             "call PvPSceneController.FinishGame False", "wait 10", "get PvPSceneController.endPopup.resultText.text",
             "get PlayerPrefsManager.pvpDrawCount", "get PlayerPrefsManager.gold" });
         Assert.Equal("DRAW", GameRun.Value(output, "PvPSceneController.endPopup.resultText.text"));
@@ -70,7 +73,7 @@ public class PvPTests
     [Fact]
     public void BetNeedsTheMoneyElseOpensTheShop()
     {
-        string output = Play(new[] { "wait 12", "call MenuSceneController.QuickGoToScreen 9", "wait 1",
+        string output = Play(Menu, new[] {
             "call PvPMenuPopup.buttons.2.onClick.Invoke", "wait 12", "scene", "get PlayerPrefsManager.gold",
             "get PlayerPrefsManager.pvpBet.value", "get AllItemShopController.gameObject.activeInHierarchy" });
         Assert.Contains("Not enough Diamond: 10 needed", output);
@@ -84,13 +87,13 @@ public class PvPTests
     public void PvPMenuNeedsTheNetworkAndPlayGamesSignIn()
     {
         var game = GameRun.AfterFirstRun();
-        string output = game.Run(null, "wait 12", "call MenuSceneController.QuickGoToScreen 9", "wait 1", "screen",
+        string output = game.Run(null, "wait 12", Menu[1], "wait 1", "screen",
             "get PvPMenuPopup.buttons.0.interactable", "get PvPStatsPopup.nameText.text");
         Assert.Contains("You need to connect to Google Play Games to use this feature", output);
         Assert.Equal("False", GameRun.Value(output, "PvPMenuPopup.buttons.0.interactable"));
         Assert.Equal("-", GameRun.Value(output, "PvPStatsPopup.nameText.text"));
 
-        output = game.Run("--server", "wait 12", "network off", "call MenuSceneController.QuickGoToScreen 9", "wait 1",
+        output = game.Run("--server", "wait 12", "network off", Menu[1], "wait 1",
             "screen", "call InfoPopup.closeButton.onClick.Invoke", "get PvPMenuPopup.gameObject.activeSelf");
         Assert.Contains("[Description] No internet connection.", output);
         Assert.Equal("False", GameRun.Value(output, "PvPMenuPopup.gameObject.activeSelf"));
