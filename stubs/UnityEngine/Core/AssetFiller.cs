@@ -147,10 +147,10 @@ namespace UnityEngine.StandIn
         }
 
         // A scene's own root or a live object kept across scenes (SoundManager, ...) serves a field of its type;
-        // a plain GameObject or Transform field gets its own object.
+        // engine types (Transform, Text, ...) never: each such field gets its own object.
         static Object Existing(Type ft, Dictionary<string, Object> made)
         {
-            if (ft == typeof(GameObject) || typeof(Transform).IsAssignableFrom(ft))
+            if (ft.Assembly == typeof(Object).Assembly)
                 return null;
             foreach (KeyValuePair<string, Object> pair in made)
             {
