@@ -18,6 +18,8 @@ static class Program
         ("Endless", new[] { "EndlessSceneController" }),
         ("PvP", new[] { "PvPSceneController" }),
         ("TryOut", new[] { "TryOutSceneController" }),
+        // The ad SDK's demo scene (its SDK menu, ads, cross-promotion canvas and house banner).
+        ("DemoEx", new[] { "DemoEx", "AdmobAds", "ZALDATOUnityAds" }),
     };
 
     // Objects that live across scenes (their classes keep a static instance and mark themselves DontDestroyOnLoad).
@@ -34,6 +36,8 @@ static class Program
             Engine.RegisterScene(name, Array.ConvertAll(roots, Find));
         foreach (string p in Persistent)
             Engine.CreatePersistent(Find(p));
+        // The analytics holder's object carries its Google Analytics component, as in the game's scene.
+        GoogleAnalyticManager.Instance.gameObject.AddComponent<GoogleAnalyticsV4>();
         Engine.LoadScene("Splash");
         Engine.Step();
         string line;
@@ -125,12 +129,14 @@ static class Program
             Screen(t.GetChild(i));
     }
 
-    // "Class.member[.member...]": the live object of the class, else the class's statics.
+    // "Class.member[.member...]" ("Namespace.Class.member..." too): the live object of the class, else the class's statics.
     static (Type type, object target, string member) Resolve(string path)
     {
         int dot = path.IndexOf('.');
+        if (TypeFinder.Find(path.Substring(0, dot)) == null)
+            dot = path.IndexOf('.', dot + 1);
         Type type = Find(path.Substring(0, dot));
-        object target = Engine.FindLive(type.Name);
+        object target = Engine.FindLive(type.FullName);
         if (target != null && target.GetType() != type && !type.IsInstanceOfType(target))
             target = null;
         string[] parts = path.Substring(dot + 1).Split('.');

@@ -57,7 +57,7 @@ public class IconGameController : MonoBehaviour
             icons[i].SetActive(true);
             dp_.adIds.Add(item.id);
         }
-
+        StartCoroutine(ActionImpresstion());
     }
 
     public void Start()

@@ -39,3 +39,63 @@ public class InviteTests
         Assert.DoesNotContain("You already invited", output);
     }
 }
+
+public class AnalyticsTests
+{
+    [Fact]
+    public void ScreensAndEventsReachTheAnalyticsLogsWithTheirValues()
+    {
+        string output = GameRun.AfterFirstRun().Run("--server", "wait 12", "call MenuSceneController.QuickGoToScreen 2",
+            "call MenuSceneController.QuickGoToScreen 6", "call MenuSceneController.rankCanvas.Hide",
+            "call SettingsPopup.ToggleMusic true", "call SettingsPopup.ShareFB");
+        Assert.Contains("[GoogleAnalytics] screen PlaneShop\n> call MenuSceneController.QuickGoToScreen 6\n[GoogleAnalytics] screen Rank", output);
+        Assert.Contains("> call MenuSceneController.rankCanvas.Hide\n[GoogleAnalytics] screen PlaneShop", output);
+        Assert.Contains("[Facebook] event tap_button {\"button_name\":\"Music OFF Button\",\"button_screen\":\"Settings Screen\"}", output);
+        Assert.Contains("[Firebase] event tap_button button_name=Music OFF Button, button_screen=Settings Screen", output);
+        Assert.Contains("[Facebook] event share {\"content_type\":\"game_store_url\"}", output);
+        Assert.Contains("[Firebase] event share content_type=game_store_url", output);
+    }
+}
+
+public class AdsTests
+{
+    static string Pick(int option) => "call DemoEx.dropDownMenu.set_value " + option;
+
+    [Fact]
+    public void AdsLoadAndShowAndTheSdkMenuRunsItsActions()
+    {
+        string output = GameRun.AfterFirstRun().Run("--server", "wait 12", "call SceneManager.LoadScene DemoEx", "wait 1",
+            "call AdmobAds.ShowBanner true", "call AdmobAds.ShowInterestitial", "call AdmobAds.CallShowVideo",
+            "get AdmobAds.txtDisplay.text", "call ZALDATOUnityAds.ShowVideo", Pick(2), Pick(3), Pick(4), Pick(6), Pick(9), Pick(0));
+        Assert.Contains("[AdMob] banner ca-app-pub-XXXXXXXXXXXXXXXX/XXXXXXXXXX shown", output);
+        Assert.Contains("shown and closed\nHandleInterstitialClosed event received\n[AdMob] interstitial ca-app-pub-XXXXXXXXXXXXXXXX/YYYYYYYYYY loaded", output);
+        Assert.Equal("User rewarded with: 1 ---- coins", GameRun.Value(output, "AdmobAds.txtDisplay.text"));
+        Assert.Contains("[UnityAds] rewardedVideo shown: Finished\nError: Add Bonus Here", output);
+        Assert.Contains(Pick(2) + "\n[ZALDATO] interstitial shown and closed", output);
+        Assert.Contains(Pick(3) + "\n[ZALDATO] rewarded video 0 watched to the end\nError: Add coin/diamond for user here", output);
+        Assert.Contains(Pick(4) + "\n[Facebook] logged in as Player", output);
+        Assert.Contains(Pick(6) + "\n[Facebook] app request", output);
+        Assert.Contains(Pick(9) + "\n[Facebook] event", output);
+        Assert.Contains("[ZALDATO] banner shown and closed\n[Firebase] event view_item", output);
+    }
+
+    [Fact]
+    public void CrossPromotionFillsFromTheSdkListsAndPostsImpressionsAndClicks()
+    {
+        string output = GameRun.AfterFirstRun().Run("--server", "wait 12", "call SceneManager.LoadScene DemoEx", "wait 1",
+            Pick(11), "wait 1", "screen", "get CanvasScaler.referenceResolution", "call ZALDATO.GameItem.OpenURL", "wait 1",
+            Pick(12), "get DemoEx.gBanner.transform.sizeDelta", "get DemoEx.gBanner.transform.position",
+            "back", "get DemoEx.gCanvasMoreGame.activeSelf");
+        Assert.Contains("[server] promo impression: {\"adIds\":[1,2]}", output);
+        Assert.Matches("promo impression: {\"adIds\":\\[[123],[123],[123]\\]}", output);
+        Assert.Contains("[server] promo impression: {\"adIds\":[1,2,3,1]}", output);
+        Assert.Contains("[Title] Sky Patrol\n[Title] Orbit Racer", output);
+        Assert.Equal("(1280.0, 800.0)", GameRun.Value(output, "CanvasScaler.referenceResolution"));
+        var click = System.Text.RegularExpressions.Regex.Match(output, @"\[ZALDATO\] click ICON (\d)\nOpenURL: https://store.invalid/");
+        Assert.True(click.Success);
+        Assert.Contains("[server] promo click: {\"adIds\":[" + click.Groups[1].Value + "]}", output);
+        Assert.Equal("(1200.0, 50.0)", GameRun.Value(output, "DemoEx.gBanner.transform.sizeDelta"));
+        Assert.Equal("(0.0, 1260.0, 0.0)", GameRun.Value(output, "DemoEx.gBanner.transform.position"));
+        Assert.Equal("False", GameRun.Value(output, "DemoEx.gCanvasMoreGame.activeSelf"));
+    }
+}
