@@ -47,11 +47,12 @@ public class AnalyticsTests
     {
         string output = GameRun.AfterFirstRun().Run("--server", "wait 12", "call MenuSceneController.QuickGoToScreen 2",
             "call MenuSceneController.QuickGoToScreen 6", "call MenuSceneController.rankCanvas.Hide",
-            "call SettingsPopup.ToggleMusic true", "call SettingsPopup.ShareFB");
+            "call ShopSceneController.UpgradePlane", "get PlayerPrefsManager.gold", "call SettingsPopup.ShareFB");
+        int spent = 2000 - int.Parse(GameRun.Value(output, "PlayerPrefsManager.gold"));
         Assert.Contains("[GoogleAnalytics] screen PlaneShop\n> call MenuSceneController.QuickGoToScreen 6\n[GoogleAnalytics] screen Rank", output);
         Assert.Contains("> call MenuSceneController.rankCanvas.Hide\n[GoogleAnalytics] screen PlaneShop", output);
-        Assert.Contains("[Facebook] event tap_button {\"button_name\":\"Music OFF Button\",\"button_screen\":\"Settings Screen\"}", output);
-        Assert.Contains("[Firebase] event tap_button button_name=Music OFF Button, button_screen=Settings Screen", output);
+        Assert.Contains("[Facebook] event fb_mobile_spent_credits {\"fb_content_type\":\"upgrade_plane\",\"virtual_currency_name\":\"Gold\",\"value\":" + spent + "}", output);
+        Assert.Contains("[Firebase] event spend_virtual_currency item_name=upgrade_plane, virtual_currency_name=Gold, value=" + spent, output);
         Assert.Contains("[Facebook] event share {\"content_type\":\"game_store_url\"}", output);
         Assert.Contains("[Firebase] event share content_type=game_store_url", output);
     }
