@@ -90,6 +90,7 @@ public class AdsTests
         Assert.Contains("[server] promo impression: {\"adIds\":[1,2]}", output);
         Assert.Matches("promo impression: {\"adIds\":\\[[123],[123],[123]\\]}", output);
         Assert.Contains("[server] promo impression: {\"adIds\":[1,2,3,1]}", output);
+        Assert.Equal(3, System.Text.RegularExpressions.Regex.Matches(output, "POST /api/v2/apps/0/ads/impression -> 200").Count);
         Assert.Contains("[Title] Sky Patrol\n[Title] Orbit Racer", output);
         Assert.Equal("(1280.0, 800.0)", GameRun.Value(output, "CanvasScaler.referenceResolution"));
         var click = System.Text.RegularExpressions.Regex.Match(output, @"\[ZALDATO\] click ICON (\d)\nOpenURL: https://store.invalid/");
