@@ -13,11 +13,13 @@ static class Program
     {
         ("Splash", new[] { "SplashSceneController", "ZALDATOScripts" }),
         ("Tutorial", new[] { "CampaignSceneController", "TutController" }),
-        ("Menu", new[] { "MenuSceneController" }),
+        ("Menu", new[] { "MenuSceneController", "DailyGiftController", "OnlineGiftController", "AchievementsCheck" }),
         ("MainPlay", new[] { "CampaignSceneController" }),
         ("Endless", new[] { "EndlessSceneController" }),
         ("PvP", new[] { "PvPSceneController" }),
         ("TryOut", new[] { "TryOutSceneController" }),
+        // The ad SDK's demo scene (its SDK menu, ads, cross-promotion canvas and house banner).
+        ("DemoEx", new[] { "DemoEx", "AdmobAds", "ZALDATOUnityAds" }),
     };
 
     // Objects that live across scenes (their classes keep a static instance and mark themselves DontDestroyOnLoad).
@@ -34,6 +36,8 @@ static class Program
             Engine.RegisterScene(name, Array.ConvertAll(roots, Find));
         foreach (string p in Persistent)
             Engine.CreatePersistent(Find(p));
+        // The analytics holder's object carries its Google Analytics component, as in the game's scene.
+        GoogleAnalyticManager.Instance.gameObject.AddComponent<GoogleAnalyticsV4>();
         Engine.LoadScene("Splash");
         Engine.Step();
         string line;
@@ -77,11 +81,20 @@ static class Program
                 Input.PressKey(KeyCode.Escape);
                 Engine.Step();
                 break;
+            case "network":
+                Application.internetReachability = w[1] == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
+                break;
             case "touch":
                 Touch(new Vector2(F(w[1]), F(w[2])), new Vector2(F(w[1]), F(w[2])));
                 break;
             case "drag":
                 Touch(new Vector2(F(w[1]), F(w[2])), new Vector2(F(w[3]), F(w[4])));
+                break;
+            case "click":
+                Click(w[1], w.Length > 2 ? int.Parse(w[2]) : 0);
+                break;
+            case "pause":
+                Pause(F(w[1]));
                 break;
             case "screen":
                 foreach (GameObject root in Engine.Roots())
@@ -114,6 +127,33 @@ static class Program
         Engine.Step();
     }
 
+    // A tap on the n-th active, interactable Button whose object path ends with the given path (EventSystem's part).
+    static void Click(string path, int n)
+    {
+        foreach (UnityEngine.Object o in Engine.FindAll(typeof(Button), false))
+        {
+            Button b = (Button)o;
+            string full = "";
+            for (Transform t = b.transform; t != null; t = t.parent)
+                full = "/" + t.name + full;
+            if (b.enabled && b.interactable && full.EndsWith("/" + path) && n-- == 0)
+            {
+                b.onClick.Invoke();
+                return;
+            }
+        }
+        Console.WriteLine("Error: no button " + path);
+    }
+
+    // The app in the background for that long: paused, the server stand-in's clock moved on, resumed, one frame.
+    static void Pause(float seconds)
+    {
+        Engine.ApplicationPause(true);
+        StandInServer.ClockAhead += TimeSpan.FromSeconds(seconds);
+        Engine.ApplicationPause(false);
+        Engine.Step();
+    }
+
     static void Screen(Transform t)
     {
         if (!t.gameObject.activeInHierarchy)
@@ -125,12 +165,15 @@ static class Program
             Screen(t.GetChild(i));
     }
 
-    // "Class.member[.member...]": the live object of the class, else the class's statics.
+    // "Class.member[.member...]" ("Namespace.Class.member..." too): the live object of the class, else the
+    // class's statics; a number indexes a list.
     static (Type type, object target, string member) Resolve(string path)
     {
         int dot = path.IndexOf('.');
+        if (TypeFinder.Find(path.Substring(0, dot)) == null)
+            dot = path.IndexOf('.', dot + 1);
         Type type = Find(path.Substring(0, dot));
-        object target = Engine.FindLive(type.Name);
+        object target = Engine.FindLive(type.FullName);
         if (target != null && target.GetType() != type && !type.IsInstanceOfType(target))
             target = null;
         string[] parts = path.Substring(dot + 1).Split('.');
@@ -144,6 +187,8 @@ static class Program
 
     static object Member(Type type, object target, string name)
     {
+        if (int.TryParse(name, out int index) && target is System.Collections.IList list)
+            return list[index];
         BindingFlags flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance | BindingFlags.FlattenHierarchy;
         PropertyInfo p = type.GetProperty(name, flags);
         if (p != null)
