@@ -9,6 +9,9 @@ public class UIController : MonoBehaviour
     public UnityEvent onHide = new UnityEvent();
     // Invoked with true when the panel becomes hidden, false when it is shown.
     public UnityEvent<bool> onVisionChange = new UnityEvent<bool>();
+    // Seconds (unscaled) of the hide animation before the object is switched off; the panel's own
+    // coroutines run on until then.
+    public float hideDuration;
 
     public bool isShowing
     {
@@ -25,7 +28,7 @@ public class UIController : MonoBehaviour
 
     public void Hide()
     {
-        if (gameObject.activeInHierarchy)
+        if (hideDuration > 0 && gameObject.activeInHierarchy)
             StartCoroutine(HideAfterAnimation());
         else
             gameObject.SetActive(false);
@@ -33,11 +36,9 @@ public class UIController : MonoBehaviour
         onVisionChange.Invoke(true);
     }
 
-    // The hide animation plays on unscaled time before the object is switched off, so the panel's own
-    // coroutines can finish what follows a Hide.
     private IEnumerator HideAfterAnimation()
     {
-        yield return new WaitForSecondsRealtime(0.3f);
+        yield return new WaitForSecondsRealtime(hideDuration);
         gameObject.SetActive(false);
     }
 }

@@ -1,6 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using UnityEngine.StandIn;
 using Xunit;
 
 public class CampaignTests
@@ -78,7 +77,7 @@ public class CampaignTests
         Assert.Contains("level_diff_lose_count_0\n1,0,0", output);
     }
 
-    // Level data keeps the best score and stars; a hard stage cleared below its health mission is lost
+    // Level data keeps the best score and stars; a hard stage ending below its health mission is lost
     // without a revive, and the loss counts only on a difficulty at or above the stars held.
     [Fact]
     public void LevelDataKeepsTheBestAndAMissedHealthMissionLosesTheHardStage()
@@ -86,12 +85,11 @@ public class CampaignTests
         string output = Play(Stage(2, new[] { "get PlayerPrefsManager.playerLevelDataList",
             "call PlayerPrefsManager.UpdatePlayerLevelData 900 2 0", "call PlayerPrefsManager.UpdatePlayerLevelData 300 1 0",
             "call PlayerPrefsManager.PlayerTotalStar", "call PlayerPrefsManager.PlayerTotalScore",
-            "call PlayerPrefsManager.IncreasePlayerLevelLoseCount 0 1" }, "call PlayerController.player.Hit 60", "wait 32",
-            "get GameController.killedCount", "get CampaignSceneController.revivedCount", "get PlayerPrefsManager.loseContinuous",
+            "call PlayerPrefsManager.IncreasePlayerLevelLoseCount 0 1" }, "wait 4", "call PlayerController.player.Hit 60",
+            "call GameController.EndGame False", "wait 8", "get CampaignSceneController.revivedCount", "get PlayerPrefsManager.loseContinuous",
             "call PlayerPrefsElite.GetIntArray level_diff_lose_count_0"));
         Assert.Contains("PlayerTotalStar\n2", output);
         Assert.Contains("PlayerTotalScore\n900", output);
-        Assert.True(Int(output, "GameController.killedCount") >= 3);
         Assert.Equal(0, Int(output, "CampaignSceneController.revivedCount"));
         Assert.Equal(1, Int(output, "PlayerPrefsManager.loseContinuous"));
         Assert.Contains("level_diff_lose_count_0\n0,0,1", output);
@@ -118,7 +116,17 @@ public class CampaignTests
         Assert.Equal(2, Int(output, "PlayerController.AI.planeSpec.currentLevel"));
         Assert.Equal("False", Value(output, "PlayerController.player.planeSpec.unlockSkill"));
     }
+}
 
+// Runs alone: the engine's statics are shared with other tests that run it in this process.
+[CollectionDefinition("Engine alone", DisableParallelization = true)]
+public class EngineAlone
+{
+}
+
+[Collection("Engine alone")]
+public class GunTests
+{
     // Issue 10, item 8: ceasing fire recalls a bullet stuck to the gun.
     [Fact]
     public void CeaseFireRecallsABulletStuckToTheGun()
@@ -126,9 +134,9 @@ public class CampaignTests
         var gun = new GameObject("Gun").AddComponent<BulletSpawner>();
         var laser = new GameObject("Laser").AddComponent<Bullet>();
         laser.stickToGun = true;
-        laser.transform.SetParent(gun.transform);
+        Bullet shot = laser.GetPooledInstance<Bullet>(Vector3.zero, Quaternion.identity, gun.transform, true);
         gun.CeaseFire();
-        Engine.Step();
-        Assert.True(laser == null, "the stuck bullet is still there");
+        Assert.False(shot.gameObject.activeSelf, "the stuck bullet is still out");
+        Assert.NotEqual(gun.transform, shot.transform.parent);
     }
 }

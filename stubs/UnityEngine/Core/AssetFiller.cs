@@ -185,7 +185,7 @@ namespace UnityEngine.StandIn
                         {
                             foreach (KeyValuePair<string, Object> pair in made)
                             {
-                                if (rf.GetValue(c) == null && pair.Key.StartsWith("@") && rf.FieldType.IsInstanceOfType(pair.Value))
+                                if (rf.GetValue(c) == null && typeof(Component).IsAssignableFrom(rf.FieldType) && pair.Key.StartsWith("@") && rf.FieldType.IsInstanceOfType(pair.Value))
                                     rf.SetValue(c, pair.Value);
                             }
                         }
