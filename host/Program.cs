@@ -125,7 +125,7 @@ static class Program
             Screen(t.GetChild(i));
     }
 
-    // "Class.member[.member...]": the live object of the class, else the class's statics.
+    // "Class.member[.member...]": the live object of the class, else the class's statics; a number indexes a list.
     static (Type type, object target, string member) Resolve(string path)
     {
         int dot = path.IndexOf('.');
@@ -144,10 +144,14 @@ static class Program
 
     static object Member(Type type, object target, string name)
     {
+        if (int.TryParse(name, out int index) && target is System.Collections.IList list)
+            return list[index];
         BindingFlags flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance | BindingFlags.FlattenHierarchy;
         PropertyInfo p = type.GetProperty(name, flags);
         if (p != null)
             return p.GetValue(p.GetMethod.IsStatic ? null : target);
+        if (type.GetField(name, flags) == null && target is Component c && TypeFinder.Find(name) is Type t)
+            return c.GetComponent(t);
         FieldInfo f = type.GetField(name, flags) ?? throw new MissingMemberException(type.Name, name);
         return f.GetValue(f.IsStatic ? null : target);
     }

@@ -75,7 +75,7 @@ public class EndlessEndPopup : MonoBehaviour {
 		GameCurrency curreny = new GameCurrency(GameCurrencyType.Gold, goldBonus);
 		PlayerPrefsManager.AddMoney (curreny);
         SingletonObject<GameAnalytics>.Instance.LogFinishVideoReward();
-        goldText.DOText(((int)(goldBonus * 2)).ToFullNumberString(), 0.5f);
+        goldText.DOText(((int)(goldBonus * 2)).ToFullNumberString(), 0.5f).SetUpdate(true);
 		x2GoldButton.gameObject.SetActive (false);
 	}
 

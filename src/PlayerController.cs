@@ -539,6 +539,7 @@ public class PlayerController : MonoBehaviour
         {
             player.CeaseFire();
             newPlayer.transform.position = player.transform.position;
+            newPlayer.score = player.score;
             player.ReturnToPool();
         }
 

@@ -146,9 +146,12 @@ namespace UnityEngine.StandIn
             }
         }
 
-        // A scene's own root or a live object kept across scenes (SoundManager, ...) serves a field of its type.
+        // A scene's own root or a live object kept across scenes (SoundManager, ...) serves a field of its type;
+        // engine types (Transform, Text, ...) never: each such field gets its own object.
         static Object Existing(Type ft, Dictionary<string, Object> made)
         {
+            if (ft.Assembly == typeof(Object).Assembly)
+                return null;
             foreach (KeyValuePair<string, Object> pair in made)
             {
                 if (pair.Key.StartsWith("@") && ft.IsInstanceOfType(pair.Value))
