@@ -193,6 +193,8 @@ static class Program
         PropertyInfo p = type.GetProperty(name, flags);
         if (p != null)
             return p.GetValue(p.GetMethod.IsStatic ? null : target);
+        if (type.GetField(name, flags) == null && target is Component c && TypeFinder.Find(name) is Type t)
+            return c.GetComponent(t);
         FieldInfo f = type.GetField(name, flags) ?? throw new MissingMemberException(type.Name, name);
         return f.GetValue(f.IsStatic ? null : target);
     }
