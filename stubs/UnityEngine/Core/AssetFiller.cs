@@ -114,17 +114,19 @@ namespace UnityEngine.StandIn
         internal static void FillNulls(object target, GameObject root, Dictionary<string, Object> made, int depth)
         {
             JsonFields.KeptNull.TryGetValue(target, out HashSet<string> keptNull);
+            List<(FieldInfo, string)> later = new List<(FieldInfo, string)>();
             foreach (FieldInfo f in JsonFields.SerializedFields(target.GetType()))
             {
                 if (keptNull != null && keptNull.Contains(f.Name))
                     continue;
                 object value = f.GetValue(target);
                 Type ft = f.FieldType;
-                // A live object's empty list, array or dictionary takes Resources/<Class>.<field> as a plain JSON value.
+                // A live object's empty list, array or dictionary takes Resources/<Class>.<field> (its own class first) as a plain JSON value.
                 string key = f.DeclaringType.Name + "." + f.Name;
-                if (root != null && (value == null || value is ICollection n && n.Count == 0) && typeof(IEnumerable).IsAssignableFrom(ft) && ft != typeof(string) && Resources.Exists(key))
+                string own = target.GetType().Name + "." + f.Name;
+                if (root != null && (value == null || value is ICollection n && n.Count == 0) && typeof(IEnumerable).IsAssignableFrom(ft) && ft != typeof(string) && (Resources.Exists(own) || Resources.Exists(key)))
                 {
-                    f.SetValue(target, JsonFields.Read(LitJson.JsonMapper.ToObject(System.IO.File.ReadAllText(System.IO.Path.Combine(Resources.Root, key + ".json"))), ft, null, (path, t) => Resources.Load(path, t)));
+                    later.Add((f, Resources.Exists(own) ? own : key));
                     continue;
                 }
                 if (value is Object o ? o : value != null)
@@ -144,9 +146,23 @@ namespace UnityEngine.StandIn
                 if (value != null)
                     f.SetValue(target, value);
             }
+            // Filled last, so an element may name an object made above for this scene: "<Class>.<field>[#Child/Path]".
+            foreach ((FieldInfo f, string key) in later)
+                f.SetValue(target, JsonFields.Read(LitJson.JsonMapper.ToObject(System.IO.File.ReadAllText(System.IO.Path.Combine(Resources.Root, key + ".json"))), f.FieldType, null, (path, t) => Made(made, path, t) ?? Resources.Load(path, t)));
         }
 
-        // A scene's own root or a live object kept across scenes (SoundManager, ...) serves a field of its type.
+        static Object Made(Dictionary<string, Object> made, string path, Type type)
+        {
+            string[] p = path.Split('#');
+            Transform t = made.TryGetValue(p[0], out Object o) && o ? (o as Component)?.transform ?? (o as GameObject)?.transform : null;
+            if (t != null && p.Length > 1)
+                t = t.Find(p[1]);
+            if (t == null)
+                return null;
+            return type == typeof(GameObject) || type == typeof(Object) ? t.gameObject : t.GetComponent(type);
+        }
+
+        // A scene's own root or a live object kept across scenes (SoundManager, ...) serves a field of its (game) type; engine types get their own.
         static Object Existing(Type ft, Dictionary<string, Object> made)
         {
             foreach (KeyValuePair<string, Object> pair in made)
@@ -181,7 +197,7 @@ namespace UnityEngine.StandIn
                 if (ft.IsAbstract || ft.IsInterface)
                     return null;
                 bool template = root == null || f.Name.EndsWith("Prefab");
-                Object existing = template ? null : Existing(ft, made);
+                Object existing = template || ft.Assembly == typeof(Object).Assembly ? null : Existing(ft, made);
                 if (existing != null)
                     return existing;
                 GameObject go = new GameObject(f.Name, false);
