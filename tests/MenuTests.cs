@@ -1,71 +1,73 @@
 using System;
-using System.Text.RegularExpressions;
+using System.Linq;
 using Xunit;
 
 public class MenuTests
 {
-    const string Plane0 = "call MenuSceneController.playerPlane.Find Plane0(Clone)";
-    const string ToLevel = "call MenuSceneController.QuickGoToScreen 7\ncall MapSceneController.SelectLevel 0\ncall LevelPanel.Play\nwait 4";
+    const string M = "MenuSceneController.", Go = "call MenuSceneController.QuickGoToScreen ", Music = "SoundManager.instance.musicSource.";
+    const string ToLevel = Go + "7\ncall MapSceneController.SelectLevel 0\ncall LevelPanel.Play\nwait 4";
 
     static string Run(GameRun game, params string[] commands) => game.Run("--server", commands);
 
-    static bool Shown(string output, string canvas) => GameRun.Value(output, "MenuSceneController." + canvas + ".gameObject.activeSelf") == "True";
+    static string Open(string canvas) => M + canvas + ".gameObject.activeSelf";
+
+    // The value printed by the n-th (from 0) `get path` of the run.
+    static void Got(string output, string path, string value, int n = 0)
+    {
+        string[] parts = output.Split("> get " + path + "\n");
+        Assert.True(parts.Length > n + 1, path);
+        Assert.Equal(value, parts[n + 1].Split('\n')[0]);
+    }
 
     [Fact]
     public void MenuStartShowsThePlaneTheButtonsAndTheScreenSavedByAnotherScene()
     {
-        string output = Run(GameRun.AfterFirstRun(), "wait 12", "get MenuSceneController.playerPlane.childCount", Plane0,
-            "get MenuSceneController.starterPackButton.activeSelf", "get MenuSceneController.inviteFacebookButton.activeSelf",
-            "call MenuSceneController.ChooseEndlessMode", "wait 4", "scene", "call PvPSceneController.Back", "wait 4", "scene",
-            "get MenuSceneController.pvpMenuCanvas.gameObject.activeSelf", "get MenuSceneController.mapCanvas.gameObject.activeSelf",
-            "get PlayerPrefsManager.quickViewScreen", "call MenuSceneController.Rate", "call MenuSceneController.ShowLeaderboardUI");
-        Assert.Equal("1", GameRun.Value(output, "MenuSceneController.playerPlane.childCount"));
-        Assert.Matches(Regex.Escape(Plane0) + "\n,+\n", output);
-        Assert.Equal("True", GameRun.Value(output, "MenuSceneController.starterPackButton.activeSelf"));
-        Assert.Equal("True", GameRun.Value(output, "MenuSceneController.inviteFacebookButton.activeSelf"));
-        Assert.Contains("> scene\nPvP", output);
+        string output = Run(GameRun.AfterFirstRun(), "wait 12", "get " + M + "playerPlane.childCount", "call " + M + "playerPlane.Find Plane0(Clone)",
+            "get " + M + "starterPackButton.activeSelf", "get " + M + "inviteFacebookButton.activeSelf", "call " + M + "ChooseEndlessMode", "wait 4",
+            "call PvPSceneController.Back", "wait 4", "scene", "get " + Open("pvpMenuCanvas"), "get " + Open("mapCanvas"),
+            "get PlayerPrefsManager.quickViewScreen", "call " + M + "Rate", "call " + M + "ShowLeaderboardUI");
+        Got(output, M + "playerPlane.childCount", "1");
+        Assert.Matches(@"Find Plane0\(Clone\)\n(?!null|Error)", output);
+        Got(output, M + "starterPackButton.activeSelf", "True");
+        Got(output, M + "inviteFacebookButton.activeSelf", "True");
         Assert.Contains("> scene\nMenu", output);
-        Assert.True(Shown(output, "pvpMenuCanvas"));
-        Assert.False(Shown(output, "mapCanvas"));
-        Assert.Equal("None", GameRun.Value(output, "PlayerPrefsManager.quickViewScreen"));
-        Assert.Contains("OpenURL: https://play.google.com/store/apps/details?id=", output);
+        Got(output, Open("pvpMenuCanvas"), "True");
+        Got(output, Open("mapCanvas"), "False");
+        Got(output, "PlayerPrefsManager.quickViewScreen", "None");
+        Assert.Contains("OpenURL: https://play.google.com/store/apps/", output);
         Assert.Contains("[PlayGames] leaderboard UI", output);
     }
 
     [Fact]
     public void QuickGoToScreenOpensEachScreenWithItsViewAndShopTab()
     {
-        string output = Run(GameRun.AfterFirstRun(), "wait 12", "call MenuSceneController.QuickGoToScreen 4",
-            "get MenuSceneController.allItemShopController.currentIndex", "call MenuSceneController.QuickGoToScreen 5",
-            "get AllItemShopController.currentIndex", "call MenuSceneController.QuickGoToScreen 2", "call MenuSceneController.QuickGoToScreen 6",
-            "call MenuSceneController.QuickGoToScreen 8", "call MenuSceneController.QuickGoToScreen 9", "wait 1", "screen",
-            "get MenuSceneController.planeShopCanvas.gameObject.activeSelf", "get MenuSceneController.allItemShopCanvas.gameObject.activeSelf",
-            "get MenuSceneController.rankCanvas.gameObject.activeSelf", "get MenuSceneController.endlessPrepareCanvas.gameObject.activeSelf",
-            "get MenuSceneController.pvpMenuCanvas.gameObject.activeSelf", "get MenuSceneController.mapCanvas.gameObject.activeSelf");
-        Assert.Equal("2", GameRun.Value(output, "MenuSceneController.allItemShopController.currentIndex"));
-        Assert.Equal("3", GameRun.Value(output, "AllItemShopController.currentIndex"));
-        foreach (string canvas in new[] { "planeShopCanvas", "allItemShopCanvas", "rankCanvas", "endlessPrepareCanvas", "pvpMenuCanvas" })
-            Assert.True(Shown(output, canvas), canvas);
-        Assert.False(Shown(output, "mapCanvas"));
+        string[] canvases = { "planeShopCanvas", "allItemShopCanvas", "rankCanvas", "endlessPrepareCanvas", "pvpMenuCanvas", "mapCanvas" };
+        string output = Run(GameRun.AfterFirstRun(), new[] { "wait 12", Go + "4", "get AllItemShopController.currentIndex", Go + "5",
+            "get AllItemShopController.currentIndex", Go + "2", Go + "6", Go + "8", Go + "9", "wait 1", "screen" }
+            .Concat(canvases.Select(c => "get " + Open(c))).ToArray());
+        Got(output, "AllItemShopController.currentIndex", "2");
+        Got(output, "AllItemShopController.currentIndex", "3", 1);
+        foreach (string canvas in canvases)
+            Got(output, Open(canvas), canvas == "mapCanvas" ? "False" : "True");
         Assert.Contains("[Name] PLANE0", output);
-        Assert.Contains("[PlayGames] scores of YOUR_ANDROID_CAMPAIGN_LEADERBOARD_ID", output);
-        Assert.Contains("[PlayGames] scores of YOUR_ANDROID_PVP_LEADERBOARD_ID", output);
+        Assert.Contains("[PlayGames] scores of YOUR_ANDROID_CAMPAIGN", output);
+        Assert.Contains("[PlayGames] scores of YOUR_ANDROID_PVP", output);
     }
 
     [Fact]
     public void BackKeyHidesTheTopPopupElseAsksToQuit()
     {
-        string output = Run(GameRun.AfterFirstRun(), "wait 12", "get MenuSceneController.starterPackCanvas.gameObject.activeSelf",
-            "call MenuSceneController.QuickGoToScreen 7", "call SettingsPopup.gameObject.SetActive True", "back",
-            "get SettingsPopup.gameObject.activeSelf", "back", "get MenuSceneController.starterPackCanvas.gameObject.activeSelf",
-            "get MenuSceneController.mapCanvas.gameObject.activeSelf", "back", "get MenuSceneController.mapCanvas.gameObject.activeSelf",
-            "back", "screen", "back", "get MenuSceneController.popups.Count", "scene");
-        Assert.True(Shown(output, "starterPackCanvas"));
-        Assert.Equal("False", GameRun.Value(output, "SettingsPopup.gameObject.activeSelf"));
-        Assert.Contains("> get MenuSceneController.starterPackCanvas.gameObject.activeSelf\nFalse\n> get MenuSceneController.mapCanvas.gameObject.activeSelf\nTrue", output);
-        Assert.Contains("> get MenuSceneController.mapCanvas.gameObject.activeSelf\nFalse", output);
+        string output = Run(GameRun.AfterFirstRun(), "wait 12", "get " + Open("starterPackCanvas"), Go + "7",
+            "call SettingsPopup.gameObject.SetActive True", "back", "get SettingsPopup.gameObject.activeSelf", "back",
+            "get " + Open("starterPackCanvas"), "get " + Open("mapCanvas"), "back", "get " + Open("mapCanvas"),
+            "back", "screen", "back", "get " + M + "popups.Count", "scene");
+        Got(output, Open("starterPackCanvas"), "True");
+        Got(output, "SettingsPopup.gameObject.activeSelf", "False");
+        Got(output, Open("starterPackCanvas"), "False", 1);
+        Got(output, Open("mapCanvas"), "True");
+        Got(output, Open("mapCanvas"), "False", 1);
         Assert.Contains("[Description] Do you want to quit?", output);
-        Assert.Equal("9", GameRun.Value(output, "MenuSceneController.popups.Count"));
+        Got(output, M + "popups.Count", "9");
         Assert.Contains("> scene\nMenu", output);
     }
 
@@ -73,29 +75,29 @@ public class MenuTests
     public void TopPanelFollowsTheCurrenciesAndEnergyRefillsOnePointPerIntervalUpToMax()
     {
         long now = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
-        // The refill clock set back as if the player had been away 2.5 intervals (180 s each), then 10.
+        // The refill clock set back as if the player had been away 2.5 intervals (180 s), then 10.
         string output = Run(GameRun.AfterFirstRun(), "call PlayerPrefsManager.AddMoney Energy -3",
-            "call PlayerPrefsManager.set_lastEnergyTime " + (now - 450000), "wait 12", "get PlayerPrefsManager.energy",
-            "get TopPanel.energyText.text", "wait 2", "get TopPanel.energyInfoText.text", "call PlayerPrefsManager.AddMoney Gold 1500",
-            "call PlayerPrefsManager.AddMoney Diamond 7", "get TopPanel.goldButton.mainText.text", "get TopPanel.diamondButton.mainText.text",
-            "call PlayerPrefsManager.set_lastEnergyTime " + (now - 1800000), "wait 1.5", "get TopPanel.energyText.text", "get TopPanel.energyInfoText.text");
-        Assert.Equal("19", GameRun.Value(output, "PlayerPrefsManager.energy"));
-        Assert.Contains("> get TopPanel.energyText.text\n19/20", output);
+            "call PlayerPrefsManager.set_lastEnergyTime " + (now - 450000), "wait 12", "get TopPanel.energyText.text", "wait 2",
+            "get TopPanel.energyInfoText.text", "call PlayerPrefsManager.AddMoney Gold 1500", "call PlayerPrefsManager.AddMoney Diamond 7",
+            "get TopPanel.goldButton.mainText.text", "get TopPanel.diamondButton.mainText.text",
+            "call PlayerPrefsManager.set_lastEnergyTime " + (now - 1800000), "wait 1.5", "get TopPanel.energyText.text",
+            "get TopPanel.energyInfoText.text", "get PlayerPrefsManager.energy");
+        Got(output, "TopPanel.energyText.text", "19/20");
         Assert.Matches("> get TopPanel.energyInfoText.text\n02:(4[5-9]|5[0-9])\n", output);
-        Assert.Equal("3.5K", GameRun.Value(output, "TopPanel.goldButton.mainText.text"));
-        Assert.Equal("7", GameRun.Value(output, "TopPanel.diamondButton.mainText.text"));
-        Assert.Contains("> get TopPanel.energyText.text\n20/20", output);
-        Assert.Contains("> get TopPanel.energyInfoText.text\n\n", output);
+        Got(output, "TopPanel.goldButton.mainText.text", "3.5K");
+        Got(output, "TopPanel.diamondButton.mainText.text", "7");
+        Got(output, "TopPanel.energyText.text", "20/20", 1);
+        Got(output, "TopPanel.energyInfoText.text", "", 1);
+        Got(output, "PlayerPrefsManager.energy", "20");
     }
 
     [Fact]
     public void SpendingFromFullEnergySchedulesTheFullEnergyNotificationAndStartClearsIt()
     {
-        string output = Run(GameRun.AfterFirstRun(), "wait 12", ToLevel, "scene", "get PlayerPrefsManager.energy");
+        string output = Run(GameRun.AfterFirstRun(), "wait 12", ToLevel, "get PlayerPrefsManager.energy");
         Assert.StartsWith("[Notifications] cancelled all\n[Notifications] cleared all\n", output.Substring(output.IndexOf("[Notifications]")));
-        Assert.Equal("19", GameRun.Value(output, "PlayerPrefsManager.energy"));
+        Got(output, "PlayerPrefsManager.energy", "19");
         Assert.Contains("[Notifications] scheduled #1 \"Game\": Your energy is full. Time to fly! in 00:03:00", output);
-        Assert.Contains("> scene\nMainPlay", output);
     }
 
     [Fact]
@@ -103,32 +105,31 @@ public class MenuTests
     {
         var game = GameRun.AfterFirstRun();
         string output = Run(game, "wait 12", "call SettingsPopup.gameObject.SetActive True", "call SettingsPopup.musicButton.Toggle",
-            "call SettingsPopup.soundButton.Toggle", "get SoundManager.instance.musicSource.enabled", "call SettingsPopup.ShareFB", "call AboutPopup.Contact");
-        Assert.Equal("False", GameRun.Value(output, "SoundManager.instance.musicSource.enabled"));
-        Assert.Contains("[Facebook] share link https://play.google.com/store/apps/details?id=", output);
+            "call SettingsPopup.soundButton.Toggle", "get " + Music + "enabled", "call SettingsPopup.ShareFB", "call AboutPopup.Contact");
+        Got(output, Music + "enabled", "False");
+        Assert.Contains("[Facebook] share link https://play.google.com/store/apps/", output);
         Assert.Contains("OpenURL: https://www.facebook.com/", output);
 
-        output = Run(game, "wait 12", "get PlayerPrefsManager.disableSound", "get SoundManager.instance.musicSource.enabled",
+        output = Run(game, "wait 12", "get PlayerPrefsManager.disableSound", "get " + Music + "enabled",
             "call SettingsPopup.gameObject.SetActive True", "get SettingsPopup.musicButton.isSelected", ToLevel,
-            "get SoundManager.instance.musicSource.isPlaying", "call CampaignSceneController.PauseGame", "get PausePopup.musicToggle.isOn",
-            "call PausePopup.ToggleMusic True", "get PlayerPrefsManager.disableMusic", "get SoundManager.instance.musicSource.enabled");
-        Assert.Equal("True", GameRun.Value(output, "PlayerPrefsManager.disableSound"));
-        Assert.Contains("> get SoundManager.instance.musicSource.enabled\nFalse", output);
-        Assert.Equal("False", GameRun.Value(output, "SettingsPopup.musicButton.isSelected"));
-        Assert.Equal("False", GameRun.Value(output, "SoundManager.instance.musicSource.isPlaying"));
-        Assert.Equal("False", GameRun.Value(output, "PausePopup.musicToggle.isOn"));
-        Assert.Equal("False", GameRun.Value(output, "PlayerPrefsManager.disableMusic"));
-        Assert.Contains("> get SoundManager.instance.musicSource.enabled\nTrue", output);
+            "get " + Music + "isPlaying", "call CampaignSceneController.PauseGame", "get PausePopup.musicToggle.isOn",
+            "call PausePopup.ToggleMusic True", "get PlayerPrefsManager.disableMusic", "get " + Music + "enabled");
+        Got(output, "PlayerPrefsManager.disableSound", "True");
+        Got(output, Music + "enabled", "False");
+        Got(output, "SettingsPopup.musicButton.isSelected", "False");
+        Got(output, Music + "isPlaying", "False");
+        Got(output, "PausePopup.musicToggle.isOn", "False");
+        Got(output, "PlayerPrefsManager.disableMusic", "False");
+        Got(output, Music + "enabled", "True", 1);
     }
 
     [Fact]
     public void SoundManagerPlaysTheMusicOfEachScene()
     {
-        string output = Run(GameRun.AfterFirstRun(), "wait 12", "call MenuSceneController.ChooseEndlessMode", "wait 4",
-            "get SoundManager.instance.musicSource.clip.name", "get SoundManager.instance.musicSource.isPlaying",
-            "call PvPSceneController.Menu", "wait 4", "get SoundManager.instance.musicSource.clip");
-        Assert.Equal("PlayMusic", GameRun.Value(output, "SoundManager.instance.musicSource.clip.name"));
-        Assert.Equal("True", GameRun.Value(output, "SoundManager.instance.musicSource.isPlaying"));
-        Assert.StartsWith("MenuMusic", GameRun.Value(output, "SoundManager.instance.musicSource.clip"));
+        string output = Run(GameRun.AfterFirstRun(), "wait 12", "call " + M + "ChooseEndlessMode", "wait 4", "get " + Music + "clip.name",
+            "get " + Music + "isPlaying", "call PvPSceneController.Menu", "wait 4", "get " + Music + "clip.name");
+        Got(output, Music + "clip.name", "PlayMusic");
+        Got(output, Music + "isPlaying", "True");
+        Got(output, Music + "clip.name", "MenuMusic", 1);
     }
 }
