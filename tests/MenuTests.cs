@@ -57,10 +57,11 @@ public class MenuTests
     [Fact]
     public void BackKeyHidesTheTopPopupElseAsksToQuit()
     {
+        const string Back = "back\nwait 0.5";
         string output = Run(GameRun.AfterFirstRun(), "wait 12", "get " + Open("starterPackCanvas"), Go + "7",
-            "call SettingsPopup.gameObject.SetActive True", "back", "get SettingsPopup.gameObject.activeSelf", "back",
-            "get " + Open("starterPackCanvas"), "get " + Open("mapCanvas"), "back", "get " + Open("mapCanvas"),
-            "back", "screen", "back", "get " + M + "popups.Count", "scene");
+            "call SettingsPopup.gameObject.SetActive True", Back, "get SettingsPopup.gameObject.activeSelf", Back,
+            "get " + Open("starterPackCanvas"), "get " + Open("mapCanvas"), Back, "get " + Open("mapCanvas"),
+            Back, "screen", Back, "get " + M + "popups.Count", "scene");
         Got(output, Open("starterPackCanvas"), "True");
         Got(output, "SettingsPopup.gameObject.activeSelf", "False");
         Got(output, Open("starterPackCanvas"), "False", 1);
