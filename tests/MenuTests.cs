@@ -11,7 +11,7 @@ public class MenuTests
 
     static string Open(string canvas) => M + canvas + ".gameObject.activeSelf";
 
-    // The value printed by the n-th (from 0) `get path` of the run.
+    // The value printed by the n-th `get path` (from 0).
     static void Got(string output, string path, string value, int n = 0)
     {
         string[] parts = output.Split("> get " + path + "\n");
