@@ -11,7 +11,7 @@ public class MenuTests
 
     static string Open(string canvas) => M + canvas + ".gameObject.activeSelf";
 
-    // The value printed by the n-th `get path` (from 0).
+    // The value of the n-th `get path` (from 0).
     static void Got(string output, string path, string value, int n = 0)
     {
         string[] parts = output.Split("> get " + path + "\n");
@@ -76,7 +76,7 @@ public class MenuTests
     public void TopPanelFollowsTheCurrenciesAndEnergyRefillsOnePointPerIntervalUpToMax()
     {
         long now = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
-        // The refill clock set back as if the player had been away 2.5 intervals (180 s), then 10.
+        // The refill clock set back as if the player was away 2.5 intervals (180 s), then 10.
         string output = Run(GameRun.AfterFirstRun(), "call PlayerPrefsManager.AddMoney Energy -3",
             "call PlayerPrefsManager.set_lastEnergyTime " + (now - 450000), "wait 12", "get TopPanel.energyText.text", "wait 2",
             "get TopPanel.energyInfoText.text", "call PlayerPrefsManager.AddMoney Gold 1500", "call PlayerPrefsManager.AddMoney Diamond 7",
