@@ -6,6 +6,11 @@ using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using Xunit;
 
+[CollectionDefinition("in-process", DisableParallelization = true)]
+public class InProcessCollection
+{
+}
+
 // Runs the start program (host) as the player would: a fresh or given data folder, commands on standard input.
 public sealed class GameRun
 {
@@ -38,6 +43,19 @@ public sealed class GameRun
             File.Copy(file, to);
         }
         return game;
+    }
+
+    static bool inProcess;
+
+    // Tests that run the game's code in this process share its statics (PlayerPrefs, the engine): they are in
+    // the "in-process" collection, one at a time, on one data folder after the first run.
+    public static void InProcess()
+    {
+        if (inProcess)
+            return;
+        inProcess = true;
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", AfterFirstRun().DataDir);
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + ClosedPort());
     }
 
     // serverUrl: "--server" starts the server stand-in in the host; null points requests at a closed local port.

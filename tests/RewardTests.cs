@@ -91,7 +91,11 @@ public class RewardTests
         Assert.InRange(gained, 1, 150);
         Assert.Contains("Error: no button ReceiveButton", output);
     }
+}
 
+[Collection("in-process")]
+public class RewardRuleTests
+{
     static T Make<T>(string name, ActivationRule rule, int value) where T : ScriptableObject
     {
         var o = ScriptableObject.CreateInstance<T>();
@@ -104,6 +108,7 @@ public class RewardTests
     [Fact]
     public void ActivationRulesQuestProgressAndAchievementTiers()
     {
+        GameRun.InProcess();
         string id = Guid.NewGuid().ToString("N");
         var a = Make<Achievement>(id, ActivationRule.Greater, 5);
         a.type = AchievementCounter.MaxUpgrade;

@@ -82,13 +82,16 @@ public class ShopTests
         Assert.Equal("0.2", GameRun.Value(output, "PlayerPrefsManager.appliedPreItemAmmo"));
         Assert.DoesNotContain("Exception", output);
     }
+}
 
+[Collection("in-process")]
+public class PaidShopTests
+{
     // Billing answers paid only through a test's own call, so this one runs the Menu in this process.
     [Fact]
     public void PaidPacksCreditTheirContentsWithTheFirstPurchaseBonus()
     {
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", GameRun.AfterFirstRun().DataDir);
-        Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:9");
+        GameRun.InProcess();
         Engine.RegisterScene("Menu", typeof(MenuSceneController));
         foreach (Type t in new[] { typeof(SoundManager), typeof(LeaderboardManager), typeof(LocalNotificationManager), typeof(GoogleAnalyticManager) })
             Engine.CreatePersistent(t);

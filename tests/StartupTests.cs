@@ -47,17 +47,6 @@ public class StartupRuleTests
     }
 
     [Fact]
-    public void OutOfDateLevelsAreThoseWhoseSavedVersionDiffersOrIsMissing()
-    {
-        System.Environment.SetEnvironmentVariable("GAME_DATA_DIR", Directory.CreateTempSubdirectory("rules").FullName);
-        PlayerPrefsManager.campaignVersions = new[] { 101, 90, 103, 104 };
-        PlayerPrefsManager.pvpVersions = new[] { 301 };
-        var config = new StageManager { campaign = new[] { 101, 102, 103 }, pvp = new[] { 301, 302, 303 } };
-        Assert.Equal(new[] { 102 }, config.OutOfDateCampaignLevels());
-        Assert.Equal(new[] { 302, 303 }, config.OutOfDatePvPLevels());
-    }
-
-    [Fact]
     public void AnUpdatePromptHoldsTheStartUntilDismissed()
     {
         string data = Directory.CreateTempSubdirectory("server").FullName;
@@ -80,5 +69,20 @@ public class StartupRuleTests
         {
             server.Stop();
         }
+    }
+}
+
+[Collection("in-process")]
+public class StageVersionRuleTests
+{
+    [Fact]
+    public void OutOfDateLevelsAreThoseWhoseSavedVersionDiffersOrIsMissing()
+    {
+        GameRun.InProcess();
+        PlayerPrefsManager.campaignVersions = new[] { 101, 90, 103, 104 };
+        PlayerPrefsManager.pvpVersions = new[] { 301 };
+        var config = new StageManager { campaign = new[] { 101, 102, 103 }, pvp = new[] { 301, 302, 303 } };
+        Assert.Equal(new[] { 102 }, config.OutOfDateCampaignLevels());
+        Assert.Equal(new[] { 302, 303 }, config.OutOfDatePvPLevels());
     }
 }
