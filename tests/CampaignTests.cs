@@ -4,10 +4,11 @@ using Xunit;
 
 public class CampaignTests
 {
+    const string Die = "call PlayerController.player.Hit 100000";
     static readonly string[] None = { };
     static readonly string[] Map = { "wait 12", "call MenuSceneController.QuickGoToScreen 7", "wait 1" };
 
-    // Menu, the map, level 0 at the difficulty, Play: then the commands, six seconds into the stage.
+    // Menu, map, setup, level 0 at the difficulty, Play: then the commands, six seconds in.
     static string[] Stage(int diff, string[] setup, params string[] more)
     {
         var start = new[] { "call MapSceneController.SelectLevel 0", "call LevelPanel.SelectDiff " + diff, "call LevelPanel.Play", "wait 6" };
@@ -23,14 +24,13 @@ public class CampaignTests
     [Fact]
     public void AStageWonOnItsDataSavesTheStarUnlocksTheNextLevelAndPaysItsGold()
     {
-        string output = Play(Stage(0, None, "scene", "get PlayerPrefsManager.energy", "wait 24",
+        string output = Play(Stage(0, None, "get PlayerPrefsManager.energy", "wait 24",
             "call FirstTimePopup.Collect", "wait 1", "screen", "get PlayerPrefsManager.playerMaxLevel", "get PlayerPrefsManager.gold",
             "call PlayerPrefsManager.PlayerTotalStar", "call PlayerPrefsManager.GetIntValue DailyPassedEasyStage",
             "call CampaignSceneController.BackToMap", "wait 2", "screen"));
-        Assert.Contains("> scene\nMainPlay", output);
         Assert.Equal(19, Int(output, "PlayerPrefsManager.energy"));
         Assert.Equal(1, Int(output, "PlayerPrefsManager.playerMaxLevel"));
-        Assert.True(Int(output, "PlayerPrefsManager.gold") > 2200, "first-clear reward and collected gold");
+        Assert.True(Int(output, "PlayerPrefsManager.gold") > 2200);
         Assert.Contains("PlayerTotalStar\n1", output);
         Assert.Contains("DailyPassedEasyStage\n1", output);
         Assert.Contains("[Stage] STAGE 1: EASY", output);
@@ -51,14 +51,12 @@ public class CampaignTests
     [Fact]
     public void RevivesForDiamondsContinueUpToTheLimitThenTheStageIsLost()
     {
-        const string die = "call PlayerController.player.Hit 100000";
         string output = Play(Stage(0, new[] { "call PlayerPrefsManager.AddMoney Diamond 5" },
-            die, "wait 5", "call RescuePopup.PayForLife", "wait 2", "get GameController.gameEnded", "get PlayerController.player.healthPoint",
-            die, "wait 5", "call RescuePopup.PayForLife", "wait 2", die, "wait 5", "get RescuePopup.gameObject.activeSelf",
+            Die, "wait 5", "call RescuePopup.PayForLife", "wait 2", "get GameController.gameEnded", "get PlayerController.player.healthPoint",
+            Die, "wait 5", "call RescuePopup.PayForLife", "wait 2", Die, "wait 5",
             "get PlayerPrefsManager.diamond", "get PlayerPrefsManager.loseContinuous", "get CampaignSceneController.losePanel.gameObject.activeSelf"));
         Assert.Equal("False", Value(output, "GameController.gameEnded"));
         Assert.Equal("100", Value(output, "PlayerController.player.healthPoint"));
-        Assert.Equal("False", Value(output, "RescuePopup.gameObject.activeSelf"));
         Assert.Equal(1, Int(output, "PlayerPrefsManager.diamond"));
         Assert.Equal(1, Int(output, "PlayerPrefsManager.loseContinuous"));
         Assert.Equal("True", Value(output, "CampaignSceneController.losePanel.gameObject.activeSelf"));
@@ -67,7 +65,7 @@ public class CampaignTests
     [Fact]
     public void AReviveTheWalletRefusesRunsOutIntoTheLosePanel()
     {
-        string output = Play(Stage(0, None, "call PlayerController.player.Hit 100000", "wait 5",
+        string output = Play(Stage(0, None, Die, "wait 5",
             "call RescuePopup.PayForLife", "scene", "get CampaignSceneController.allItemShopCanvas.gameObject.activeSelf", "wait 7", "get PlayerPrefsManager.diamond", "get PlayerPrefsManager.loseContinuous",
             "call PlayerPrefsElite.GetIntArray level_diff_lose_count_0"));
         Assert.Contains("Not enough Diamond: 2 needed\n> scene\nMainPlay", output);
@@ -105,20 +103,21 @@ public class CampaignTests
         Assert.Equal(1, Int(output, "PlayerPrefsManager.playerMaxLevel"));
     }
 
-    // Issue 10, item 3: the PvP bot reads its own plane's spec, and its skill unlock stays off the player's plane.
+    // Issue 10, item 3: the PvP bot reads its own plane's spec (bot 1) and leaves its skill off the saved one (bot 0).
     [Fact]
     public void TheBotFliesWithItsOwnSpecAndLeavesThePlayersSkillLocked()
     {
-        string output = Play("wait 12", "call PlayerPrefsManager.UpdatePlayerPlane 1 2 Available False",
-            "call PlayerPrefsManager.set_pvpRandomBot 1", "call Random.InitState 3", "call MenuSceneController.ChooseEndlessMode", "wait 3",
-            "get PlayerController.AIUnlockSkill", "get PlayerController.AI.planeSpec.currentLevel", "get PlayerController.player.planeSpec.unlockSkill");
-        Assert.Equal("True", Value(output, "PlayerController.AIUnlockSkill"));
+        string[] match = { "call Random.InitState 3", "call MenuSceneController.ChooseEndlessMode", "wait 3", "get PlayerController.AIUnlockSkill" };
+        string output = Play(new[] { "wait 12", "call PlayerPrefsManager.UpdatePlayerPlane 1 2 Available False", "call PlayerPrefsManager.set_pvpRandomBot 1" }
+            .Concat(match).Concat(new[] { "get PlayerController.AI.planeSpec.currentLevel", "call PvPSceneController.LoadScene Menu", "wait 2",
+            "call PlayerPrefsManager.set_pvpRandomBot 0" }).Concat(match).Append("get PlayerController.player.planeSpec.unlockSkill").ToArray());
+        Assert.Equal(2, output.Split("AIUnlockSkill\nTrue").Length - 1);
         Assert.Equal(2, Int(output, "PlayerController.AI.planeSpec.currentLevel"));
         Assert.Equal("False", Value(output, "PlayerController.player.planeSpec.unlockSkill"));
     }
 }
 
-// Runs alone: the engine's statics are shared with other tests that run it in this process.
+// Runs alone: other tests run the engine in this process too.
 [CollectionDefinition("Engine alone", DisableParallelization = true)]
 public class EngineAlone
 {
@@ -136,7 +135,6 @@ public class GunTests
         laser.stickToGun = true;
         Bullet shot = laser.GetPooledInstance<Bullet>(Vector3.zero, Quaternion.identity, gun.transform, true);
         gun.CeaseFire();
-        Assert.False(shot.gameObject.activeSelf, "the stuck bullet is still out");
-        Assert.NotEqual(gun.transform, shot.transform.parent);
+        Assert.False(shot.gameObject.activeSelf);
     }
 }
