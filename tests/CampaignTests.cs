@@ -117,13 +117,7 @@ public class CampaignTests
     }
 }
 
-// Runs alone: other tests run the engine in this process too.
-[CollectionDefinition("Engine alone", DisableParallelization = true)]
-public class EngineAlone
-{
-}
-
-[Collection("Engine alone")]
+[Collection("in-process")]
 public class GunTests
 {
     // Issue 10, item 8: ceasing fire recalls a bullet stuck to the gun.
