@@ -24,13 +24,15 @@ public class CampaignTests
     [Fact]
     public void AStageWonOnItsDataSavesTheStarUnlocksTheNextLevelAndPaysItsGold()
     {
-        string output = Play(Stage(0, None, "get PlayerPrefsManager.energy", "wait 24",
-            "call FirstTimePopup.Collect", "wait 1", "screen", "get PlayerPrefsManager.playerMaxLevel", "get PlayerPrefsManager.gold",
+        string output = Play(Map.Concat(new[] { "call MapSceneController.SelectLevel 0", "call LevelPanel.SelectDiff 0", "click Support",
+            "click Ammo", "click PlayButton", "wait 6", "get PlayerPrefsManager.gold", "get PlayerPrefsManager.energy", "wait 24",
+            "call FirstTimePopup.Collect", "wait 1", "screen", "get PlayerPrefsManager.playerMaxLevel", "call PlayerPrefsManager.GetMoneyWithType Gold",
             "call PlayerPrefsManager.PlayerTotalStar", "call PlayerPrefsManager.GetIntValue DailyPassedEasyStage",
-            "call CampaignSceneController.BackToMap", "wait 2", "screen"));
+            "call CampaignSceneController.BackToMap", "wait 2", "screen" }).ToArray());
+        Assert.Equal(1200, Int(output, "PlayerPrefsManager.gold"));
         Assert.Equal(19, Int(output, "PlayerPrefsManager.energy"));
         Assert.Equal(1, Int(output, "PlayerPrefsManager.playerMaxLevel"));
-        Assert.True(Int(output, "PlayerPrefsManager.gold") > 2200);
+        Assert.Matches("GetMoneyWithType Gold\n14[0-9][0-9]\n", output);
         Assert.Contains("PlayerTotalStar\n1", output);
         Assert.Contains("DailyPassedEasyStage\n1", output);
         Assert.Contains("[Stage] STAGE 1: EASY", output);
@@ -75,8 +77,7 @@ public class CampaignTests
         Assert.Contains("level_diff_lose_count_0\n1,0,0", output);
     }
 
-    // Level data keeps the best score and stars; a hard stage ending below its health mission is lost
-    // without a revive, and the loss counts only on a difficulty at or above the stars held.
+    // Best score and stars kept; a hard stage ended below its health mission is lost, counted at diff >= stars.
     [Fact]
     public void LevelDataKeepsTheBestAndAMissedHealthMissionLosesTheHardStage()
     {
