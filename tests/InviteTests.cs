@@ -93,8 +93,10 @@ public class AdsTests
         Assert.Equal(3, System.Text.RegularExpressions.Regex.Matches(output, "POST /api/v2/apps/0/ads/impression -> 200").Count);
         Assert.Contains("[Title] Sky Patrol\n[Title] Orbit Racer", output);
         Assert.Equal("(1280.0, 800.0)", GameRun.Value(output, "CanvasScaler.referenceResolution"));
-        var click = System.Text.RegularExpressions.Regex.Match(output, @"\[ZALDATO\] click ICON (\d)\nOpenURL: https://store.invalid/");
+        // The server stand-in logs from its own thread, so its lines may fall between the game's.
+        var click = System.Text.RegularExpressions.Regex.Match(output, @"\[ZALDATO\] click ICON (\d)\n");
         Assert.True(click.Success);
+        Assert.Contains("OpenURL: https://store.invalid/", output);
         Assert.Contains("[server] promo click: {\"adIds\":[" + click.Groups[1].Value + "]}", output);
         Assert.Equal("(1200.0, 50.0)", GameRun.Value(output, "DemoEx.gBanner.transform.sizeDelta"));
         Assert.Equal("(0.0, 1260.0, 0.0)", GameRun.Value(output, "DemoEx.gBanner.transform.position"));
