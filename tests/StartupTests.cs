@@ -23,14 +23,18 @@ public class StartupTests
     {
         var game = new GameRun();
         game.Run("--server", "wait 10");
-        string output = game.Run("--server", "wait 10", "scene", "get PlayerPrefsManager.campaignVersions");
+        // The server's level 101 pays 6 diamonds for its hard clear; the shipped level pays 5.
+        const string reward = "DataManager.Instance.gameLevels.0.diffs.2.firstReward.value";
+        string output = game.Run("--server", "wait 10", "scene", "get PlayerPrefsManager.campaignVersions", "get " + reward);
         Assert.Contains("> scene\nMenu", output);
         Assert.Equal("101,102,103", GameRun.Value(output, "PlayerPrefsManager.campaignVersions"));
+        Assert.Equal("6", GameRun.Value(output, reward));
         Assert.True(File.Exists(Path.Combine(game.DataDir, "Campaign", "1.axc")));
 
-        output = game.Run(null, "wait 10", "scene", "get PlayerPrefsManager.campaignVersions");
+        output = game.Run(null, "wait 10", "scene", "get PlayerPrefsManager.campaignVersions", "get " + reward);
         Assert.Contains("> scene\nMenu", output);
         Assert.Equal("101,102,103", GameRun.Value(output, "PlayerPrefsManager.campaignVersions"));
+        Assert.Equal("6", GameRun.Value(output, reward));
     }
 }
 
