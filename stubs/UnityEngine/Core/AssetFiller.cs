@@ -148,7 +148,7 @@ namespace UnityEngine.StandIn
             }
             // Filled last, so an element may name an object made above for this scene: "<Class>.<field>[#Child/Path]".
             foreach ((FieldInfo f, string key) in later)
-                f.SetValue(target, JsonFields.Read(LitJson.JsonMapper.ToObject(System.IO.File.ReadAllText(System.IO.Path.Combine(Resources.Root, key + ".json"))), f.FieldType, null, (path, t) => Made(made, path, t) ?? Resources.Load(path, t)));
+                f.SetValue(target, JsonFields.Read(Resources.ReadJson(key), f.FieldType, null, (path, t) => Made(made, path, t) ?? Resources.Load(path, t)));
         }
 
         static Object Made(Dictionary<string, Object> made, string path, Type type)

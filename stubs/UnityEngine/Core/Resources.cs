@@ -59,6 +59,13 @@ namespace UnityEngine
 
         public static bool Exists(string path) => File.Exists(Path.Combine(Root, Normalize(path) + ".json"));
 
+        // The plain JSON of Resources/<path>.json (no asset is made); null when there is no such file.
+        internal static JsonData ReadJson(string path)
+        {
+            string file = Path.Combine(Root, Normalize(path) + ".json");
+            return File.Exists(file) ? JsonMapper.ToObject(File.ReadAllText(file)) : null;
+        }
+
         static string Normalize(string path) => (path ?? "").Replace('\\', '/').Trim('/');
 
         static Object Pick(Object asset, Type type)
@@ -76,19 +83,18 @@ namespace UnityEngine
         {
             if (cache.TryGetValue(path, out Object cached) && cached)
                 return cached;
-            string file = Path.Combine(Root, path + ".json");
-            if (!File.Exists(file))
-                return null;
             JsonData data;
             try
             {
-                data = JsonMapper.ToObject(File.ReadAllText(file));
+                data = ReadJson(path);
             }
             catch (Exception e)
             {
                 Debug.LogError("Resources: bad asset " + path + ": " + e.Message);
                 return null;
             }
+            if (data == null)
+                return null;
             string name = path.Substring(path.LastIndexOf('/') + 1);
             Object asset = AssetFiller.Build(data, name, o => cache[path] = o);
             if (asset != null)
