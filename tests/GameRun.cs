@@ -36,13 +36,18 @@ public sealed class GameRun
             }
         }
         var game = new GameRun();
-        foreach (string file in Directory.GetFiles(played, "*", SearchOption.AllDirectories))
-        {
-            string to = Path.Combine(game.DataDir, Path.GetRelativePath(played, file));
-            Directory.CreateDirectory(Path.GetDirectoryName(to));
-            File.Copy(file, to);
-        }
+        CopyTree(played, game.DataDir);
         return game;
+    }
+
+    public static void CopyTree(string from, string to)
+    {
+        foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+        {
+            string copy = Path.Combine(to, Path.GetRelativePath(from, file));
+            Directory.CreateDirectory(Path.GetDirectoryName(copy));
+            File.Copy(file, copy);
+        }
     }
 
     static bool inProcess;

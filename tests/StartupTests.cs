@@ -54,12 +54,7 @@ public class StartupRuleTests
     public void AnUpdatePromptHoldsTheStartUntilDismissed()
     {
         string data = Directory.CreateTempSubdirectory("server").FullName;
-        foreach (string file in Directory.GetFiles(Path.Combine(System.AppContext.BaseDirectory, "data"), "*", SearchOption.AllDirectories))
-        {
-            string to = Path.Combine(data, Path.GetRelativePath(Path.Combine(System.AppContext.BaseDirectory, "data"), file));
-            Directory.CreateDirectory(Path.GetDirectoryName(to));
-            File.Copy(file, to);
-        }
+        GameRun.CopyTree(Path.Combine(System.AppContext.BaseDirectory, "data"), data);
         string remote = Path.Combine(data, "remote.json");
         File.WriteAllText(remote, File.ReadAllText(remote).Replace("\"checkUpdate\": \"false\"", "\"checkUpdate\": \"true\""));
         var server = StandInServer.Start(0, data);
