@@ -12,9 +12,9 @@ static class Program
     static readonly (string name, string[] roots)[] Scenes =
     {
         ("Splash", new[] { "SplashSceneController", "ZALDATOScripts" }),
-        ("Tutorial", new[] { "CampaignSceneController", "TutController" }),
+        ("Tutorial", new[] { "CampaignSceneController", "TutController", "SidePanel", "MissionText" }),
         ("Menu", new[] { "MenuSceneController", "DailyGiftController", "OnlineGiftController", "AchievementsCheck" }),
-        ("MainPlay", new[] { "CampaignSceneController" }),
+        ("MainPlay", new[] { "CampaignSceneController", "SidePanel", "MissionText" }),
         ("Endless", new[] { "EndlessSceneController" }),
         ("PvP", new[] { "PvPSceneController" }),
         ("TryOut", new[] { "TryOutSceneController" }),

@@ -75,6 +75,8 @@ namespace UnityEngine
                 isEnabled = value;
                 if (this is MonoBehaviour mb)
                     Engine.Refresh(mb);
+                else if (this is AudioSource a)
+                    a.Refresh();
             }
         }
 

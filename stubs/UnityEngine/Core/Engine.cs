@@ -201,6 +201,8 @@ namespace UnityEngine.StandIn
                 {
                     if (c is MonoBehaviour mb)
                         Refresh(mb);
+                    else if (c is AudioSource a)
+                        a.Refresh();
                 }
             }
         }

@@ -15,12 +15,13 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         float startTime;
-        bool playing;
+        bool playing, on;
 
         [SerializeField] AudioClip m_Clip;
         [SerializeField] bool m_Loop;
         [SerializeField] float m_Volume = 1f;
         [SerializeField] bool m_Mute;
+        [SerializeField] bool m_PlayOnAwake = true;
 
         public AudioClip clip
         {
@@ -46,9 +47,23 @@ namespace UnityEngine
             set { m_Mute = value; }
         }
 
+        public bool playOnAwake
+        {
+            get { return m_PlayOnAwake; }
+            set { m_PlayOnAwake = value; }
+        }
+
         public bool isPlaying
         {
-            get { return playing && clip != null && (loop || Time.unscaledTime - startTime < clip.length); }
+            get { return isActiveAndEnabled && playing && clip != null && (loop || Time.unscaledTime - startTime < clip.length); }
+        }
+
+        // A source set to play on awake starts each time it becomes active and enabled, as in Unity.
+        internal void Refresh()
+        {
+            if (isActiveAndEnabled && !on && playOnAwake)
+                Play();
+            on = isActiveAndEnabled;
         }
 
         public void Play()
