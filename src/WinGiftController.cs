@@ -9,6 +9,7 @@ public class WinGiftController : MonoBehaviour
     public Animator animator;
 
     bool received;
+    int giftIndex;
 
     public void ReceiveGift()
     {
@@ -29,7 +30,7 @@ public class WinGiftController : MonoBehaviour
         if (PlayerPrefsManager.winCount < SingletonScriptableObject<DataManager>.Instance.videoGiftWinRequired)
             yield return null;
 
-        PlayerPrefsManager.receivedWinGift++;
+        giftIndex = PlayerPrefsManager.receivedWinGift++;
         InfoPopup popup = Instantiate(SingletonScriptableObject<DataManager>.Instance.infoPopupPrefab);
         popup.Show(ScriptLocalization.free_gift, ScriptLocalization.watch_ad_confirm, WatchAd, ScriptLocalization.watch.ToUpper(), () =>
         {
@@ -50,7 +51,7 @@ public class WinGiftController : MonoBehaviour
         ZALDATO.ZALDATOScripts.THIS.OnZALDATOBonusHandler -= OnFinishVideoReward;
         ZALDATO.ZALDATOScripts.THIS.OnZALDATOVideoError -= OnUnfinishVideoReward;
 
-        int index = Mathf.Min(PlayerPrefsManager.receivedWinGift, SingletonScriptableObject<DataManager>.Instance.winGifts.Length - 1);
+        int index = Mathf.Min(giftIndex, SingletonScriptableObject<DataManager>.Instance.winGifts.Length - 1);
         WinGift wingift = SingletonScriptableObject<DataManager>.Instance.winGifts[index];
         MoneyGift gift = new MoneyGift();
         int value = UnityEngine.Random.Range(wingift.min, wingift.max + 1);

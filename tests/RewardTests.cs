@@ -80,15 +80,18 @@ public class RewardTests
     [Fact]
     public void TheMapWinGiftOffersAVideoAndTheGiftPopupPays()
     {
-        string output = GameRun.AfterFirstRun().Run("--server", Menu, "call PlayerPrefsManager.set_winCount 2",
-            "call MenuSceneController.QuickGoToScreen 7", "wait 1", "get PlayerPrefsManager.winCount", "click WinGift(Clone)",
-            "wait 2", "screen", "click CustomButton", "wait 1", "click ReceiveButton", "wait 1",
-            "get PlayerPrefsManager.gold", "get PlayerPrefsManager.diamond", "click ReceiveButton");
+        const string win = "call PlayerPrefsManager.set_winCount 2\ncall MenuSceneController.QuickGoToScreen 7\nwait 1";
+        const string watch = "click CustomButton\nwait 1\nclick ReceiveButton\nwait 1", diamond = "get PlayerPrefsManager.diamond";
+        string output = GameRun.AfterFirstRun().Run("--server", Menu, win, "get PlayerPrefsManager.winCount", "click WinGift(Clone)",
+            "wait 2", "screen", watch, "get PlayerPrefsManager.gold", diamond, "click ReceiveButton",
+            win, "click WinGift(Clone)", "wait 2", watch, diamond);
         Assert.Equal("0", GameRun.Value(output, "PlayerPrefsManager.winCount"));
         Assert.Contains("[Title] Free gift", output);
         Assert.Contains("rewarded video 0 watched to the end", output);
-        int gained = int.Parse(GameRun.Value(output, "PlayerPrefsManager.gold")) - 2000 + int.Parse(GameRun.Value(output, "PlayerPrefsManager.diamond"));
-        Assert.InRange(gained, 1, 150);
+        // The day's first box pays winGifts[0] (50-150 gold), the second winGifts[1] (1-3 diamonds).
+        Assert.InRange(int.Parse(GameRun.Value(output, "PlayerPrefsManager.gold")), 2050, 2150);
+        Assert.Equal("0", Out(output, diamond)[0]);
+        Assert.InRange(int.Parse(Out(output, diamond)[1]), 1, 3);
         Assert.Contains("Error: no button ReceiveButton", output);
     }
 }
