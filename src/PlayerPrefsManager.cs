@@ -489,10 +489,14 @@ public static class PlayerPrefsManager
             if (value > energy || (value < SingletonScriptableObject<DataManager>.Instance.maxEnergy && energy >= SingletonScriptableObject<DataManager>.Instance.maxEnergy))
             {
                 lastEnergyTime = Singleton<NetworkSync>.Instance.currentTime;
-                // The notification fires when refill should reach max. For example, max 5, new
-                // value 3 and 300 seconds per point give 600 seconds. At or above max the span is
-                // zero or negative.
-                LocalNotificationManager.Instance.CreateNotification(NotiType.FullEnergy, TimeSpan.FromSeconds((SingletonScriptableObject<DataManager>.Instance.maxEnergy - value) * SingletonScriptableObject<DataManager>.Instance.energyDeltaSec));
+            }
+            if (value > energy || value < SingletonScriptableObject<DataManager>.Instance.maxEnergy)
+            {
+                // The notification fires when refill should reach max, counted from the refill
+                // clock. For example, max 5, new value 3, 300 seconds per point and 100 seconds
+                // since lastEnergyTime give 500 seconds. At or above max (only on a gain) the span
+                // is zero or negative.
+                LocalNotificationManager.Instance.CreateNotification(NotiType.FullEnergy, TimeSpan.FromSeconds((SingletonScriptableObject<DataManager>.Instance.maxEnergy - value) * SingletonScriptableObject<DataManager>.Instance.energyDeltaSec - Singleton<NetworkSync>.Instance.currentTime.DeltaSecond(lastEnergyTime)));
             }
             PlayerPrefsElite.SetInt(PREFS_ENERGY, value);
             SingletonObject<EventDispatcher>.Instance.PostEvent(EventID.OnPlayerEnergyChanged, null);

@@ -95,10 +95,15 @@ public class MenuTests
     [Fact]
     public void SpendingFromFullEnergySchedulesTheFullEnergyNotificationAndStartClearsIt()
     {
-        string output = Run(GameRun.AfterFirstRun(), "wait 12", ToLevel, "get PlayerPrefsManager.energy");
+        string output = Run(GameRun.AfterFirstRun(), "wait 12", ToLevel, "get PlayerPrefsManager.energy",
+            "call CampaignSceneController.BackToMap", "wait 4", ToLevel, "get PlayerPrefsManager.energy");
         Assert.StartsWith("[Notifications] cancelled all\n[Notifications] cleared all\n", output.Substring(output.IndexOf("[Notifications]")));
         Got(output, "PlayerPrefsManager.energy", "19");
         Assert.Contains("[Notifications] scheduled #1 \"Game\": Your energy is full. Time to fly! in 00:03:00", output);
+        // The second stage, 8 s on the refill clock later, leaves 18: full in 2 x 180 - 8 s.
+        Got(output, "PlayerPrefsManager.energy", "18", 1);
+        Assert.Matches(@"^\[Notifications\] cancelled all\n\[Notifications\] cleared all\n\[Notifications\] scheduled #1 .* in 00:05:5[12]",
+            output.Substring(output.LastIndexOf("[Notifications] cancelled all")));
     }
 
     [Fact]
