@@ -186,6 +186,10 @@ namespace UnityEngine.StandIn
             string key = f.DeclaringType.Name + "." + f.Name;
             if (made.TryGetValue(key, out Object done) && done)
                 return ft.IsInstanceOfType(done) ? done : null;
+            // A file {"field": "<Class>.<field>[#Child/Path]"} names an object made above for this scene, as two fields of a scene may name one object.
+            JsonData alias = Resources.Exists(key) ? Resources.ReadJson(key) : null;
+            if (Has(alias, "field"))
+                return made[key] = Made(made, (string)alias["field"], ft);
             Object value = Resources.Exists(key) ? Resources.Load(key, ft) : null;
             // A scene root's asset is made live under the root, as its placeholder would be.
             if (value != null && root != null && !f.Name.EndsWith("Prefab") && (value is GameObject || value is Component))
