@@ -36,7 +36,7 @@ public class CampaignTests
         Assert.Contains("PlayerTotalStar\n1", output);
         Assert.Contains("DailyPassedEasyStage\n1", output);
         Assert.Contains("[Stage] STAGE 1: EASY", output);
-        Assert.Contains("[StarTotal] 1/15", output);
+        Assert.Contains("[StarTotal] 1/27", output);
     }
 
     [Fact]
