@@ -68,6 +68,7 @@ namespace UnityEngine.StandIn
             Broadcast("Update");
             Coroutines.Resume(Coroutines.Phase.Update);
             Broadcast("LateUpdate");
+            Cull();
             Coroutines.Resume(Coroutines.Phase.EndOfFrame);
             for (int i = 0; i < doomed.Count; i++)
             {
@@ -257,6 +258,24 @@ namespace UnityEngine.StandIn
             {
                 if (b.started && b.onEnabled && !b.destroyed && Messages.Has(b, message))
                     Messages.Send(b, message, null);
+            }
+        }
+
+        // Rendering: a Renderer whose position leaves the main camera's rectangle sends OnBecameInvisible to its object's scripts, once per leave.
+        static void Cull()
+        {
+            foreach (GameObject go in LiveObjects())
+            {
+                foreach (Component c in go.components.ToArray())
+                {
+                    if (!(c is Renderer r) || c.destroyed)
+                        continue;
+                    bool was = r.seen;
+                    Vector3 v = Camera.main.WorldToViewportPoint(go.transform.position);
+                    r.seen = r.enabled && go.activeInHierarchy && v.x >= 0f && v.x <= 1f && v.y >= 0f && v.y <= 1f;
+                    if (was && !r.seen && go.activeInHierarchy)
+                        go.SendMessage("OnBecameInvisible", null, SendMessageOptions.DontRequireReceiver);
+                }
             }
         }
 

@@ -16,6 +16,7 @@ namespace UnityEngine
         [SerializeField] string m_SortingLayerName = "Default";
         [SerializeField] int m_SortingOrder;
         [SerializeField] Material m_Material;
+        internal bool seen;
 
         public bool enabled
         {
