@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -25,14 +26,21 @@ public class CampaignTests
     public void AStageWonOnItsDataSavesTheStarUnlocksTheNextLevelAndPaysItsGold()
     {
         string output = Play(Map.Concat(new[] { "call MapSceneController.SelectLevel 0", "call LevelPanel.SelectDiff 0", "click Support",
-            "click Ammo", "click PlayButton", "wait 6", "get PlayerPrefsManager.gold", "get PlayerPrefsManager.energy", "wait 24",
+            "click Ammo", "click PlayButton", "wait 6", "get PlayerPrefsManager.gold", "get PlayerPrefsManager.energy", "wait 15",
+            "get PlayerController.goldCollected", "call GameObject.FindGameObjectsWithTag Item", "get GameController.killedCount", "wait 9",
             "call FirstTimePopup.Collect", "wait 1", "screen", "get PlayerPrefsManager.playerMaxLevel", "call PlayerPrefsManager.GetMoneyWithType Gold",
             "call PlayerPrefsManager.PlayerTotalStar", "call PlayerPrefsManager.GetIntValue DailyPassedEasyStage",
             "call CampaignSceneController.BackToMap", "wait 2", "screen" }).ToArray());
         Assert.Equal(1200, Int(output, "PlayerPrefsManager.gold"));
         Assert.Equal(19, Int(output, "PlayerPrefsManager.energy"));
         Assert.Equal(1, Int(output, "PlayerPrefsManager.playerMaxLevel"));
-        Assert.Matches("GetMoneyWithType Gold\n14[0-9][0-9]\n", output);
+        // Issue 21: a plane of level 0 drops 2 coins; the win pays those picked up in play and those live on the screen
+        // just before it (the rest fell below the screen and went back to the pool), each once.
+        int picked = Int(output, "PlayerController.goldCollected");
+        int live = Regex.Match(output, "FindGameObjectsWithTag Item\n(.*)").Groups[1].Value.Split("Coin ").Length - 1;
+        Assert.True(picked + live < 2 * Int(output, "GameController.killedCount"), "coins that fell below the screen are back in the pool");
+        Assert.Contains("[GoldCollected] " + (picked + live) + "\n", output);
+        Assert.Contains("GetMoneyWithType Gold\n" + (1400 + picked + live) + "\n", output);
         Assert.Contains("PlayerTotalStar\n1", output);
         Assert.Contains("DailyPassedEasyStage\n1", output);
         Assert.Contains("[Stage] STAGE 1: EASY", output);
