@@ -170,7 +170,7 @@ static class Program
     static (Type type, object target, string member) Resolve(string path)
     {
         int dot = path.IndexOf('.');
-        if (TypeFinder.Find(path.Substring(0, dot)) == null)
+        while (TypeFinder.Find(path.Substring(0, dot)) == null && path.IndexOf('.', dot + 1) > 0)
             dot = path.IndexOf('.', dot + 1);
         Type type = Find(path.Substring(0, dot));
         object target = Engine.FindLive(type.FullName);

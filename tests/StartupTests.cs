@@ -51,6 +51,16 @@ public class StartupRuleTests
     }
 
     [Fact]
+    public void TheOnlineTimeAtQuitIsReadOnTheNextStart()
+    {
+        var game = GameRun.AfterFirstRun();
+        string online = GameRun.Value(game.Run("--server", "wait 12", "get NetworkSync.onlineTime"), "NetworkSync.onlineTime");
+        string output = game.Run("--server", "get PlayerPrefsManager.onlineTime");
+        Assert.NotEqual("0", online);
+        Assert.Equal(online, GameRun.Value(output, "PlayerPrefsManager.onlineTime"));
+    }
+
+    [Fact]
     public void AnUpdatePromptHoldsTheStartUntilDismissed()
     {
         string data = Directory.CreateTempSubdirectory("server").FullName;

@@ -279,8 +279,12 @@ namespace ZALDATO
         public void ShowMoreGame()
         {
             Log("more games: " + ZALDATOData.lstMoreGame.Count);
-            if (gCanvasMoreGame != null)
-                gCanvasMoreGame.SetActive(true);
+            if (gCanvasMoreGame == null)
+                return;
+            // Its panels come back too, as closing switched them off.
+            foreach (Transform child in gCanvasMoreGame.transform)
+                child.gameObject.SetActive(true);
+            gCanvasMoreGame.SetActive(true);
         }
 
         public void ShowMyInterstitial()

@@ -100,6 +100,9 @@ namespace UnityEngine.StandIn
                 if (!mb.destroyed && mb.awoken)
                     Messages.Send(mb, "OnApplicationQuit", null);
             }
+            // Then every live object is disabled and destroyed, as the player does on quitting.
+            foreach (GameObject go in Roots())
+                DestroyNow(go);
         }
 
         public static IEnumerable<GameObject> LiveObjects()

@@ -42,16 +42,18 @@ namespace UnityEngine.Networking
         public static HttpCall Start(string url, string method, byte[] data, string contentType, IDictionary<string, string> headers, int timeoutSeconds)
         {
             HttpCall call = new HttpCall();
-            UnityEngine.StandIn.Engine.Track(Task.Run(() => call.Run(url, method, data, contentType, headers, timeoutSeconds)));
+            // Reachability is decided here, when the request is sent on the game's thread, so runs repeat.
+            bool reachable = Application.internetReachability != NetworkReachability.NotReachable;
+            UnityEngine.StandIn.Engine.Track(Task.Run(() => call.Run(url, method, data, contentType, headers, timeoutSeconds, reachable)));
             return call;
         }
 
-        async Task Run(string url, string method, byte[] data, string contentType, IDictionary<string, string> headers, int timeoutSeconds)
+        async Task Run(string url, string method, byte[] data, string contentType, IDictionary<string, string> headers, int timeoutSeconds, bool reachable)
         {
             using var cts = new CancellationTokenSource();
             if (timeoutSeconds > 0)
                 cts.CancelAfter(TimeSpan.FromSeconds(timeoutSeconds));
-            if (Application.internetReachability == NetworkReachability.NotReachable)
+            if (!reachable)
             {
                 Fail("Cannot resolve destination host");
                 done = true;
