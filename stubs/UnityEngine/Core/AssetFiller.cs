@@ -187,10 +187,10 @@ namespace UnityEngine.StandIn
             if (made.TryGetValue(key, out Object done) && done)
                 return ft.IsInstanceOfType(done) ? done : null;
             // A file {"field": "<Class>.<field>[#Child/Path]"} names an object made above for this scene, as two fields of a scene may name one object.
-            JsonData alias = Resources.Exists(key) ? Resources.ReadJson(key) : null;
-            if (Has(alias, "field"))
-                return made[key] = Made(made, (string)alias["field"], ft);
-            Object value = Resources.Exists(key) ? Resources.Load(key, ft) : null;
+            JsonData file = Resources.ReadJson(key);
+            if (Has(file, "field"))
+                return made[key] = Made(made, (string)file["field"], ft);
+            Object value = file != null ? Resources.Load(key, ft) : null;
             // A scene root's asset is made live under the root, as its placeholder would be.
             if (value != null && root != null && !f.Name.EndsWith("Prefab") && (value is GameObject || value is Component))
             {

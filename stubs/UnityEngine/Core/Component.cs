@@ -73,12 +73,12 @@ namespace UnityEngine
                 if (isEnabled == value)
                     return;
                 isEnabled = value;
-                if (this is MonoBehaviour mb)
-                    Engine.Refresh(mb);
-                else if (this is AudioSource a)
-                    a.Refresh();
+                Refresh();
             }
         }
+
+        // Called when the object's active state or this enabled flag changes.
+        internal virtual void Refresh() { }
 
         public bool isActiveAndEnabled => isEnabled && go != null && go.activeInHierarchy;
     }
@@ -86,6 +86,8 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         internal bool awoken, onEnabled, started, startQueued;
+
+        internal override void Refresh() => Engine.Refresh(this);
 
         public static void print(object message) => Debug.Log(message);
 

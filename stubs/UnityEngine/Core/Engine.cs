@@ -203,10 +203,8 @@ namespace UnityEngine.StandIn
             {
                 foreach (Component c in go.components.ToArray())
                 {
-                    if (c is MonoBehaviour mb)
-                        Refresh(mb);
-                    else if (c is AudioSource a)
-                        a.Refresh();
+                    if (c is Behaviour b)
+                        b.Refresh();
                 }
             }
         }

@@ -59,7 +59,7 @@ namespace UnityEngine
         }
 
         // A source set to play on awake starts each time it becomes active and enabled, as in Unity.
-        internal void Refresh()
+        internal override void Refresh()
         {
             if (isActiveAndEnabled && !on && playOnAwake)
                 Play();
