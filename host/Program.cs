@@ -1,5 +1,6 @@
 // The start: does the Unity player's part (scene table, player loop, input, output) and reads commands from standard input.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
 using UnityEngine;
@@ -97,8 +98,10 @@ static class Program
                 Pause(F(w[1]));
                 break;
             case "screen":
+                List<string> taps = new List<string>();
                 foreach (GameObject root in Engine.Roots())
-                    Screen(root.transform);
+                    Screen(root.transform, taps);
+                taps.ForEach(Console.WriteLine);
                 break;
             case "call":
                 Call(w);
@@ -127,23 +130,26 @@ static class Program
         Engine.Step();
     }
 
-    // A tap on the n-th active, interactable Button whose object path ends with the given path (EventSystem's part).
+    // A tap on the n-th active, interactable Button or Toggle whose object path ends with the given path (EventSystem's part): a Button clicks, a Toggle flips.
     static void Click(string path, int n)
     {
-        foreach (UnityEngine.Object o in Engine.FindAll(typeof(Button), false))
+        foreach (UnityEngine.Object o in Engine.FindAll(typeof(Selectable), false))
         {
-            Button b = (Button)o;
-            string full = "";
-            for (Transform t = b.transform; t != null; t = t.parent)
-                full = "/" + t.name + full;
-            if (b.enabled && b.interactable && full.EndsWith("/" + path) && n-- == 0)
+            if (Tappable((Selectable)o) && ("/" + PathOf(((Selectable)o).transform)).EndsWith("/" + path) && n-- == 0)
             {
-                b.onClick.Invoke();
+                if (o is Toggle toggle)
+                    toggle.isOn = !toggle.isOn;
+                else
+                    ((Button)o).onClick.Invoke();
                 return;
             }
         }
         Console.WriteLine("Error: no button " + path);
     }
+
+    static bool Tappable(Selectable s) => (s is Button || s is Toggle) && s.enabled && s.interactable;
+
+    static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
 
     // The app in the background for that long: paused, the server stand-in's clock moved on, resumed, one frame.
     static void Pause(float seconds)
@@ -154,15 +160,21 @@ static class Program
         Engine.Step();
     }
 
-    static void Screen(Transform t)
+    // Texts as they are met; the buttons and toggles that a tap reaches are listed after them.
+    static void Screen(Transform t, List<string> taps)
     {
         if (!t.gameObject.activeInHierarchy)
             return;
         Text text = t.GetComponent<Text>();
         if (text != null && text.enabled)
             Console.WriteLine("[" + t.name + "] " + text.text);
+        foreach (Selectable s in t.GetComponents<Selectable>())
+        {
+            if (Tappable(s))
+                taps.Add((s is Toggle ? "(toggle) " : "(button) ") + PathOf(t));
+        }
         for (int i = 0; i < t.childCount; i++)
-            Screen(t.GetChild(i));
+            Screen(t.GetChild(i), taps);
     }
 
     // "Class.member[.member...]" ("Namespace.Class.member..." too): the live object of the class, else the

@@ -19,6 +19,20 @@ public class MenuTests
         Assert.Equal(value, parts[n + 1].Split('\n')[0]);
     }
 
+    // Issue 27: taps alone reach the Menu's screens, a stage and the pause panel's toggles; `screen` lists what can be tapped.
+    [Fact]
+    public void TapsAloneShowTheStarterPackOpenTheMapPlayAStageAndFlipAPauseToggle()
+    {
+        const string Map = "(button) MenuSceneController/MapCanvas/Scroll/Content/";
+        string output = Run(GameRun.AfterFirstRun(), "wait 12", "click StarterPackCanvas/CloseButton", "click MenuHome/StarterPackButton",
+            "click MenuHome/MapButton", "wait 1", "screen", "click L1/Level(Clone)", "wait 1", "click LevelCanvas/PlayButton", "wait 6", "scene",
+            "back", "click PausePanel/Sound", "get PlayerPrefsManager.disableSound");
+        Assert.Contains("(button) MenuSceneController/StarterPackCanvas/BuyButton\n", output);
+        Assert.Contains(Map + "L1/Level(Clone)\n" + Map + "L2/Level(Clone)\n", output);
+        Assert.Contains("> scene\nMainPlay", output);
+        Got(output, "PlayerPrefsManager.disableSound", "True");
+    }
+
     [Fact]
     public void MenuStartShowsThePlaneTheButtonsAndTheScreenSavedByAnotherScene()
     {

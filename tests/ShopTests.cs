@@ -39,7 +39,7 @@ public class ShopTests
     public void PlaneShopRefusesWhenShortAndAtTheTopLevel()
     {
         string output = Menu(PlaneShop, "wait 1", "click Items/GameItem(Clone) 1",
-            "click PlaneShopCanvas(Clone)/BuyButton", "wait 3", "get PlayerPrefsManager.gold",
+            "click PlaneShopCanvas/BuyButton", "wait 3", "get PlayerPrefsManager.gold",
             "call PlayerPrefsManager.GetIntValue plane_state_1", "get AllItemShopController.currentIndex");
         Assert.Contains("Not enough Gold: 5000 needed", output);
         Assert.Equal("2000", GameRun.Value(output, "PlayerPrefsManager.gold"));
@@ -60,7 +60,7 @@ public class ShopTests
     public void UnpaidPurchasesFailAndCreditNothing()
     {
         string output = Menu("call MenuSceneController.QuickGoToScreen 3", "wait 1", "click Tabs/Diamond",
-            "get AllItemShopController.currentIndex", "click Pages/Gold1", "click StarterPackCanvas(Clone)/BuyButton",
+            "get AllItemShopController.currentIndex", "click Pages/Gold1", "click StarterPackCanvas/BuyButton",
             "wait 1", "get PlayerPrefsManager.gold", "get PlayerPrefsManager.hasBuyGold", "get PlayerPrefsManager.starterPack");
         Assert.Equal("2", GameRun.Value(output, "AllItemShopController.currentIndex"));
         Assert.Contains("[IAP] gold_pack_1 failed: PurchasingUnavailable", output);

@@ -194,9 +194,12 @@ namespace UnityEngine.StandIn
             // A scene root's asset is made live under the root, as its placeholder would be.
             if (value != null && root != null && !f.Name.EndsWith("Prefab") && (value is GameObject || value is Component))
             {
+                string name = (value as GameObject ?? ((Component)value).gameObject).name;
                 value = Object.Instantiate(value, root.transform, false);
-                // Its fields given as null that a scene root's type serves point at that root, as in the scene.
-                foreach (GameObject g in Tree(value as GameObject ?? ((Component)value).gameObject))
+                // A scene object keeps its asset's name; its fields given as null that a scene root's type serves point at that root, as in the scene.
+                GameObject live = value as GameObject ?? ((Component)value).gameObject;
+                live.name = name;
+                foreach (GameObject g in Tree(live))
                 {
                     foreach (Component c in g.components)
                     {

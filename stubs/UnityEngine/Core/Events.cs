@@ -89,8 +89,12 @@ namespace UnityEngine.Events
         static void InvokePersistent(PersistentCall c, object[] args)
         {
             Object target = c.target;
+            int dot = c.targetClass?.LastIndexOf('.') ?? -1;
             if (c.targetClass != null)
                 target = Engine.FindLive(c.targetClass);
+            // "@Class.field": the object that field of the live object of the class holds (a scene object of another asset).
+            if (!target && dot > 0 && Engine.FindLive(c.targetClass.Substring(0, dot)) is Object owner)
+                target = owner.GetType().GetField(c.targetClass.Substring(dot + 1))?.GetValue(owner) as Object;
             if (!target)
                 return;
             List<object> candidates = new List<object> { target };
