@@ -10,6 +10,7 @@ namespace UnityEngine
     public static class Resources
     {
         static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
+        static readonly Dictionary<string, JsonData> parsed = new Dictionary<string, JsonData>();
 
         public static string Root
         {
@@ -59,11 +60,16 @@ namespace UnityEngine
 
         public static bool Exists(string path) => File.Exists(Path.Combine(Root, Normalize(path) + ".json"));
 
-        // The plain JSON of Resources/<path>.json (no asset is made); null when there is no such file.
+        // The plain JSON of Resources/<path>.json (no asset is made), read once; null when there is no such file.
         internal static JsonData ReadJson(string path)
         {
-            string file = Path.Combine(Root, Normalize(path) + ".json");
-            return File.Exists(file) ? JsonMapper.ToObject(File.ReadAllText(file)) : null;
+            path = Normalize(path);
+            if (!parsed.TryGetValue(path, out JsonData data))
+            {
+                string file = Path.Combine(Root, path + ".json");
+                parsed[path] = data = File.Exists(file) ? JsonMapper.ToObject(File.ReadAllText(file)) : null;
+            }
+            return data;
         }
 
         static string Normalize(string path) => (path ?? "").Replace('\\', '/').Trim('/');
