@@ -133,14 +133,14 @@ static class Program
     // A tap on the n-th active, interactable Button or Toggle whose object path ends with the given path (EventSystem's part): a Button clicks, a Toggle flips.
     static void Click(string path, int n)
     {
-        foreach (UnityEngine.Object o in Engine.FindAll(typeof(Selectable), false))
+        foreach (Selectable s in Engine.FindAll(typeof(Selectable), false))
         {
-            if (Tappable((Selectable)o) && ("/" + PathOf(((Selectable)o).transform)).EndsWith("/" + path) && n-- == 0)
+            if (Tappable(s) && ("/" + PathOf(s.transform)).EndsWith("/" + path) && n-- == 0)
             {
-                if (o is Toggle toggle)
+                if (s is Toggle toggle)
                     toggle.isOn = !toggle.isOn;
                 else
-                    ((Button)o).onClick.Invoke();
+                    ((Button)s).onClick.Invoke();
                 return;
             }
         }
