@@ -93,7 +93,7 @@ public class TopPanel : MonoBehaviour
 
     IEnumerator EnergyUpdate()
     {
-        // Runs only while energy is below max, then ends after a final refresh.
+        // Runs while energy is below max, then refreshes once and waits for energy to drop again.
         while (PlayerPrefsManager.GetMoneyWithType(GameCurrencyType.Energy) < SingletonScriptableObject<DataManager>.Instance.maxEnergy)
         {
             DisplayEnergy();
@@ -117,5 +117,8 @@ public class TopPanel : MonoBehaviour
 
         // Once energy is full, this refresh clears the countdown text.
         DisplayEnergy();
+        // Spending below max while the panel stays enabled starts the countdown again.
+        yield return new WaitUntil(() => PlayerPrefsManager.GetMoneyWithType(GameCurrencyType.Energy) < SingletonScriptableObject<DataManager>.Instance.maxEnergy);
+        energyCoroutine = StartCoroutine(EnergyUpdate());
     }
 }
