@@ -117,6 +117,17 @@ public class Player : Airplane
     public override void CeaseFire()
     {
         StopAllCoroutines();
+        // The stopped coroutines no longer run their ends: a running boost gives back normal
+        // speed and a running super fire divides its spawners back.
+        if (boostEff.activeSelf)
+        {
+            Time.timeScale = 1;
+        }
+        if (upgradeEff.activeSelf)
+        {
+            upgradeTime = 0;
+            DeactiveCurrentGuns(mainGunEachLevels.Length, true);
+        }
         shieldSpawner.Deactive();
         upgradeEff.SetActive(false);
         healthBuffEff.SetActive(false);

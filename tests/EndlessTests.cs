@@ -60,6 +60,20 @@ public class EndlessTests
         Assert.All(Values(output, "PlayerPrefsManager.endlessScore"), s => Assert.Equal(score.ToString(), s));
     }
 
+    // Issue 34, items 21 and 24: a plane swapped out during a boost and super fire gives back normal speed and its
+    // spawners' speeds, and takes super fire again when it is back.
+    [Fact]
+    public void APlaneSwappedOutEndsItsBoostAndSuperFire()
+    {
+        const string Gun4 = "PlayerController.player.mainGunEachLevels.3.bulletSpawners.0.bulletSpawner.";
+        string output = Run(TwoPlanePlay.Concat(new[] { "wait 8", "call PlayerController.UpgradeSuper", "call PlayerController.player.Boost",
+            "click PlaneItem(Clone) 1", "get Time.timeScale", "click PlaneItem(Clone)", "get " + Gun4 + "bulletSpeed",
+            "call PlayerController.UpgradeSuper", "get " + Gun4 + "gameObject.activeSelf" }).ToArray());
+        Assert.Equal("1", GameRun.Value(output, "Time.timeScale"));
+        Assert.Equal("8", GameRun.Value(output, Gun4 + "bulletSpeed"));
+        Assert.Equal("True", GameRun.Value(output, Gun4 + "gameObject.activeSelf"));
+    }
+
     [Fact]
     public void ARunBelowTheBestKeepsIt()
     {
