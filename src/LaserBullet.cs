@@ -37,7 +37,7 @@ public class LaserBullet : Bullet
     /// allocation.
     /// </summary>
     WaitForSeconds waitAnim = new WaitForSeconds(0.01f);
-    float lastTime;
+    Dictionary<GameObject, float> lastTimes = new Dictionary<GameObject, float>();
     private Vector3 relEndPosition;
     protected override void Awake()
     {
@@ -190,14 +190,16 @@ public class LaserBullet : Bullet
     protected override void HitObject(GameObject obj)
     {
         base.HitObject(obj);
-        lastTime = Time.time;
+        lastTimes[obj] = Time.time;
     }
     /// <summary>
     /// A target staying inside the beam is hit again at most once every hitDeltaTime seconds (0.1 s
-    /// by default, so about 10 hits per second).
+    /// by default, so about 10 hits per second), each target on its own timer.
     /// </summary>
     private void OnTriggerStay2D(Collider2D col)
     {
+        float lastTime;
+        lastTimes.TryGetValue(col.gameObject, out lastTime);
         float deltaTime = Time.time - lastTime;
         if (deltaTime > hitDeltaTime)
         {
@@ -206,9 +208,9 @@ public class LaserBullet : Bullet
     }
     public override void OnTriggerEnter2D(Collider2D col)
     {
-        // Resetting the timer on every enter gives each new contact a full hitDeltaTime before it
+        // Resetting its timer on every enter gives each new contact a full hitDeltaTime before it
         // can be hit again.
-        lastTime = Time.time;
+        lastTimes[col.gameObject] = Time.time;
         base.OnTriggerEnter2D(col);
     }
     public override void ReturnToPool()

@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
+using UnityEngine.StandIn;
 using Xunit;
 
 public class CampaignTests
@@ -139,5 +140,41 @@ public class GunTests
         Bullet shot = laser.GetPooledInstance<Bullet>(Vector3.zero, Quaternion.identity, gun.transform, true);
         gun.CeaseFire();
         Assert.False(shot.gameObject.activeSelf);
+    }
+
+    // Issue 34, items 7 and 19: a piercing beam with no tail anchor reaches 6 units ahead of itself and hits each
+    // target inside it on that target's own timer.
+    [Fact]
+    public void APiercingBeamKeepsHittingEveryTargetAlongItsReach()
+    {
+        Time.timeScale = 1;
+        var go = new GameObject("Beam");
+        go.SetActive(false);
+        go.transform.position = new Vector3(2, 0, 0);
+        var beam = go.AddComponent<LaserBullet>();
+        beam.lineRenderer = go.AddComponent<LineRenderer>();
+        beam.edgeCollider2D = go.AddComponent<EdgeCollider2D>();
+        (beam.passThrough, beam.warn, beam.animated, beam.destroyOnHit, beam.duration) = (true, 0, false, false, 10);
+        Target near = Target.At(3), far = Target.At(7);
+        go.SetActive(true);
+        Engine.Run(1);
+        Assert.True(near.hits > 5 && far.hits > 5, near.hits + " and " + far.hits + " hits");
+    }
+
+    class Target : MonoBehaviour, IHitable
+    {
+        public int hits;
+
+        public static Target At(float x)
+        {
+            var target = new GameObject("Target").AddComponent<Target>();
+            target.gameObject.AddComponent<CircleCollider2D>().radius = 0.3f;
+            target.transform.position = new Vector3(x, 0, 0);
+            return target;
+        }
+
+        public void Hit(float damage) => hits++;
+
+        public float GetHP() => 100;
     }
 }
