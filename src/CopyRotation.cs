@@ -33,7 +33,7 @@ public class CopyRotation : MonoBehaviour
             // The parent's world rotation must be current before computing the local angle, and
             // the bone is refreshed afterwards so the change shows this step.
             skeletonAnimator.skeleton.UpdateWorldTransform();
-            targetBone.rotation = target.rotation.eulerAngles.z - targetBone.parent.WorldRotationY;
+            targetBone.rotation = target.rotation.eulerAngles.z - targetBone.parent.WorldRotationX;
             targetBone.UpdateWorldTransform();
         }
         else

@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Text.RegularExpressions;
+using Spine.Unity;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -159,6 +160,22 @@ public class GunTests
         go.SetActive(true);
         Engine.Run(1);
         Assert.True(near.hits > 5 && far.hits > 5, near.hits + " and " + far.hits + " hits");
+    }
+
+    // Issue 34, item 4: the bone takes the target's angle less its parent's world rotation.
+    [Fact]
+    public void ABoneCopiesTheTargetsRotation()
+    {
+        Time.timeScale = 1;
+        var go = new GameObject("Turret");
+        go.SetActive(false);
+        go.AddComponent<SkeletonAnimator>().boneNames = new[] { "gun" };
+        var copy = go.AddComponent<CopyRotation>();
+        (copy.boneName, copy.target) = ("gun", new GameObject("Aim").transform);
+        copy.target.rotation = Quaternion.Euler(0, 0, 30);
+        go.SetActive(true);
+        Engine.Run(0.1f);
+        Assert.Equal(30, go.GetComponent<SkeletonAnimator>().skeleton.FindBone("gun").rotation, 3);
     }
 
     class Target : MonoBehaviour, IHitable

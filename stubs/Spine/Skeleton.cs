@@ -53,9 +53,9 @@ namespace Spine
             this.parent = parent;
         }
 
-        public float WorldRotationY
+        public float WorldRotationX
         {
-            get { return (float)(Math.Atan2(d, b) * 180 / Math.PI); }
+            get { return (float)(Math.Atan2(c, a) * 180 / Math.PI); }
         }
 
         public void UpdateWorldTransform()
