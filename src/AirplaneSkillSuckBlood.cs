@@ -28,6 +28,7 @@ public class AirplaneSkillSuckBlood : AirplaneSkill
         }
         if (target != null)
         {
+            target.onUpdateHealthPoint -= OnTargetHit;
             target.onUpdateHealthPoint += OnTargetHit;
         }
     }
@@ -74,5 +75,14 @@ public class AirplaneSkillSuckBlood : AirplaneSkill
     public override void Deactivate()
     {
         StopAllCoroutines();
+        if (skillAnimator != null)
+        {
+            skillAnimator.SetBool("useSkill", false);
+        }
+        skillEffect.SetActive(false);
+        if (target != null)
+        {
+            target.onUpdateHealthPoint -= OnTargetHit;
+        }
     }
 }

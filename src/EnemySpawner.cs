@@ -139,7 +139,7 @@ public class EnemySpawner : PooledObject
             // OnEnemyDied rely on.
             planes.Insert(i, enemy);
 
-            if (_laserDict.ContainsKey(i))
+            if (enemy != null && _laserDict.ContainsKey(i))
             {
                 Dictionary<int, LaserBullet> dic = _laserDict[i];
                 List<int> keys = new List<int>(dic.Keys);
@@ -153,8 +153,9 @@ public class EnemySpawner : PooledObject
                         continue;
                     }
 
-                    // No laser is drawn to a partner that has already been pooled or deactivated.
-                    if (!planes[key].gameObject.activeInHierarchy)
+                    // No laser is drawn to a partner that was never made or has already been pooled
+                    // or deactivated.
+                    if (planes[key] == null || !planes[key].gameObject.activeInHierarchy)
                     {
                         continue;
                     }
@@ -428,7 +429,7 @@ public class EnemySpawner : PooledObject
         {
             // Finds the dying plane's index to return every laser attached to it and clear both
             // directions of each link.
-            if (planes[i].Equals(plane))
+            if (plane.Equals(planes[i]))
             {
                 if (_laserDict.ContainsKey(i))
                 {

@@ -70,7 +70,8 @@ public class SoundManager : MonoBehaviour
         if (pauseMusic)
         {
             // The music stays silent for the full length of the effect clip before it fades back
-            // in.
+            // in; an earlier pause still running, silent or fading in, gives way to this one.
+            StopAllCoroutines();
             StartCoroutine(PauseMusic(clip.length));
         }
     }
