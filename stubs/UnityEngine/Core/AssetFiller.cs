@@ -121,10 +121,10 @@ namespace UnityEngine.StandIn
                     continue;
                 object value = f.GetValue(target);
                 Type ft = f.FieldType;
-                // A live object's empty list, array or dictionary takes Resources/<Class>.<field> (its own class first) as a plain JSON value.
+                // A live object's empty list, array or dictionary (not a Transform, which enumerates its children) takes Resources/<Class>.<field> (its own class first) as a plain JSON value.
                 string key = f.DeclaringType.Name + "." + f.Name;
                 string own = target.GetType().Name + "." + f.Name;
-                if (root != null && (value == null || value is ICollection n && n.Count == 0) && typeof(IEnumerable).IsAssignableFrom(ft) && ft != typeof(string) && (Resources.Exists(own) || Resources.Exists(key)))
+                if (root != null && (value == null || value is ICollection n && n.Count == 0) && typeof(IEnumerable).IsAssignableFrom(ft) && ft != typeof(string) && !typeof(Object).IsAssignableFrom(ft) && (Resources.Exists(own) || Resources.Exists(key)))
                 {
                     later.Add((f, Resources.Exists(own) ? own : key));
                     continue;
