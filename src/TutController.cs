@@ -46,6 +46,10 @@ public class TutController : MonoBehaviour
     public Transform trs_parentDailyGiftItem_1;
     private void Awake()
     {
+        // A scene load brings a new controller with that scene's objects; the one kept from the last
+        // load points at destroyed objects, so it goes.
+        if (_tutorial != null && _tutorial != this)
+            Destroy(_tutorial.gameObject);
         _tutorial = this;
     }
 
@@ -54,11 +58,14 @@ public class TutController : MonoBehaviour
         // Kept across scene loads so the highlight chain can continue from the menu into the map
         // and upgrade screens.
         Application.DontDestroyOnLoad(this.gameObject);
-        // A saved key means the tutorial was started before; only step 14 resumes visibly, and any
-        // other saved value shows nothing.
+        // A saved key means the tutorial was started before; only step 14 resumes visibly. At the
+        // other steps with a button here (up to 11, 15, 16) the effect is made unplaced, and that
+        // button moves it on.
         if (PlayerPrefs.HasKey("check_Step_tutorial"))
         {
             check_Step_tutorial = PlayerPrefs.GetInt("check_Step_tutorial");
+            if (check_Step_tutorial < 12 || check_Step_tutorial == 15 || check_Step_tutorial == 16)
+                obj_crr_obj_Tut_Eff = Instantiate(obj_Tut_Eff);
             Show_After_mainPlay();
         }
         else
@@ -72,7 +79,7 @@ public class TutController : MonoBehaviour
     /// </summary>
     public void Set_Poss_obj_Tut_Eff(GameObject go, int i, int j)
     {
-        // Needs obj_crr_obj_Tut_Eff to have been instantiated first, as ShowBtnTut1 and
+        // Needs obj_crr_obj_Tut_Eff to have been instantiated first, as ShowBtnTut1, Start and
         // Show_After_mainPlay do, and to have at least three children.
         obj_crr_obj_Tut_Eff.transform.GetChild(i).gameObject.SetActive(true);
         obj_crr_obj_Tut_Eff.transform.GetChild(j).gameObject.SetActive(false);
@@ -120,6 +127,9 @@ public class TutController : MonoBehaviour
     IEnumerator Delay_ShowGiftItem_1()
     {
         yield return new WaitForSeconds(0.5f);
+        // Collect pressed in the meantime has put the item back below the shadow panel.
+        if (check_Step_tutorial != 2)
+            yield break;
         // overrideSorting has to be on, or the sortingOrder set below does not take effect on a
         // nested Canvas.
         trs_parentDailyGiftItem_1.GetChild(0).gameObject.GetComponent<Canvas>().overrideSorting = true;

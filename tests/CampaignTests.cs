@@ -106,10 +106,13 @@ public class CampaignTests
     public void TheTutorialScenePlaysTheFirstLevelOnTheFirstRun()
     {
         string output = new GameRun().Run("--server", "wait 10", "scene", "get TutController.check_Step_tutorial", "wait 30",
-            "call FirstTimePopup.Collect", "wait 2", "get PlayerPrefsManager.playerMaxLevel");
+            "call FirstTimePopup.Collect", "wait 2", "get PlayerPrefsManager.playerMaxLevel", "call PlayerPrefs.SetInt check_Step_tutorial 5",
+            "call SceneManager.LoadScene Tutorial", "wait 1", "call TutController.Btn_Level_1", "get TutController.check_Step_tutorial");
         Assert.Contains("> scene\nTutorial", output);
         Assert.Equal(17, Int(output, "TutController.check_Step_tutorial"));
         Assert.Equal(1, Int(output, "PlayerPrefsManager.playerMaxLevel"));
+        // Issue 33, 14: a tutorial started again at a saved step goes on at that step's button.
+        Assert.Contains("Btn_Level_1\n> get TutController.check_Step_tutorial\n6", output);
     }
 
     // Issue 10, item 3: the PvP bot reads its own plane's spec (bot 1) and leaves its skill off the saved one (bot 0).
