@@ -25,9 +25,9 @@ public class AchievementsSceneController : MonoBehaviour
 		id.Sort((x, y) =>
 		{
 			if (x.currentAchievement.CanReward())
-				return 1;
+				return y.currentAchievement.CanReward() ? 0 : 1;
 			if (x.isDone)
-				return -1;
+				return y.isDone ? 0 : -1;
 			if (y.currentAchievement.CanReward())
 				return -1;
 			if (y.isDone )
