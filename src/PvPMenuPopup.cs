@@ -29,9 +29,9 @@ public class PvPMenuPopup : MonoBehaviour {
             {
                 if (string.IsNullOrEmpty(name))
                 {
-#if UNITY_ANDROID
+#if !UNITY_IOS
                     string serviceName = "Google Play Games";
-#elif UNITY_IOS
+#else
                 string serviceName = "Game Center";
 #endif
                     InfoPopup pop = Instantiate(SingletonScriptableObject<DataManager>.Instance.infoPopupPrefab);
