@@ -13,7 +13,7 @@ namespace ZALDATO
 
         public static string gameID = "0";
 
-        public static string zaldatoURL = "http://sdk.promo-server.example";
+        public static string zaldatoURL = "https://sdk.promo-server.example";
 
         #endregion
 
