@@ -26,9 +26,12 @@ public class MoreGameController : MonoBehaviour
     public void Start()
     {
         dp_.adIds = dp_.adIds ?? new List<int>();
+        // With no icons loaded, the icons keep their prefab state and no impression is sent.
+        if (ZALDATOData.lstIcon.Count == 0)
+            return;
 
-        // Icons wrap over the list, at most twice: with 3 entries, icons 3 to 5 use indices 0 to
-        // 2, and 6 to 8 use 0 to 2 again.
+        // Icons wrap over the list as often as needed: with 3 entries, icons 3 to 5 use indices 0
+        // to 2, and 6 to 8 use 0 to 2 again.
         for (int i = 0; i < icons.Length; i++)
         {
             if (i <= ZALDATOData.lstIcon.Count - 1)
@@ -38,7 +41,7 @@ public class MoreGameController : MonoBehaviour
                 if (i - ZALDATOData.lstIcon.Count <= ZALDATOData.lstIcon.Count - 1)
                     icons[i].GetComponent<ZALDATO.GameItem>().indexIcon = i - ZALDATOData.lstIcon.Count;
                 else
-                    icons[i].GetComponent<ZALDATO.GameItem>().indexIcon = (i - ZALDATOData.lstIcon.Count) - ZALDATOData.lstIcon.Count;
+                    icons[i].GetComponent<ZALDATO.GameItem>().indexIcon = i % ZALDATOData.lstIcon.Count;
             }
             // Every icon is shown and its id, image and link are copied from the list entry at its
             // index.

@@ -1,3 +1,6 @@
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
 using Xunit;
 
 public class InviteTests
@@ -66,11 +69,12 @@ public class AdsTests
     public void AdsLoadAndShowAndTheSdkMenuRunsItsActions()
     {
         string output = GameRun.AfterFirstRun().Run("--server", "wait 12", "call SceneManager.LoadScene DemoEx", "wait 1",
-            "call AdmobAds.ShowBanner true", "call AdmobAds.ShowInterestitial", "call AdmobAds.CallShowVideo",
+            "call AdmobAds.ShowBanner true", "call AdmobAds.ShowInterestitial", "call AdmobAds.CallShowVideo", "call AdmobAds.CallShowVideo",
             "get AdmobAds.txtDisplay.text", "call ZALDATOUnityAds.ShowVideo", Pick(2), Pick(3), Pick(4), Pick(6), Pick(9), Pick(0));
         Assert.Contains("[AdMob] banner ca-app-pub-XXXXXXXXXXXXXXXX/XXXXXXXXXX shown", output);
         Assert.Contains("shown and closed\nHandleInterstitialClosed event received\n[AdMob] interstitial ca-app-pub-XXXXXXXXXXXXXXXX/YYYYYYYYYY loaded", output);
         Assert.Equal("User rewarded with: 1 ---- coins", GameRun.Value(output, "AdmobAds.txtDisplay.text"));
+        Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(output, @"\[AdMob\] rewarded video \S+ watched").Count);
         Assert.Contains("[UnityAds] rewardedVideo shown: Finished\nError: Add Bonus Here", output);
         Assert.Contains(Pick(2) + "\n[ZALDATO] interstitial shown and closed", output);
         Assert.Contains(Pick(3) + "\n[ZALDATO] rewarded video 0 watched to the end\nError: Add coin/diamond for user here", output);
@@ -101,5 +105,36 @@ public class AdsTests
         Assert.Equal("(1200.0, 50.0)", GameRun.Value(output, "DemoEx.gBanner.transform.sizeDelta"));
         Assert.Equal("(0.0, 1260.0, 0.0)", GameRun.Value(output, "DemoEx.gBanner.transform.position"));
         Assert.Equal("False", GameRun.Value(output, "DemoEx.gCanvasMoreGame.activeSelf"));
+    }
+
+    [Fact]
+    public void InterstitialIconsWrapOverAnIconListOfOne()
+    {
+        string output = GameRun.AfterFirstRun().Run("--server", "wait 12", "call SceneManager.LoadScene DemoEx", "wait 1",
+            "call ZALDATOData.lstIcon.RemoveRange 1 2", Pick(11), "wait 1");
+        Assert.Contains("[server] promo impression: {\"adIds\":[1,1,1,1]}", output);
+    }
+}
+
+[Collection("in-process")]
+public class FBLeaderBoardTests
+{
+    // No scene holds the board, so it is built here; avatar downloads fail (a closed port) and give small textures.
+    [Fact]
+    public void EveryFriendGetsARowWhenTheAvatarsFailToLoad()
+    {
+        GameRun.InProcess();
+        ZALDATO.FBLogin.FriendHightScore.lstPlayerScore = new System.Collections.Generic.List<ZALDATO.FBLogin.PlayerScore> {
+            new() { name = "A", score = 2, url = "https://avatar.invalid/a.png" }, new() { name = "B", score = 1, url = "https://avatar.invalid/b.png" } };
+        var row = new GameObject("Row");
+        row.AddComponent<Image>();
+        new GameObject("Avatar").AddComponent<Image>().transform.SetParent(row.transform);
+        for (int i = 0; i < 3; i++)
+            new GameObject("Text").AddComponent<Text>().transform.SetParent(row.transform);
+        var board = new GameObject("Board").AddComponent<ZALDATO.FBLeaderBoard>();
+        board.gInstance = row;
+        board.scrollRect = board.gameObject.AddComponent<ScrollRect>();
+        Engine.Run(1);
+        Assert.Equal(2, board.transform.childCount);
     }
 }

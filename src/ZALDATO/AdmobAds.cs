@@ -97,9 +97,16 @@ namespace ZALDATO
 			rewardBasedVideo = RewardBasedVideoAd.Instance;
 			AdRequest request = new AdRequest.Builder().Build();
 			rewardBasedVideo.LoadAd(request, adUnitId);
-			// The reward handler is added on every call, so calling this again adds another
-			// subscription.
+			// The reward and close handlers are added on every call, so calling this again adds
+			// another subscription.
 			rewardBasedVideo.OnAdRewarded += HandleRewardBasedVideoRewarded;
+			rewardBasedVideo.OnAdClosed += HandleRewardBasedVideoClosed;
+		}
+
+		private void HandleRewardBasedVideoClosed(object sender, System.EventArgs args)
+		{
+			// A rewarded video is single use, so the next one is loaded after each close.
+			rewardBasedVideo.LoadAd(new AdRequest.Builder().Build(), videoId);
 		}
 
 		public void CallShowVideo() {

@@ -71,9 +71,10 @@ namespace ZALDATO
                 WWW www = new WWW(FBLogin.FriendHightScore.lstPlayerScore[i].url);
                 // Each avatar download blocks the next row, so rows appear one at a time.
                 yield return www;
-                // Takes an 80x80 region from the bottom-left of the texture, so the avatar must be
-                // at least 80 pixels on each side.
-                Sprite spr = Sprite.Create(www.texture, new Rect(0, 0, 80, 80), new Vector2(0.5f, 0.5f), 100.0f);
+                // Takes an 80x80 region from the bottom-left of the texture, or the whole texture
+                // where a side is shorter (a failed download gives a small one).
+                Texture2D tex = www.texture;
+                Sprite spr = Sprite.Create(tex, new Rect(0, 0, Mathf.Min(80, tex.width), Mathf.Min(80, tex.height)), new Vector2(0.5f, 0.5f), 100.0f);
 
                 gFB.transform.GetChild(0).GetComponent<Image>().sprite = spr;
                 gFB.SetActive(true);
@@ -142,7 +143,8 @@ namespace ZALDATO
 
                 Debug.LogError("WIDTH: " + www.texture.width + ", HEIGHT: " + www.texture.height);
 
-                Sprite spr = Sprite.Create(www.texture, new Rect(0, 0, 80, 80), new Vector2(0.5f, 0.5f), 100.0f);
+                Texture2D tex = www.texture;
+                Sprite spr = Sprite.Create(tex, new Rect(0, 0, Mathf.Min(80, tex.width), Mathf.Min(80, tex.height)), new Vector2(0.5f, 0.5f), 100.0f);
 
 
                 gFB.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = spr;
@@ -158,7 +160,7 @@ namespace ZALDATO
         }
 
         /// <summary>
-        /// Uses the full texture size, unlike the fixed 80x80 crop, and appends the result to
+        /// Uses the full texture size, unlike the 80x80 crop, and appends the result to
         /// lstSprite.
         /// </summary>
         IEnumerator ConvertAvartaToSprite(string url_)
