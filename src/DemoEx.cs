@@ -106,12 +106,12 @@ public class DemoEx : MonoBehaviour {
             case 7:
                 ZALDATOScripts.THIS.ShowBanner();
                 // Shows whether the Facebook ad view reference is null or set.
-                txtDisplay.text = "" + ZALDATOScripts.THIS.fbAdView;
+                ZALDATOKeyID.textDisplay = "" + ZALDATOScripts.THIS.fbAdView;
                 break;
 
             case 8:
                 ZALDATOScripts.THIS.ShowInterstitial();
-                txtDisplay.text = "" + ZALDATOScripts.THIS.fbInterstitialAd;
+                ZALDATOKeyID.textDisplay = "" + ZALDATOScripts.THIS.fbInterstitialAd;
                 break;
             case 9:
                 FBLogin.CallLogAppEvent();

@@ -21,7 +21,7 @@ public class MyText : MonoBehaviour
     void Start()
     {
         // These subscriptions are removed in OnDisable; acHandler is assigned rather than added,
-        // so it replaces any earlier handler.
+        // so it replaces any earlier handler, and is cleared in OnDestroy.
         ZALDATOButtonClick.OnGalriTraClick += ZALDATOButtonClick_OnGalriTraClick;
         ZALDATOButtonClick.OnGalriTraHandler += ZALDATOButtonClick_OnGalriTraHandler1;
         ZALDATOButtonClick.acHandler = () =>
@@ -86,6 +86,11 @@ public class MyText : MonoBehaviour
     {
         ZALDATOButtonClick.OnGalriTraClick -= ZALDATOButtonClick_OnGalriTraClick;
         ZALDATOButtonClick.OnGalriTraHandler -= ZALDATOButtonClick_OnGalriTraHandler1;
+    }
+
+    private void OnDestroy()
+    {
+        ZALDATOButtonClick.acHandler = null;
     }
 
     public class MySort

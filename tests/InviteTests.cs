@@ -103,7 +103,7 @@ public class AdsTests
         Assert.Contains("OpenURL: https://store.invalid/", output);
         Assert.Contains("[server] promo click: {\"adIds\":[" + click.Groups[1].Value + "]}", output);
         Assert.Equal("(1200.0, 50.0)", GameRun.Value(output, "DemoEx.gBanner.transform.sizeDelta"));
-        Assert.Equal("(0.0, 1260.0, 0.0)", GameRun.Value(output, "DemoEx.gBanner.transform.position"));
+        Assert.Equal("(0.0, 1255.0, 0.0)", GameRun.Value(output, "DemoEx.gBanner.transform.position"));
         Assert.Equal("False", GameRun.Value(output, "DemoEx.gCanvasMoreGame.activeSelf"));
     }
 

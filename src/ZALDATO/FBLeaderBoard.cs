@@ -75,6 +75,7 @@ namespace ZALDATO
                 // where a side is shorter (a failed download gives a small one).
                 Texture2D tex = www.texture;
                 Sprite spr = Sprite.Create(tex, new Rect(0, 0, Mathf.Min(80, tex.width), Mathf.Min(80, tex.height)), new Vector2(0.5f, 0.5f), 100.0f);
+                www.Dispose();
 
                 gFB.transform.GetChild(0).GetComponent<Image>().sprite = spr;
                 gFB.SetActive(true);
@@ -145,6 +146,7 @@ namespace ZALDATO
 
                 Texture2D tex = www.texture;
                 Sprite spr = Sprite.Create(tex, new Rect(0, 0, Mathf.Min(80, tex.width), Mathf.Min(80, tex.height)), new Vector2(0.5f, 0.5f), 100.0f);
+                www.Dispose();
 
 
                 gFB.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = spr;
@@ -170,6 +172,7 @@ namespace ZALDATO
             yield return www_;
 
             Sprite spr = Sprite.Create(www_.texture, new Rect(0.0f, 0.0f, www_.texture.width, www_.texture.height), new Vector2(0.5f, 0.5f), 100f);
+            www_.Dispose();
             lstSprite.Add(spr);
         }
     }

@@ -80,6 +80,7 @@ namespace ZALDATO
             {
                 Debug.LogError("Success: " + ww.text);
             }
+            ww.Dispose();
         }
 
         // Update is called once per frame

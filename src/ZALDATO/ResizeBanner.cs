@@ -47,16 +47,16 @@ namespace ZALDATO
             }
 
             GetComponent<RectTransform>().sizeDelta = new Vector2(truePosX, truePosY);
-            // The y position is set half the measured height from the chosen edge: below the top
+            // The y position is set half the clamped height from the chosen edge: below the top
             // when false, above the bottom when true.
             if (ZALDATOData.isShowBannerBottom == false)
             {
-                GetComponent<RectTransform>().position = new Vector3(GetComponent<RectTransform>().position.x, Screen.height - (height / 2), GetComponent<RectTransform>().position.z);
+                GetComponent<RectTransform>().position = new Vector3(GetComponent<RectTransform>().position.x, Screen.height - (truePosY / 2), GetComponent<RectTransform>().position.z);
 
             }
             else
             {
-                GetComponent<RectTransform>().position = new Vector3(GetComponent<RectTransform>().position.x, 0 + (height / 2), GetComponent<RectTransform>().position.z);
+                GetComponent<RectTransform>().position = new Vector3(GetComponent<RectTransform>().position.x, 0 + (truePosY / 2), GetComponent<RectTransform>().position.z);
             }
         }
     }

@@ -155,8 +155,13 @@ namespace ZALDATO
             AndroidJavaObject packageManager = currentActivity.Call<AndroidJavaObject>("getPackageManager");
             string packageName = currentActivity.Call<string>("getPackageName");
             AndroidJavaObject info = packageManager.Call<AndroidJavaObject>("getPackageInfo", packageName, 0);
+            int versionCode = info.Get<int>("versionCode");
+            info.Dispose();
+            packageManager.Dispose();
+            currentActivity.Dispose();
+            up.Dispose();
 
-            return info.Get<int>("versionCode");
+            return versionCode;
         }
 
         public static string GetVersionName()
@@ -166,7 +171,12 @@ namespace ZALDATO
             AndroidJavaObject packageManager = currentActivity.Call<AndroidJavaObject>("getPackageManager");
             string packageName = currentActivity.Call<string>("getPackageName");
             AndroidJavaObject info = packageManager.Call<AndroidJavaObject>("getPackageInfo", packageName, 0);
-            return info.Get<string>("versionName");
+            string versionName = info.Get<string>("versionName");
+            info.Dispose();
+            packageManager.Dispose();
+            currentActivity.Dispose();
+            up.Dispose();
+            return versionName;
         }
 
         #endregion
@@ -178,7 +188,7 @@ namespace ZALDATO
             {
                 if (input[i].Contains(compare))
                 {
-                    result = input[i].Split(new char[] { '='})[1];
+                    result = input[i].Split(new char[] { '='}, 2)[1];
                 }
             }
             return result;
