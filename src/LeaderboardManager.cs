@@ -66,10 +66,11 @@ public class LeaderboardManager : MonoBehaviour
                     return;
                 }
 
+                // PlayerScore is null when the player has no score on the board: only the top rows.
                 IScore player = topData.PlayerScore;
 
                 //Check player position
-                if (player.rank > 10)
+                if (player != null && player.rank > 10)
                 {
                     //if in the middle -> will be at the last row
                     PlayGamesPlatform.Instance.LoadScores(LeaderboardId(type), LeaderboardStart.PlayerCentered, 5, LeaderboardCollection.Public, LeaderboardTimeSpan.AllTime, (data) =>

@@ -117,5 +117,10 @@ public class PvPTests
             Assert.True(at > last, "missing or out of order: " + row);
             last = at;
         }
+
+        // A signed-in player with no score on the board still gets its rows.
+        File.WriteAllText(Path.Combine(game.DataDir, "playgames_scores.json"), "{\"YOUR_ANDROID_CAMPAIGN_LEADERBOARD_ID\":{\"p1\":990}}");
+        output = game.Run("--server", "wait 12", "call MenuSceneController.QuickGoToScreen 6", "wait 1", "screen");
+        Assert.Contains("[Name] p1\n[Score] 990", output);
     }
 }

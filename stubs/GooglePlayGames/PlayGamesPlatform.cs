@@ -146,10 +146,10 @@ namespace GooglePlayGames
                 .ToList();
             var data = new LeaderboardScoreData(board, ResponseStatus.Success);
             data.ApproximateCount = (ulong)ranked.Count;
-            data.PlayerScore = ranked.FirstOrDefault(s => s.userID == PlayerId)
-                ?? new PlayGamesScore { leaderboardID = board, userID = PlayerId, rank = 0, date = DateTime.UtcNow };
+            // No PlayerScore when the player has no score on the board, as the plugin leaves it.
+            data.PlayerScore = ranked.FirstOrDefault(s => s.userID == PlayerId);
             int first = 0;
-            if (start == LeaderboardStart.PlayerCentered && data.PlayerScore.rank > 0)
+            if (start == LeaderboardStart.PlayerCentered && data.PlayerScore != null)
                 first = Math.Max(0, Math.Min(data.PlayerScore.rank - 1 - rowCount / 2, ranked.Count - rowCount));
             data.Scores = ranked.Skip(first).Take(rowCount).ToArray<IScore>();
             Log("scores of " + board + ": " + data.Scores.Length + " of " + ranked.Count);
