@@ -15,6 +15,7 @@ public class NetworkHelper
 
     const int TIME_OUT = 30;
     private static Coroutine queueCoroutine;
+    private static MonoBehaviour queueOwner;
 
     private static Queue<RequestOperation> requestQueue = new Queue<RequestOperation>();
     private static bool requesting;
@@ -31,9 +32,11 @@ public class NetworkHelper
 
         requestQueue.Enqueue(operation);
         // Only the first caller starts the queue coroutine, on its own MonoBehaviour; later
-        // requests join that run.
-        if (queueCoroutine == null)
+        // requests join that run. The engine stops that run with its object, and the next
+        // caller starts a new one.
+        if (queueCoroutine == null || !Runs(queueOwner))
         {
+            queueOwner = monoBehavior;
             queueCoroutine = monoBehavior.StartCoroutine(ExecuteQueue());
         }
     }
@@ -50,8 +53,9 @@ public class NetworkHelper
         operation.monoBehavior = monoBehavior;
 
         requestQueue.Enqueue(operation);
-        if (queueCoroutine == null)
+        if (queueCoroutine == null || !Runs(queueOwner))
         {
+            queueOwner = monoBehavior;
             queueCoroutine = monoBehavior.StartCoroutine(ExecuteQueue());
         }
     }
@@ -64,10 +68,11 @@ public class NetworkHelper
 
             requesting = true;
             // Each request runs on the MonoBehaviour that queued it; the loop polls until it
-            // clears the requesting flag.
-            requestOperation.monoBehavior.StartCoroutine(WaitForRequest(requestOperation));
+            // clears the requesting flag, or until the engine stops it with that object.
+            if (Runs(requestOperation.monoBehavior))
+                requestOperation.monoBehavior.StartCoroutine(WaitForRequest(requestOperation));
 
-            while (requesting)
+            while (requesting && Runs(requestOperation.monoBehavior))
             {
                 yield return new WaitForFixedUpdate();
             }
@@ -75,6 +80,12 @@ public class NetworkHelper
 
         // Cleared so the next Get or Post starts a new queue run.
         queueCoroutine = null;
+    }
+
+    // The engine runs coroutines only on a MonoBehaviour that is not destroyed and whose object is active.
+    private static bool Runs(MonoBehaviour monoBehavior)
+    {
+        return monoBehavior != null && monoBehavior.gameObject.activeInHierarchy;
     }
 
     private static IEnumerator WaitForRequest(RequestOperation requestOperation)

@@ -95,3 +95,30 @@ public class StageVersionRuleTests
         Assert.Equal(new[] { 302, 303 }, config.OutOfDatePvPLevels());
     }
 }
+
+// The level update and the clock sync go through NetworkHelper's one queue.
+[Collection("in-process")]
+public class RequestQueueRuleTests
+{
+    class Requester : UnityEngine.MonoBehaviour
+    {
+    }
+
+    [Fact]
+    public void RequestsGoOnWhenTheObjectThatQueuedOneIsDestroyed()
+    {
+        GameRun.InProcess();
+        var gone = new UnityEngine.GameObject("gone").AddComponent<Requester>();
+        var kept = new UnityEngine.GameObject("kept").AddComponent<Requester>();
+        string done = "";
+        void Get(Requester by, string mark) => NetworkHelper.Get(by, NetworkHelper.zaldatoURL + "/timestamp", s => done += mark, (code, error) => done += mark);
+        // The queue runs on the first caller, each request on its own caller.
+        Get(gone, "1");
+        Get(kept, "2");
+        Get(gone, "3");
+        UnityEngine.Object.DestroyImmediate(gone.gameObject);
+        Get(kept, "4");
+        UnityEngine.StandIn.Engine.Run(1);
+        Assert.Equal("24", done);
+    }
+}
