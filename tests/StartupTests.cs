@@ -121,4 +121,30 @@ public class RequestQueueRuleTests
         UnityEngine.StandIn.Engine.Run(1);
         Assert.Equal("24", done);
     }
+
+    [Fact]
+    public void APostSendsItsParametersAsAForm()
+    {
+        GameRun.InProcess();
+        var server = StandInServer.Start(0, Path.Combine(System.AppContext.BaseDirectory, "data"));
+        string closed = System.Environment.GetEnvironmentVariable("GAME_SERVER_URL");
+        TextWriter console = System.Console.Out;
+        var log = new StringWriter();
+        System.Console.SetOut(TextWriter.Synchronized(log));
+        System.Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
+        try
+        {
+            var by = new UnityEngine.GameObject("poster").AddComponent<Requester>();
+            var param = new System.Collections.Generic.Dictionary<string, string> { { "id", "7" }, { "pn", "a&b" } };
+            NetworkHelper.Post(by, NetworkHelper.zaldatoURL + "/api/v2/apps/0/ads/click", param, s => { }, (code, error) => { });
+            UnityEngine.StandIn.Engine.Run(0.1f);
+            Assert.Contains("[server] promo click: id=7&pn=a%26b", log.ToString());
+        }
+        finally
+        {
+            System.Console.SetOut(console);
+            System.Environment.SetEnvironmentVariable("GAME_SERVER_URL", closed);
+            server.Stop();
+        }
+    }
 }

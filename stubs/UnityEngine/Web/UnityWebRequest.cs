@@ -87,6 +87,15 @@ namespace UnityEngine.Networking
             return new UnityWebRequest(url, "GET", new DownloadHandlerBuffer(), null);
         }
 
+        // The fields as an application/x-www-form-urlencoded body.
+        public static byte[] SerializeSimpleForm(Dictionary<string, string> formFields)
+        {
+            var pairs = new List<string>();
+            foreach (var field in formFields)
+                pairs.Add(Uri.EscapeDataString(field.Key) + "=" + Uri.EscapeDataString(field.Value));
+            return Encoding.UTF8.GetBytes(string.Join("&", pairs));
+        }
+
         public string url { get; set; }
         public string method { get; set; }
         public int timeout { get; set; }
