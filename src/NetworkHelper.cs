@@ -93,7 +93,7 @@ public class NetworkHelper
         bool requestErrorOccurred = false;
 
         // A Post's param dictionary goes up as a form body; a Get has none.
-        var request = new UnityWebRequest(requestOperation.uri, requestOperation.method, new DownloadHandlerBuffer(),
+        using var request = new UnityWebRequest(requestOperation.uri, requestOperation.method, new DownloadHandlerBuffer(),
             requestOperation.param == null ? null : new UploadHandlerRaw(UnityWebRequest.SerializeSimpleForm(requestOperation.param)) { contentType = "application/x-www-form-urlencoded" });
         request.timeout = TIME_OUT;
         yield return request.SendWebRequest();

@@ -43,10 +43,11 @@ public class NetworkSync : Singleton<NetworkSync>
         requesting = true;
         NetworkHelper.Get(this, URL_NETWORK_CLOCK, (response) =>
         {
+            // Cleared first, so a body that does not parse still lets the next resume sync.
+            requesting = false;
+
             NetworkClock obj = JsonUtility.FromJson<NetworkClock>(response);
             currentTime = obj.timestamp;
-
-            requesting = false;
         }, (errorCode, description) =>
         {
             requesting = false;

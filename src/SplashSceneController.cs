@@ -231,7 +231,9 @@ public class SplashSceneController : SceneController
                                 }
                                 else
                                 {
-                                    campaignVersions = campaignVersions.Concat(new[] { id }).ToArray();
+                                    // Grown to the level's index; the levels between stay out of date.
+                                    Array.Resize(ref campaignVersions, index + 1);
+                                    campaignVersions[index] = id;
                                 }
                             }
                         }
@@ -266,7 +268,8 @@ public class SplashSceneController : SceneController
                                 }
                                 else
                                 {
-                                    endlessVersions = endlessVersions.Concat(new[] { id }).ToArray();
+                                    Array.Resize(ref endlessVersions, index + 1);
+                                    endlessVersions[index] = id;
                                 }
                             }
                         }
@@ -299,7 +302,8 @@ public class SplashSceneController : SceneController
                                 }
                                 else
                                 {
-                                    pvpVersions = pvpVersions.Concat(new[] { id }).ToArray();
+                                    Array.Resize(ref pvpVersions, index + 1);
+                                    pvpVersions[index] = id;
                                 }
                             }
                         }
