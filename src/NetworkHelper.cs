@@ -15,6 +15,7 @@ public class NetworkHelper
 
     const int TIME_OUT = 30;
     private static Coroutine queueCoroutine;
+    private static MonoBehaviour queueOwner;
 
     private static Queue<RequestOperation> requestQueue = new Queue<RequestOperation>();
     private static bool requesting;
@@ -31,9 +32,11 @@ public class NetworkHelper
 
         requestQueue.Enqueue(operation);
         // Only the first caller starts the queue coroutine, on its own MonoBehaviour; later
-        // requests join that run.
-        if (queueCoroutine == null)
+        // requests join that run. The engine stops that run with its object, and the next
+        // caller starts a new one.
+        if (queueCoroutine == null || !Runs(queueOwner))
         {
+            queueOwner = monoBehavior;
             queueCoroutine = monoBehavior.StartCoroutine(ExecuteQueue());
         }
     }
@@ -50,8 +53,9 @@ public class NetworkHelper
         operation.monoBehavior = monoBehavior;
 
         requestQueue.Enqueue(operation);
-        if (queueCoroutine == null)
+        if (queueCoroutine == null || !Runs(queueOwner))
         {
+            queueOwner = monoBehavior;
             queueCoroutine = monoBehavior.StartCoroutine(ExecuteQueue());
         }
     }
@@ -64,10 +68,11 @@ public class NetworkHelper
 
             requesting = true;
             // Each request runs on the MonoBehaviour that queued it; the loop polls until it
-            // clears the requesting flag.
-            requestOperation.monoBehavior.StartCoroutine(WaitForRequest(requestOperation));
+            // clears the requesting flag, or until the engine stops it with that object.
+            if (Runs(requestOperation.monoBehavior))
+                requestOperation.monoBehavior.StartCoroutine(WaitForRequest(requestOperation));
 
-            while (requesting)
+            while (requesting && Runs(requestOperation.monoBehavior))
             {
                 yield return new WaitForFixedUpdate();
             }
@@ -77,13 +82,19 @@ public class NetworkHelper
         queueCoroutine = null;
     }
 
+    // The engine runs coroutines only on a MonoBehaviour that is not destroyed and whose object is active.
+    private static bool Runs(MonoBehaviour monoBehavior)
+    {
+        return monoBehavior != null && monoBehavior.gameObject.activeInHierarchy;
+    }
+
     private static IEnumerator WaitForRequest(RequestOperation requestOperation)
     {
         bool requestErrorOccurred = false;
 
-        // No upload handler is attached, so the Post param dictionary is not sent with the
-        // request.
-        var request = new UnityWebRequest(requestOperation.uri, requestOperation.method, new DownloadHandlerBuffer(), null);
+        // A Post's param dictionary goes up as a form body; a Get has none.
+        using var request = new UnityWebRequest(requestOperation.uri, requestOperation.method, new DownloadHandlerBuffer(),
+            requestOperation.param == null ? null : new UploadHandlerRaw(UnityWebRequest.SerializeSimpleForm(requestOperation.param)) { contentType = "application/x-www-form-urlencoded" });
         request.timeout = TIME_OUT;
         yield return request.SendWebRequest();
 
