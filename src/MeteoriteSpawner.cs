@@ -54,8 +54,8 @@ public class MeteoriteSpawner : MonoBehaviour {
 
     private void SetupMeteorite( Airplane meteorite,  Vector3[] path , Vector3 positionOffset) {
         meteorite.tag = "Enemy";
-        // Subscribed on each spawn and removed in OnEnemyDied, so a reused pooled instance does
-        // not add a second handler.
+        // Subscribed on each spawn and removed in OnEnemyDied or at the path's end, so a reused
+        // pooled instance does not add a second handler.
         meteorite.onDied += OnEnemyDied;
         for (int i = 0; i < path.Length; i++)
         {
@@ -82,6 +82,7 @@ public class MeteoriteSpawner : MonoBehaviour {
 
     public void OnCompleteTween(Airplane plane) {
         // A meteorite that reaches the end of its path without being killed goes back to the pool.
+        plane.onDied -= OnEnemyDied;
         plane.ReturnToPool();
     }
 
