@@ -150,33 +150,23 @@ namespace ZALDATO
 
         public static int GetVersionCode()
         {
-            AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject currentActivity = up.GetStatic<AndroidJavaObject>("currentActivity");
-            AndroidJavaObject packageManager = currentActivity.Call<AndroidJavaObject>("getPackageManager");
+            using AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            using AndroidJavaObject currentActivity = up.GetStatic<AndroidJavaObject>("currentActivity");
+            using AndroidJavaObject packageManager = currentActivity.Call<AndroidJavaObject>("getPackageManager");
             string packageName = currentActivity.Call<string>("getPackageName");
-            AndroidJavaObject info = packageManager.Call<AndroidJavaObject>("getPackageInfo", packageName, 0);
-            int versionCode = info.Get<int>("versionCode");
-            info.Dispose();
-            packageManager.Dispose();
-            currentActivity.Dispose();
-            up.Dispose();
+            using AndroidJavaObject info = packageManager.Call<AndroidJavaObject>("getPackageInfo", packageName, 0);
 
-            return versionCode;
+            return info.Get<int>("versionCode");
         }
 
         public static string GetVersionName()
         {
-            AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject currentActivity = up.GetStatic<AndroidJavaObject>("currentActivity");
-            AndroidJavaObject packageManager = currentActivity.Call<AndroidJavaObject>("getPackageManager");
+            using AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            using AndroidJavaObject currentActivity = up.GetStatic<AndroidJavaObject>("currentActivity");
+            using AndroidJavaObject packageManager = currentActivity.Call<AndroidJavaObject>("getPackageManager");
             string packageName = currentActivity.Call<string>("getPackageName");
-            AndroidJavaObject info = packageManager.Call<AndroidJavaObject>("getPackageInfo", packageName, 0);
-            string versionName = info.Get<string>("versionName");
-            info.Dispose();
-            packageManager.Dispose();
-            currentActivity.Dispose();
-            up.Dispose();
-            return versionName;
+            using AndroidJavaObject info = packageManager.Call<AndroidJavaObject>("getPackageInfo", packageName, 0);
+            return info.Get<string>("versionName");
         }
 
         #endregion
