@@ -15,48 +15,48 @@ namespace ZALDATO
             int width = (int)GetComponent<RectTransform>().rect.width;
             int height = (int)GetComponent<RectTransform>().rect.height;
 
-            int truePosX = 0;
-            int truePosY = 0;
+            int clampedWidth = 0;
+            int clampedHeight = 0;
 
             //ZALDATO BANNER WIDTH AND HEIGHT
             if (width > 350 && width < 1200)
             {
-                truePosX = width;
+                clampedWidth = width;
             }
             else if (width >= 1200)
             {
-                truePosX = 1200;
+                clampedWidth = 1200;
             }
             else if (width <= 350)
             {
-                truePosX = 350;
+                clampedWidth = 350;
             }
 
             if (height < 628 && height > 50)
             {
-                truePosY = height;
+                clampedHeight = height;
             }
             else if (height >= 625)
             {
-                truePosY = 628;
+                clampedHeight = 628;
             }
             else if (height <= 50)
             {
-                truePosY = 50;
+                clampedHeight = 50;
 
             }
 
-            GetComponent<RectTransform>().sizeDelta = new Vector2(truePosX, truePosY);
+            GetComponent<RectTransform>().sizeDelta = new Vector2(clampedWidth, clampedHeight);
             // The y position is set half the clamped height from the chosen edge: below the top
             // when false, above the bottom when true.
             if (ZALDATOData.isShowBannerBottom == false)
             {
-                GetComponent<RectTransform>().position = new Vector3(GetComponent<RectTransform>().position.x, Screen.height - (truePosY / 2), GetComponent<RectTransform>().position.z);
+                GetComponent<RectTransform>().position = new Vector3(GetComponent<RectTransform>().position.x, Screen.height - (clampedHeight / 2), GetComponent<RectTransform>().position.z);
 
             }
             else
             {
-                GetComponent<RectTransform>().position = new Vector3(GetComponent<RectTransform>().position.x, 0 + (truePosY / 2), GetComponent<RectTransform>().position.z);
+                GetComponent<RectTransform>().position = new Vector3(GetComponent<RectTransform>().position.x, 0 + (clampedHeight / 2), GetComponent<RectTransform>().position.z);
             }
         }
     }
