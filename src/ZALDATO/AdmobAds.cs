@@ -93,10 +93,9 @@ namespace ZALDATO
 		}
 
 		private void RequestRewardBasedVideo() {
-			string adUnitId = videoId;
 			rewardBasedVideo = RewardBasedVideoAd.Instance;
 			AdRequest request = new AdRequest.Builder().Build();
-			rewardBasedVideo.LoadAd(request, adUnitId);
+			rewardBasedVideo.LoadAd(request, videoId);
 			// The reward and close handlers are added on every call, so calling this again adds
 			// another subscription.
 			rewardBasedVideo.OnAdRewarded += HandleRewardBasedVideoRewarded;
