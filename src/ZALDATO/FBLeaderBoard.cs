@@ -33,7 +33,7 @@ namespace ZALDATO
             // top-three sprites to be right.
             for (int i = 0; i < FBLogin.FriendHightScore.lstPlayerScore.Count; i++)
             {
-                GameObject gFB = (GameObject)Instantiate(gInstance);
+                GameObject gFB = Instantiate(gInstance);
 
                gFB.name = FBLogin.FriendHightScore.lstPlayerScore[i].name;
 
@@ -108,7 +108,7 @@ namespace ZALDATO
 
             for (int i = 0; i < FBLogin.FriendHightScore.lstPlayerScore.Count; i++)
             {
-                GameObject gFB = (GameObject)Instantiate(gInstance);
+                GameObject gFB = Instantiate(gInstance);
 
                 gFB.name = FBLogin.FriendHightScore.lstPlayerScore[i].name;
                 gFB.transform.GetChild(1).GetComponent<Text>().text = FBLogin.FriendHightScore.lstPlayerScore[i].name;
