@@ -9,7 +9,7 @@ namespace ZALDATO
 {
     public class ZALDATOData : MonoBehaviour
     {
-        #region Foo URL
+        #region Base URL
 
         public static string gameID = "0";
 
