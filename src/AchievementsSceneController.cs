@@ -20,9 +20,9 @@ public class AchievementsSceneController : MonoBehaviour
 			Destroy(item.gameObject);
 		}
 
-		List<AchievementGroup> id = new List<AchievementGroup>(SingletonScriptableObject<DataManager>.Instance.achievements);
+		List<AchievementGroup> groups = new List<AchievementGroup>(SingletonScriptableObject<DataManager>.Instance.achievements);
 
-		id.Sort((x, y) =>
+		groups.Sort((x, y) =>
 		{
 			if (x.currentAchievement.CanReward())
 				return y.currentAchievement.CanReward() ? 0 : 1;
@@ -36,9 +36,9 @@ public class AchievementsSceneController : MonoBehaviour
 		});
 
 		// Iterating backward puts the last sorted group first in the container.
-		for (int i = id.Count - 1; i >= 0; i--)
+		for (int i = groups.Count - 1; i >= 0; i--)
 		{
-			AchievementGroup item = id[i];
+			AchievementGroup item = groups[i];
 			SetUpItem(item);
 		}
 	}

@@ -65,14 +65,14 @@ public class DailyGiftPanel : MonoBehaviour {
 		// list Count - 1 is -1 and the lookup below would throw.
 		int index = Mathf.Clamp(PlayerPrefsManager.receivedLoginReward, 0 ,items.Count - 1);
 		//Reset position
-		GameItem lastItem = items[index];
+		GameItem nextItem = items[index];
 		// Scrolling to the top and forcing a canvas rebuild first makes the item position below
 		// measured from a fixed origin.
 		scrollRect.normalizedPosition = new Vector2(0f, 1f);
 		Canvas.ForceUpdateCanvases();
 		//calculate target position
 		float targetY;
-		targetY = -scrollRect.transform.InverseTransformPoint(lastItem.transform.position).y;
+		targetY = -scrollRect.transform.InverseTransformPoint(nextItem.transform.position).y;
 		targetY = Mathf.Max(0, targetY);
 		// 839 is the visible height the content may scroll past; targetY is capped so the list
 		// never scrolls beyond its bottom edge.

@@ -32,14 +32,14 @@ public class DailyQuestSceneController : MonoBehaviour
 		}
 
 		// This sorts the manager's own list in place, not a copy.
-		List<DailyQuest> id = Singleton<DailyQuestManager>.Instance.todayQuests;
+		List<DailyQuest> quests = Singleton<DailyQuestManager>.Instance.todayQuests;
 
-		id.Sort((x, y) => x.weight.CompareTo(y.weight));
+		quests.Sort((x, y) => x.weight.CompareTo(y.weight));
 
 		// Ascending weight read backward: weights 1, 2, 3 are listed 3, 2, 1.
-		for (int i = id.Count - 1; i >= 0; i--)
+		for (int i = quests.Count - 1; i >= 0; i--)
 		{
-			DailyQuest item = id[i];
+			DailyQuest item = quests[i];
 			SetUpItem(item);
 		}
 

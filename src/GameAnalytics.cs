@@ -98,27 +98,27 @@ public class GameAnalytics : SingletonObject<GameAnalytics>
                 // diff 1, 2 or 3 picks the easy, normal or hard name, so level 10 with diff 2
                 // gives "pass_stage_10_normal". Any other diff keeps "{0}", and the event is then
                 // named by the bare level number, e.g. "5".
-                string fbLvlDesp = "{0}";
+                string passEventFormat = "{0}";
                 switch (diff)
                 {
                     case 1:
-                        fbLvlDesp = LOG_EVENT_PASS_STAGE_x_EASY;
+                        passEventFormat = LOG_EVENT_PASS_STAGE_x_EASY;
                         break;
                     case 2:
-                        fbLvlDesp = LOG_EVENT_PASS_STAGE_x_NORMAL;
+                        passEventFormat = LOG_EVENT_PASS_STAGE_x_NORMAL;
                         break;
                     case 3:
-                        fbLvlDesp = LOG_EVENT_PASS_STAGE_x_HARD;
+                        passEventFormat = LOG_EVENT_PASS_STAGE_x_HARD;
                         break;
 
                 }
                 if (FB.IsInitialized)
                 {
-                    FB.LogAppEvent(string.Format(fbLvlDesp, level));
+                    FB.LogAppEvent(string.Format(passEventFormat, level));
                 }
                 if (Extension.IsPlayServicesAvailable())
                 {
-                    FirebaseAnalytics.LogEvent(string.Format(fbLvlDesp, level));
+                    FirebaseAnalytics.LogEvent(string.Format(passEventFormat, level));
                 }
 
                 break;
@@ -208,7 +208,7 @@ public class GameAnalytics : SingletonObject<GameAnalytics>
         }
     }
 
-    public void LogPurchase(decimal price, string currency, string transactionId)
+    public void LogPurchase(decimal price, string currency, string productId)
     {
         // Computed once so both services receive the same purchase_time.
         var delta = (DateTime.UtcNow.ToJavaTimeStamp()).DeltaHour(PlayerPrefsManager.firstRun);
@@ -216,7 +216,7 @@ public class GameAnalytics : SingletonObject<GameAnalytics>
         // Both parameter sets are filled before the init checks, because the plane loop below adds
         // to them together.
         var fbparams = new Dictionary<string, object>();
-        fbparams[LOG_PARAM_IN_APP_PACKAGE] = transactionId;
+        fbparams[LOG_PARAM_IN_APP_PACKAGE] = productId;
         // Sent as playerMaxLevel + 1 to both services, so change the two together.
         fbparams[LOG_PARAM_MAX_LEVEL] = PlayerPrefsManager.playerMaxLevel + 1;
         fbparams[LOG_PARAM_PURCHASE_TIME] = delta;
@@ -225,7 +225,7 @@ public class GameAnalytics : SingletonObject<GameAnalytics>
         // Firebase takes the price as a double, and Facebook below takes it as a float.
         parameters.Add(new Parameter(FirebaseAnalytics.ParameterValue, (double)price));
         parameters.Add(new Parameter(FirebaseAnalytics.ParameterCurrency, currency));
-        parameters.Add(new Parameter(LOG_PARAM_IN_APP_PACKAGE, transactionId));
+        parameters.Add(new Parameter(LOG_PARAM_IN_APP_PACKAGE, productId));
         parameters.Add(new Parameter(LOG_PARAM_MAX_LEVEL, PlayerPrefsManager.playerMaxLevel + 1));
         parameters.Add(new Parameter(LOG_PARAM_PURCHASE_TIME, delta));
 

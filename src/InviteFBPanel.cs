@@ -87,12 +87,12 @@ public class InviteFBPanel : MonoBehaviour {
     public void ReceiveInviteReward() {
         // receivedInviteReward counts milestone rewards already taken and is the index of the next
         // one; the collect button's CanCollect gate is what keeps it below inviteGifts.Length.
-        int length = PlayerPrefsManager.receivedInviteReward;
-        giftImages[length].isUnavailable = true;
-        giftImages[length].isHighlight = false;
-		InviteGift invite = SingletonScriptableObject<DataManager>.Instance.inviteGifts[length];
+        int rewardIndex = PlayerPrefsManager.receivedInviteReward;
+        giftImages[rewardIndex].isUnavailable = true;
+        giftImages[rewardIndex].isHighlight = false;
+		InviteGift invite = SingletonScriptableObject<DataManager>.Instance.inviteGifts[rewardIndex];
 		PlayerPrefsManager.AddMoney(invite.reward, 1);
-        PlayerPrefsManager.receivedInviteReward = length + 1;
+        PlayerPrefsManager.receivedInviteReward = rewardIndex + 1;
         collectButton.interactable = CanCollect();
         UpdateAchvInviteRewardInfo();
     }
@@ -169,8 +169,8 @@ public class InviteFBPanel : MonoBehaviour {
 		FB.AppRequest(FB_INVITE_TEXT, selectedFriendIds, null, null, null, null, null, result=>{
 			if (result.Error != null && result.Error.Length > 0) {
                 //not login
-                InfoPopup popup0 = Instantiate(SingletonScriptableObject<DataManager>.Instance.infoPopupPrefab);
-                popup0.Show(string.Empty, result.Error);
+                InfoPopup errorPopup = Instantiate(SingletonScriptableObject<DataManager>.Instance.infoPopupPrefab);
+                errorPopup.Show(string.Empty, result.Error);
                 return;
 			}
             
@@ -207,11 +207,11 @@ public class InviteFBPanel : MonoBehaviour {
                 GiftPopup popup = Instantiate(SingletonScriptableObject<DataManager>.Instance.giftPopupPrefab);
                 popup.Show(new Giftable[]{gift});
             } else if (PlayerPrefsManager.dailyInviteFriends.Length + canInviteList.Count() > SingletonScriptableObject<DataManager>.Instance.dailyInviteMax) {
-                InfoPopup popup1 = Instantiate(SingletonScriptableObject<DataManager>.Instance.infoPopupPrefab);
-                popup1.Show(string.Empty, ScriptLocalization.invite_result_max);
+                InfoPopup infoPopup = Instantiate(SingletonScriptableObject<DataManager>.Instance.infoPopupPrefab);
+                infoPopup.Show(string.Empty, ScriptLocalization.invite_result_max);
             } else if (rewardCount < result.To.Count()) {
-                InfoPopup popup1 = Instantiate(SingletonScriptableObject<DataManager>.Instance.infoPopupPrefab);
-                popup1.Show(string.Empty, ScriptLocalization.invite_result_duplicate);
+                InfoPopup infoPopup = Instantiate(SingletonScriptableObject<DataManager>.Instance.infoPopupPrefab);
+                infoPopup.Show(string.Empty, ScriptLocalization.invite_result_duplicate);
             }
             
 
@@ -304,11 +304,11 @@ public class InviteFBPanel : MonoBehaviour {
 			// Parsing stops at the first entry that is not a JSON object, so later friends are not
 			// shown.
 			if (friends[i].GetType() != typeof(Dictionary<string, object>)) return;
-			Dictionary<string, object> frienf = friends[i] as Dictionary<string, object>;
+			Dictionary<string, object> friendData = friends[i] as Dictionary<string, object>;
             FacebookFriend friend = new FacebookFriend();
-            friend.id = (string)frienf["id"];
-			friend.name = (string)frienf["name"];
-			friend.avatar = (string)((Dictionary<string, object>)((Dictionary<string, object>)frienf["picture"])["data"])["url"];
+            friend.id = (string)friendData["id"];
+			friend.name = (string)friendData["name"];
+			friend.avatar = (string)((Dictionary<string, object>)((Dictionary<string, object>)friendData["picture"])["data"])["url"];
 			facebookFriends.Add(friend);
 			GameItem newItem = SetUpItem(i, friend);
 

@@ -85,7 +85,7 @@ public class LeaderboardManager : MonoBehaviour
                         }
 
                         //convert to list
-                        List<IScore> convert = new List<IScore>(topData.Scores);
+                        List<IScore> rows = new List<IScore>(topData.Scores);
 
                         //add ignoring top score
                         foreach (IScore score in data.Scores)
@@ -95,11 +95,11 @@ public class LeaderboardManager : MonoBehaviour
                             if (score.rank <= 10)
                                 continue;
 
-                            convert.Add(score);
+                            rows.Add(score);
                         }
 
 
-                        LoadUser(convert.ToArray(), completionBlock);
+                        LoadUser(rows.ToArray(), completionBlock);
                     });
                     return;
                 }

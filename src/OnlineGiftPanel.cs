@@ -15,12 +15,12 @@ public class OnlineGiftPanel : MonoBehaviour
     public void ReceiveOnlineReward(int index)
     {
         OnlineGift gift = SingletonScriptableObject<DataManager>.Instance.onlineGifts[index];
-        int[] arr = PlayerPrefsManager.receivedOnlineReward;
-        if (arr[index] > 0)
+        int[] received = PlayerPrefsManager.receivedOnlineReward;
+        if (received[index] > 0)
             return;
         PlayerPrefsManager.AddMoney(gift.reward, 1);
-        arr[index] = 1;
-        PlayerPrefsManager.receivedOnlineReward = arr;
+        received[index] = 1;
+        PlayerPrefsManager.receivedOnlineReward = received;
     }
 
     public void OnUnview()
