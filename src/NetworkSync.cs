@@ -46,8 +46,7 @@ public class NetworkSync : Singleton<NetworkSync>
             // Cleared first, so a body that does not parse still lets the next resume sync.
             requesting = false;
 
-            NetworkClock obj = JsonUtility.FromJson<NetworkClock>(response);
-            currentTime = obj.timestamp;
+            currentTime = JsonUtility.FromJson<NetworkClock>(response).timestamp;
         }, (errorCode, description) =>
         {
             requesting = false;

@@ -335,7 +335,7 @@ public static class PlayerPrefsManager
                     // star must be 1 to 3 here, because it indexes the three-slot lose counts at
                     // star - 1. The analytics record passes the hours since firstRun and the
                     // losses on that difficulty.
-                    SingletonObject<GameAnalytics>.Instance.LogPassStage(index + 1, star, DateTime.UtcNow.ToJavaTimeStamp().DeltaHour(firstRun), preData.diffLoseCounts[(int)star - 1]);
+                    SingletonObject<GameAnalytics>.Instance.LogPassStage(index + 1, star, DateTime.UtcNow.ToJavaTimeStamp().DeltaHour(firstRun), preData.diffLoseCounts[star - 1]);
                 }
                 else
                 {
@@ -377,9 +377,9 @@ public static class PlayerPrefsManager
                 // A loss is counted only when diff is at or above the level's current star count.
                 // For example, with 2 stars a loss on diff 1 is ignored and a loss on diff 2 is
                 // counted.
-                if (diff >= (int)levelData.star)
+                if (diff >= levelData.star)
                 {
-                    levelData.diffLoseCounts[(int)diff]++;
+                    levelData.diffLoseCounts[diff]++;
                     PlayerPrefsElite.SetIntArray(PREFS_LEVEL_DIFF_LOSE_COUNT + index, levelData.diffLoseCounts);
                     playerLevelList[index] = levelData;
                 }
@@ -390,7 +390,7 @@ public static class PlayerPrefsManager
                 // clear finds the count in place.
                 PlayerLevelData newLevelData = new PlayerLevelData();
                 newLevelData.diffLoseCounts = new int[3];
-                newLevelData.diffLoseCounts[(int)diff]++;
+                newLevelData.diffLoseCounts[diff]++;
                 PlayerPrefsElite.SetInt(PREFS_LEVEL_HIGHSCORE + index, newLevelData.highScore);
                 PlayerPrefsElite.SetInt(PREFS_LEVEL_STAR + index, newLevelData.star);
                 PlayerPrefsElite.SetIntArray(PREFS_LEVEL_DIFF_LOSE_COUNT + index, newLevelData.diffLoseCounts);
@@ -418,7 +418,7 @@ public static class PlayerPrefsManager
         int total = 0;
         foreach (PlayerLevelData data in playerLevelDataList)
         {
-            total += (int)data.star;
+            total += data.star;
         }
         return total;
     }
