@@ -4,7 +4,7 @@ using UnityEngine;
 /// Fires one missile per launch point or per enemy, whichever is more, with both lists walked
 /// round-robin. For example, 2 points and 5 enemies give 5 missiles.
 /// </summary>
-public class AiplaneSkillRocket: AirplaneSkill 
+public class AirplaneSkillRocket: AirplaneSkill 
 {
 	public Transform[] missleStartPoints; 
 	public float bulletDamage;
