@@ -38,7 +38,7 @@ public class LaserBullet : Bullet
     /// </summary>
     WaitForSeconds waitAnim = new WaitForSeconds(0.01f);
     Dictionary<GameObject, float> lastTimes = new Dictionary<GameObject, float>();
-    private Vector3 relEndPosition;
+    private Vector3 endPosition;
     protected override void Awake()
     {
         base.Awake();
@@ -140,7 +140,7 @@ public class LaserBullet : Bullet
         // in present mode, 6 otherwise, taken from the shooter's position as a world point.
         if (tailPos.IsNull())
         {
-            relEndPosition = cachedTransform.position + (present ? cachedTransform.right * 4 : cachedTransform.right * 6);
+            endPosition = cachedTransform.position + (present ? cachedTransform.right * 4 : cachedTransform.right * 6);
             // Only a live, non-piercing beam is cut short at the first hit within 10 units.
             if (check && !passThrough)
             {
@@ -148,16 +148,16 @@ public class LaserBullet : Bullet
                 if (raycast2D.collider != null)
                 {
                     // raycast2D.point is a world position, like the defaults above.
-                    relEndPosition = raycast2D.point;
+                    endPosition = raycast2D.point;
                 }
             }
         }
         else
         {
-            relEndPosition = tailPos.position;
+            endPosition = tailPos.position;
         }
         Vector2 relStartPosition = headPos.IsNull() ? Vector3.zero : cachedTransform.InverseTransformPoint(headPos.position);
-        Vector2 relFinalPosition = cachedTransform.InverseTransformPoint(relEndPosition);
+        Vector2 relFinalPosition = cachedTransform.InverseTransformPoint(endPosition);
         // Zeroing y keeps the beam straight along the local x axis even when the end point lies
         // off axis.
         relFinalPosition.y = 0;
