@@ -230,7 +230,7 @@ public class BulletSpawner : PooledObject
                     // no target.
                     if (indexLevel < targets.Count)
                     {
-                        LookAtTarget aimer = bullet.gameObject.GetComponent<LookAtTarget>() as LookAtTarget;
+                        LookAtTarget aimer = bullet.gameObject.GetComponent<LookAtTarget>();
 
                         if (!aimer.IsNull())
                         {
@@ -277,7 +277,7 @@ public class BulletSpawner : PooledObject
             }
             else
             {
-                SelfDestroy selfDes = bullet.gameObject.GetComponent<SelfDestroy>() as SelfDestroy;
+                SelfDestroy selfDes = bullet.gameObject.GetComponent<SelfDestroy>();
                 if (selfDes.IsNull())
                 {
                     selfDes = bullet.gameObject.AddComponent<SelfDestroy>();
@@ -335,16 +335,16 @@ public class BulletSpawner : PooledObject
 
         // Spreads the volley evenly around the base angle. With bulletLevel 3 and step 10, offsets
         // are 10, 0, -10; with 4 they are 15, 5, -5, -15.
-        float bulletIsEven = bulletLevel % 2 != 1 ? bulletDeltaEuler / 2 : 0;
+        float evenCountShift = bulletLevel % 2 != 1 ? bulletDeltaEuler / 2 : 0;
 
-        float deltaEnuler = (bulletLevel / 2 - indexLevel) * bulletDeltaEuler - bulletIsEven;
+        float deltaEuler = (bulletLevel / 2 - indexLevel) * bulletDeltaEuler - evenCountShift;
 
         // Each later bullet in a burst turns a further concurrentBulletDeltaEuler, giving spiral
         // patterns.
-        deltaEnuler += indexConcurrent * concurrentBulletDeltaEuler;
+        deltaEuler += indexConcurrent * concurrentBulletDeltaEuler;
 
-        Vector3 addEnuler = new Vector3(0, 0, deltaEnuler);
-        return Quaternion.Euler(addEnuler + bulletRotation.eulerAngles); ;
+        Vector3 addEuler = new Vector3(0, 0, deltaEuler);
+        return Quaternion.Euler(addEuler + bulletRotation.eulerAngles);
     }
 
     /// <summary>
