@@ -82,16 +82,16 @@ public class AIController : MonoBehaviour
 
             Vector3 target = NeareastEnemy();
 
-            Vector3 sqr = transform.position - target;
+            Vector3 enemyOffset = transform.position - target;
             // NeareastEnemy returns the plane's own position when it finds no target, so a
             // near-zero offset here means no enemy.
-            if (sqr.sqrMagnitude < 2.5e-05f)
+            if (enemyOffset.sqrMagnitude < 2.5e-05f)
             {
                 target = NeareastItem();
 
-                Vector3 item = transform.position - target;
+                Vector3 itemOffset = transform.position - target;
 
-                if (item.sqrMagnitude < 2.5e-05f)
+                if (itemOffset.sqrMagnitude < 2.5e-05f)
                 {
                     target = rndTarget;
                 }
@@ -108,20 +108,17 @@ public class AIController : MonoBehaviour
         }
 
         //stay in the screen
-        var pos = transform.position;
         // Each edge check only flips the sign of one steering axis toward the inside of the
         // screen, leaving its size unchanged.
-        if (pos.x <= bottomLeft.x)
+        if (transform.position.x <= bottomLeft.x)
         {
             seek = new Vector3(Mathf.Abs(seek.x), seek.y, seek.z);
         }
-        pos = transform.position;
-        if (pos.x >= topRight.x)
+        if (transform.position.x >= topRight.x)
         {
             seek = new Vector3(-Mathf.Abs(seek.x), seek.y, seek.z);
         }
-        pos = transform.position;
-        if (pos.y <= bottomLeft.y)
+        if (transform.position.y <= bottomLeft.y)
         {
             seek = new Vector3(seek.x, Mathf.Abs(seek.y), seek.z);
         }
@@ -166,8 +163,7 @@ public class AIController : MonoBehaviour
                 continue;
             }
 
-            var pos1 = enemy.transform.position;
-            float currentDist = Mathf.Abs(pos1.x - transform.position.x);
+            float currentDist = Mathf.Abs(pos.x - transform.position.x);
             if (currentDist < dist)
             {
                 dist = currentDist;
@@ -225,7 +221,7 @@ public class AIController : MonoBehaviour
 
         GameObject[] items = GameObject.FindGameObjectsWithTag("Item");
 
-        Vector3 nearestEnemyPos = transform.position;
+        Vector3 nearestItemPos = transform.position;
         float dist = 1e+07f;
         foreach (GameObject item in items)
         {
@@ -238,7 +234,7 @@ public class AIController : MonoBehaviour
             if (currentDist < dist)
             {
                 dist = currentDist;
-                nearestEnemyPos = item.transform.position;
+                nearestItemPos = item.transform.position;
                 cachedItem = item.transform;
             }
         }
@@ -254,14 +250,14 @@ public class AIController : MonoBehaviour
             {
                 continue;
             }
-            if ((item.transform.position - nearestEnemyPos).sqrMagnitude < 1)
+            if ((item.transform.position - nearestItemPos).sqrMagnitude < 1)
             {
                 cachedItem = null;
                 return transform.position;
             }
         }
 
-        return nearestEnemyPos;
+        return nearestItemPos;
     }
 
     Vector3 RandomTarget()
