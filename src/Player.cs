@@ -188,12 +188,11 @@ public class Player : Airplane
     }
     private IEnumerator UpgradeSuperCheck()
     {
-        WaitForSeconds wait1Sec = new WaitForSeconds(1);
         // Counts down in whole seconds of scaled time, so a speed boost shortens it.
         while (upgradeTime > 0)
         {
             upgradeTime--;
-            yield return wait1Sec;
+            yield return Constants.wait1Sec;
         }
         // Must pass fromSuper and the same top tier used on activation so that exactly the
         // multiplied spawners are divided back.
