@@ -69,11 +69,11 @@ public class Boss1 : Boss
 
         if (brokenDict.Keys.Count >= parts.Length)
         {
-            CheckPartsStatus();
+            ForceNextSequence();
         }
     }
 
-    private void CheckPartsStatus()
+    private void ForceNextSequence()
     {
         foreach (var item in parts)
         {
