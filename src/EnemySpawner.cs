@@ -129,7 +129,7 @@ public class EnemySpawner : PooledObject
             float deltaTime = plane.time - timeCount;
             if (deltaTime > 0)
             {
-                yield return new WaitForSeconds((float)(plane.time - timeCount));
+                yield return new WaitForSeconds(deltaTime);
             }
 
             timeCount = plane.time;
@@ -160,15 +160,15 @@ public class EnemySpawner : PooledObject
                         continue;
                     }
 
-                    Transform header = planes[i].transform;
+                    Transform head = planes[i].transform;
                     Transform tail = planes[key].transform;
 
-                    Quaternion q = Quaternion.LookRotation(tail.position - header.position, Vector3.right);
+                    Quaternion q = Quaternion.LookRotation(tail.position - head.position, Vector3.right);
                     // Keeping only the z and w parts leaves a rotation about the z axis alone,
                     // suited to the 2D view.
                     q.x = 0;
                     q.y = 0;
-                    laser = laserPrefab.GetPooledInstance<LaserBullet>(header.position, q, header, false);
+                    laser = laserPrefab.GetPooledInstance<LaserBullet>(head.position, q, head, false);
                     laser.tailPos = tail;
                     laser.gameObject.SetActive(true);
 
@@ -242,10 +242,10 @@ public class EnemySpawner : PooledObject
             // start only once it completes.
             enemy.transform.DOMove(stagePath.Path().wps[0], 2f, false).OnComplete(() =>
             {
-                TweenerCore<Vector3, Path, PathOptions> a = MoveAlongPath(enemy, index);
-                if (a != null)
+                TweenerCore<Vector3, Path, PathOptions> tween = MoveAlongPath(enemy, index);
+                if (tween != null)
                 {
-                    a.Restart(true);
+                    tween.Restart(true);
                 }
 
                 StartCoroutine(ActiveAfter(0f, enemy, index));
@@ -253,10 +253,10 @@ public class EnemySpawner : PooledObject
         }
         else
         {
-            TweenerCore<Vector3, Path, PathOptions> a = MoveAlongPath(enemy, index);
-            if (a != null)
+            TweenerCore<Vector3, Path, PathOptions> tween = MoveAlongPath(enemy, index);
+            if (tween != null)
             {
-                a.Restart(true);
+                tween.Restart(true);
             }
 
             SetUpPlane(enemy, index);
