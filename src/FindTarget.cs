@@ -30,11 +30,10 @@ public class FindTarget : BaseMove
 
         if(!target.IsNull() && target.isVisible())
 		{
-            Vector2 direction = (Vector2)(target.transform.position - cachedTransform.position);
+            Vector2 direction = target.transform.position - cachedTransform.position;
 			float angle = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg;
 
-			Quaternion rot = cachedTransform.rotation;
-			Vector3 eulerAngles = rot.eulerAngles;
+			Vector3 eulerAngles = cachedTransform.rotation.eulerAngles;
 			// Turns only when more than 0.5° off the target angle.
 			if(Mathf.Abs(eulerAngles.z - angle) > 0.5f)
 			    cachedTransform.rotation = Quaternion.Slerp(cachedTransform.rotation, Quaternion.AngleAxis(angle,Vector3.forward),Time.deltaTime * speed);

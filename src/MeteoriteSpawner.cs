@@ -46,7 +46,7 @@ public class MeteoriteSpawner : MonoBehaviour {
             Vector3 positionOffset = positionOffsets[randomIndex];
             positionOffset += new Vector3(0,yOffset,0);
             // Copied so that adding the offset does not move the shared path points.
-            Vector3[] path = (Vector3[])tweenPath.wps.ToArray().Clone();
+            Vector3[] path = tweenPath.wps.ToArray();
             SetupMeteorite( meteorite,  path, positionOffset);
             yield return new WaitForSeconds( deltaTime );
         }
