@@ -30,8 +30,8 @@ public class Level : MonoBehaviour
         if (index <= PlayerPrefsManager.playerMaxLevel && index < SingletonScriptableObject<DataManager>.Instance.gameLevels.Length)
         {
             DisplayStar(index);
-            // A reached level can still be locked by star count; unUnlockIndex is not used here.
-            if (!Extension.isLevelAvailable(index, out int unUnlockIndex))
+            // A reached level can still be locked by star count; starRequired is not used here.
+            if (!Extension.isLevelAvailable(index, out int starRequired))
             {
                 levelImage.sprite = levelUnavailable;
                 requiredStar.gameObject.SetActive(true);

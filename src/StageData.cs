@@ -61,10 +61,10 @@ public class StageData : ScriptableObject
         // The asset name must contain a digit run, or int.Parse throws. The first run picks the
         // file, e.g. "Campaign 3" reads 3.axc.
         int index = int.Parse(Regex.Match(name, @"\d+").Value);
-        string read = $"{directory}/{index}.axc";
-        if (File.Exists(read))
+        string path = $"{directory}/{index}.axc";
+        if (File.Exists(path))
         {
-            using (FileStream inFile = File.Open(read, FileMode.OpenOrCreate))
+            using (FileStream inFile = File.Open(path, FileMode.OpenOrCreate))
             {
                 Clifton.Tools.Data.RawDeserializer reader = new Clifton.Tools.Data.RawDeserializer(inFile);
                 // The file holds one scrambled string; unscrambling it gives the JSON applied to
@@ -90,8 +90,8 @@ public class StageData : ScriptableObject
         else if (name.Contains("PvP"))
             directory = Constants.pvpDirectory;
 
-        string content = $"{directory}/{index}.axc";
-        using (FileStream outFile = File.Open(content, FileMode.OpenOrCreate))
+        string path = $"{directory}/{index}.axc";
+        using (FileStream outFile = File.Open(path, FileMode.OpenOrCreate))
         {
             Clifton.Tools.Data.RawSerializer writer = new Clifton.Tools.Data.RawSerializer(outFile);
             writer.Serialize(EncryptDecrypt(jsonData));            
