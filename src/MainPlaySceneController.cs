@@ -99,7 +99,7 @@ public class MainPlaySceneController : SceneController, IGameController
         int soundIndex = UnityEngine.Random.Range(0, 2);
         // Picks one of two adjacent sound types, 7 or 8, because Range on ints excludes the upper
         // bound of 2.
-        SoundManager.instance.PlayMusic(SingletonScriptableObject<DataManager>.Instance.defaultSounds[(SoundType)(7 + soundIndex)], true);
+        SoundManager.instance.PlayMusic(SingletonScriptableObject<DataManager>.Instance.defaultSounds[SoundType.PlayMusic1 + soundIndex], true);
         this.gameController.sceneController = this;
     }
 
@@ -115,7 +115,7 @@ public class MainPlaySceneController : SceneController, IGameController
         // Restores normal time in case the scene is left while paused.
         Time.timeScale = 1.0f;
         int soundIndex = UnityEngine.Random.Range(0, 2);
-        SoundManager.instance.PlayMusic(SingletonScriptableObject<DataManager>.Instance.defaultSounds[(SoundType)(5 + soundIndex)], true);
+        SoundManager.instance.PlayMusic(SingletonScriptableObject<DataManager>.Instance.defaultSounds[SoundType.MenuMusic1 + soundIndex], true);
         // Stores the larger of the saved daily best and this session's best, so a weaker session
         // never lowers the record.
         PlayerPrefsManager.SetIntValue(DailyQuestCounter.DailyMaxCombo.ToString(), Mathf.Max(PlayerPrefsManager.GetIntValue(DailyQuestCounter.DailyMaxCombo.ToString(), 0), this.maxCombo));

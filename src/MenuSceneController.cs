@@ -57,7 +57,7 @@ public class MenuSceneController : SceneController
                 }
                 break;
             case QuickViewScreen.GoldShop:
-                allItemShopController.SelectTab(1);
+                allItemShopController.SelectTab((int)AllItemTab.Gold);
                 if (animated)
                     allItemShopCanvas.Show();
                 else
@@ -67,7 +67,7 @@ public class MenuSceneController : SceneController
                 }
                 break;
             case QuickViewScreen.DiamondShop:
-                allItemShopController.SelectTab(2);
+                allItemShopController.SelectTab((int)AllItemTab.Diamond);
                 if (animated)
                     allItemShopCanvas.Show();
                 else
@@ -77,7 +77,7 @@ public class MenuSceneController : SceneController
                 }
                 break;
             case QuickViewScreen.EnergyShop:
-                allItemShopController.SelectTab(3);
+                allItemShopController.SelectTab((int)AllItemTab.Energy);
                 if (animated)
                     allItemShopCanvas.Show();
                 else
@@ -214,7 +214,7 @@ public class MenuSceneController : SceneController
         if (Session.Instance.currentPopupIndex >= Session.Instance.popups.Length)
             return;
 
-        if (PlayerPrefs.GetInt("check_Step_tutorial") != 17)
+        if (PlayerPrefs.GetInt("check_Step_tutorial") != (int)Tutorial.END)
             return;
 
         FirstPresent present = Session.Instance.popups[Session.Instance.currentPopupIndex];
