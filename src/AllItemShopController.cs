@@ -16,7 +16,7 @@ public class AllItemShopController : MonoBehaviour
     public ProductDictionary energyPacks = new ProductDictionary();
     public ProductDictionary goldPacks = new ProductDictionary();
     
-    float screenWidth { get { return (float)Screen.width / (float)Screen.height * 1280; } }
+    float screenWidth { get { return (float)Screen.width / Screen.height * 1280; } }
     
     [EnumAction(typeof(AllItemTab))]
     public void UpdateTabButton(int index)

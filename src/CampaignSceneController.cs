@@ -349,8 +349,7 @@ public class CampaignSceneController : MainPlaySceneController {
             ++PlayerPrefsManager.playerMaxLevel;
             PlayerPrefsManager.unlockNewLevel = true;
 
-            AchievementCounter gotLevel = AchievementCounter.GotLevel;
-            PlayerPrefsManager.SetIntValue(gotLevel.ToString(), PlayerPrefsManager.playerMaxLevel);
+            PlayerPrefsManager.SetIntValue(AchievementCounter.GotLevel.ToString(), PlayerPrefsManager.playerMaxLevel);
             GameAnalytics.Instance.SaveUserPropertiesMaxLevel(PlayerPrefsManager.playerMaxLevel);
         }
 
@@ -389,7 +388,7 @@ public class CampaignSceneController : MainPlaySceneController {
                 // The kill ratio lies from 0 to 1, so mission values for KillPC must use the same
                 // scale. For example, 30/40 = 0.75. If enemyTotal is 0, float division gives NaN
                 // or infinity.
-                float killPCValue = (float)gameController.killedCount / (float)gameController.enemyTotal;
+                float killPCValue = (float)gameController.killedCount / gameController.enemyTotal;
                 if(killPCValue < currentMission.value) { return false; }
                 return true;
             

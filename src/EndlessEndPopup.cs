@@ -72,10 +72,9 @@ public class EndlessEndPopup : MonoBehaviour {
 
 	private void OnFinishVideoReward() {
 		// Add gold video
-		GameCurrency curreny = new GameCurrency(GameCurrencyType.Gold, goldBonus);
-		PlayerPrefsManager.AddMoney (curreny);
+		PlayerPrefsManager.AddMoney (new GameCurrency(GameCurrencyType.Gold, goldBonus));
         SingletonObject<GameAnalytics>.Instance.LogFinishVideoReward();
-        goldText.DOText(((int)(goldBonus * 2)).ToFullNumberString(), 0.5f).SetUpdate(true);
+        goldText.DOText((goldBonus * 2).ToFullNumberString(), 0.5f).SetUpdate(true);
 		x2GoldButton.gameObject.SetActive (false);
 	}
 

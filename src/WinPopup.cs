@@ -99,12 +99,10 @@ public class WinPopup : MonoBehaviour
         switch (selDiff)
         {
             case 0:
-                DailyQuestCounter key1 = DailyQuestCounter.DailyPassedEasyStage;
-                PlayerPrefsManager.AddIntValue(key1.ToString(), 1);
+                PlayerPrefsManager.AddIntValue(DailyQuestCounter.DailyPassedEasyStage.ToString(), 1);
                 break;
             case 1:
-                DailyQuestCounter key2 = DailyQuestCounter.DailyPassedNormalStage;
-                PlayerPrefsManager.AddIntValue(key2.ToString(), 1);
+                PlayerPrefsManager.AddIntValue(DailyQuestCounter.DailyPassedNormalStage.ToString(), 1);
                 break;
             case 2:
                 PlayerPrefsManager.AddIntValue(DailyQuestCounter.DailyPassedHardStage.ToString(), 1);
