@@ -92,9 +92,9 @@ public class PvPMatchSceneController : MonoBehaviour
 
     public void ChooseBet(MoneyGift bet)
     {
-        PlayerWallet.RequestBalance(bet.reward.type, bet.reward.value, sceneController, obj =>
+        PlayerWallet.RequestBalance(bet.reward.type, bet.reward.value, sceneController, isAllowed =>
         {
-            if (obj)
+            if (isAllowed)
             {
                 PlayerPrefsManager.pvpBet = bet.reward;
                 PlayerPrefsManager.AddMoney(bet.reward, -1);

@@ -74,9 +74,9 @@ public class SplashSceneController : SceneController
         {
             PlayerPrefs.SetInt("check_Step_tutorial", (int)Tutorial.END);
 
-            ZALDATOInitAds.acProgress = (obj) =>
+            ZALDATOInitAds.acProgress = (progress) =>
             {
-                slider.value = obj;
+                slider.value = progress;
             };
 
             ZALDATOInitAds.acCheckUpdate = () =>
@@ -188,13 +188,13 @@ public class SplashSceneController : SceneController
         else
         {
             var url = NetworkHelper.zaldatoURL + $"/api/v2/apps/{ZALDATOData.gameID}/configs/update-level?ids={ids}";
-            NetworkHelper.Get(this, url, obj =>
+            NetworkHelper.Get(this, url, response =>
             {
                 slider.value = 0.4f;
                 #region CAMPAIGN
                 var campaignVersions = PlayerPrefsManager.campaignVersions;
 
-                var buildJson = JSON.Parse(obj);
+                var buildJson = JSON.Parse(response);
                 for (var i = 0; i < campaignOldLevels.Length; i++)
                 {
                     var id = campaignOldLevels[i];
@@ -317,11 +317,11 @@ public class SplashSceneController : SceneController
                 {
                     LoadScene("Menu");
                 });
-            }, (arg1, arg2) =>
+            }, (responseCode, error) =>
             {
                 // On failure the menu still loads, with existing level data and stored versions
                 // unchanged.
-                Debug.LogError(arg2);
+                Debug.LogError(error);
 
                 slider.value = 1f;
                 LoadScene("Menu");
