@@ -280,10 +280,10 @@ public class CampaignSceneController : MainPlaySceneController {
         GameAnalytics.Instance.LogLoseContinuous(PlayerPrefsManager.loseContinuous);
 
         LosePopup losePopup = losePanel.gameObject.GetComponent<LosePopup>();
-        PlayerPlane planeLevelData = DataManager.Instance.playerPlanes[planeIdx];
+        PlayerPlane plane = DataManager.Instance.playerPlanes[planeIdx];
         // bonusPoint is a percentage. For example, 20 with 50 gold collected gives ceil(50 * 1.2)
         // = 60 shown as the boosted gold.
-        float bonusPerc = planeLevelData.levels[planeData.currentLevel].bonusPoint / 100f;
+        float bonusPerc = plane.levels[planeData.currentLevel].bonusPoint / 100f;
         losePopup.UpdateView(
             gameController.playerController.player.score,
             gameController.killedCount,
@@ -354,9 +354,9 @@ public class CampaignSceneController : MainPlaySceneController {
         }
 
         WinPopup winPopup = winPanel.gameObject.GetComponent<WinPopup>();
-        PlayerPlane planeLevelData = DataManager.Instance.playerPlanes[PlayerPrefsManager.selectedAirplane];
+        PlayerPlane plane = DataManager.Instance.playerPlanes[PlayerPrefsManager.selectedAirplane];
         PlaneSpec planeData = PlayerPrefsManager.playerPlaneDataList[PlayerPrefsManager.selectedAirplane];
-        float bonusPerc = planeLevelData.levels[planeData.currentLevel].bonusPoint / 100f;
+        float bonusPerc = plane.levels[planeData.currentLevel].bonusPoint / 100f;
         winPopup.UpdateView(
             gameController.playerController.player.score,
             gameController.killedCount,
