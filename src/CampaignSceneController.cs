@@ -280,10 +280,10 @@ public class CampaignSceneController : MainPlaySceneController {
         GameAnalytics.Instance.LogLoseContinuous(PlayerPrefsManager.loseContinuous);
 
         LosePopup losePopup = losePanel.gameObject.GetComponent<LosePopup>();
-        PlayerPlane planeLevelData = DataManager.Instance.playerPlanes[planeIdx];
+        PlayerPlane plane = DataManager.Instance.playerPlanes[planeIdx];
         // bonusPoint is a percentage. For example, 20 with 50 gold collected gives ceil(50 * 1.2)
         // = 60 shown as the boosted gold.
-        float bonusPerc = planeLevelData.levels[planeData.currentLevel].bonusPoint / 100f;
+        float bonusPerc = plane.levels[planeData.currentLevel].bonusPoint / 100f;
         losePopup.UpdateView(
             gameController.playerController.player.score,
             gameController.killedCount,
@@ -349,15 +349,14 @@ public class CampaignSceneController : MainPlaySceneController {
             ++PlayerPrefsManager.playerMaxLevel;
             PlayerPrefsManager.unlockNewLevel = true;
 
-            AchievementCounter gotLevel = AchievementCounter.GotLevel;
-            PlayerPrefsManager.SetIntValue(gotLevel.ToString(), PlayerPrefsManager.playerMaxLevel);
+            PlayerPrefsManager.SetIntValue(AchievementCounter.GotLevel.ToString(), PlayerPrefsManager.playerMaxLevel);
             GameAnalytics.Instance.SaveUserPropertiesMaxLevel(PlayerPrefsManager.playerMaxLevel);
         }
 
         WinPopup winPopup = winPanel.gameObject.GetComponent<WinPopup>();
-        PlayerPlane planeLevelData = DataManager.Instance.playerPlanes[PlayerPrefsManager.selectedAirplane];
+        PlayerPlane plane = DataManager.Instance.playerPlanes[PlayerPrefsManager.selectedAirplane];
         PlaneSpec planeData = PlayerPrefsManager.playerPlaneDataList[PlayerPrefsManager.selectedAirplane];
-        float bonusPerc = planeLevelData.levels[planeData.currentLevel].bonusPoint / 100f;
+        float bonusPerc = plane.levels[planeData.currentLevel].bonusPoint / 100f;
         winPopup.UpdateView(
             gameController.playerController.player.score,
             gameController.killedCount,
@@ -389,7 +388,7 @@ public class CampaignSceneController : MainPlaySceneController {
                 // The kill ratio lies from 0 to 1, so mission values for KillPC must use the same
                 // scale. For example, 30/40 = 0.75. If enemyTotal is 0, float division gives NaN
                 // or infinity.
-                float killPCValue = (float)gameController.killedCount / (float)gameController.enemyTotal;
+                float killPCValue = (float)gameController.killedCount / gameController.enemyTotal;
                 if(killPCValue < currentMission.value) { return false; }
                 return true;
             
