@@ -36,7 +36,7 @@ public class CampaignTests
         Assert.Equal(1200, Int(output, "PlayerPrefsManager.gold"));
         Assert.Equal(19, Int(output, "PlayerPrefsManager.energy"));
         Assert.Equal(1, Int(output, "PlayerPrefsManager.playerMaxLevel"));
-        // Issue 21: a plane of level 0 drops 2 coins; the win pays those picked up in play and those live on the screen
+        // A plane of level 0 drops 2 coins; the win pays those picked up in play and those live on the screen
         // just before it (the rest fell below the screen and went back to the pool), each once.
         int picked = Int(output, "PlayerController.goldCollected");
         int live = Regex.Match(output, "FindGameObjectsWithTag Item\n(.*)").Groups[1].Value.Split("Coin ").Length - 1;
@@ -113,11 +113,11 @@ public class CampaignTests
         Assert.Contains("> scene\nTutorial", output);
         Assert.Equal(17, Int(output, "TutController.check_Step_tutorial"));
         Assert.Equal(1, Int(output, "PlayerPrefsManager.playerMaxLevel"));
-        // Issue 33, 14: a tutorial started again at a saved step goes on at that step's button.
+        // A tutorial started again at a saved step goes on at that step's button.
         Assert.Contains("Btn_Level_1\n> get TutController.check_Step_tutorial\n6", output);
     }
 
-    // Issue 10, item 3: the PvP bot reads its own plane's spec (bot 1) and leaves its skill off the saved one (bot 0).
+    // The PvP bot reads its own plane's spec (bot 1) and leaves its skill off the saved one (bot 0).
     [Fact]
     public void TheBotFliesWithItsOwnSpecAndLeavesThePlayersSkillLocked()
     {
@@ -134,7 +134,7 @@ public class CampaignTests
 [Collection("in-process")]
 public class GunTests
 {
-    // Issue 10, item 8: ceasing fire recalls a bullet stuck to the gun.
+    // Ceasing fire recalls a bullet stuck to the gun.
     [Fact]
     public void CeaseFireRecallsABulletStuckToTheGun()
     {
@@ -146,7 +146,7 @@ public class GunTests
         Assert.False(shot.gameObject.activeSelf);
     }
 
-    // Issue 34, items 7 and 19: a piercing beam with no tail anchor reaches 6 units ahead of itself and hits each
+    // A piercing beam with no tail anchor reaches 6 units ahead of itself and hits each
     // target inside it on that target's own timer.
     [Fact]
     public void APiercingBeamKeepsHittingEveryTargetAlongItsReach()
@@ -165,7 +165,7 @@ public class GunTests
         Assert.True(near.hits > 5 && far.hits > 5, near.hits + " and " + far.hits + " hits");
     }
 
-    // Issue 34, item 4: the bone takes the target's angle less its parent's world rotation.
+    // The bone takes the target's angle less its parent's world rotation.
     [Fact]
     public void ABoneCopiesTheTargetsRotation()
     {

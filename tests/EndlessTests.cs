@@ -60,7 +60,7 @@ public class EndlessTests
         Assert.All(Values(output, "PlayerPrefsManager.endlessScore"), s => Assert.Equal(score.ToString(), s));
     }
 
-    // Issue 34, items 21 and 24: a plane swapped out during a boost and super fire gives back normal speed and its
+    // A plane swapped out during a boost and super fire gives back normal speed and its
     // spawners' speeds, and takes super fire again when it is back.
     [Fact]
     public void APlaneSwappedOutEndsItsBoostAndSuperFire()

@@ -19,7 +19,7 @@ public class MenuTests
         Assert.Equal(value, parts[n + 1].Split('\n')[0]);
     }
 
-    // Issue 27: taps alone reach the Menu's screens, a stage and the pause panel's toggles; `screen` lists what can be tapped.
+    // Taps alone reach the Menu's screens, a stage and the pause panel's toggles; `screen` lists what can be tapped.
     [Fact]
     public void TapsAloneShowTheStarterPackOpenTheMapPlayAStageAndFlipAPauseToggle()
     {
